@@ -27,16 +27,16 @@ namespace Twilight.Module.Core
             // The adapter, device, cable and connector blocks are used below without a null check,
             // so every file is expected to contain all four. Only the trace and event blocks may
             // be missing.
-            resultTPDX.GetBlock(TPDXTag.__XTI_ITEM_TEST_RESULTS, out GALRILOR.TestPro.DatabaseManagement.Interfaces.ITestResult testResult);
-            resultTPDX.GetBlock(TPDXTag.__XTI_ITEM_ADAPTER_INFORMATION, out GALRILOR.TestPro.DatabaseManagement.Interfaces.IAdapterInformation adapterInformation);
-            resultTPDX.GetBlock(TPDXTag.__XTI_ITEM_DEVICE_CONFIGURATION, out GALRILOR.TestPro.DatabaseManagement.Interfaces.IDeviceInformation deviceInformation);
+            resultTPDX.GetBlock(TPDXTag.TestResultInformationTag, out GALRILOR.TestPro.DatabaseManagement.Interfaces.ITestResult testResult);
+            resultTPDX.GetBlock(TPDXTag.LocalAdapterInformationTag, out GALRILOR.TestPro.DatabaseManagement.Interfaces.IAdapterInformation adapterInformation);
+            resultTPDX.GetBlock(TPDXTag.LocalDeviceInformationTag, out GALRILOR.TestPro.DatabaseManagement.Interfaces.IDeviceInformation deviceInformation);
 
-            resultTPDX.GetBlock(TPDXTag.__XTI_FIBER_CABLE, out GALRILOR.TestPro.DatabaseManagement.Interfaces.Fiber.IFxCable fiberCable);
-            resultTPDX.GetBlock(TPDXTag.__XTI_FIBER_CONNECTOR, out GALRILOR.TestPro.DatabaseManagement.Interfaces.Fiber.IFxConnector fiberConnector);
-            resultTPDX.GetBlock(TPDXTag.__XTI_OTDR_RAW_TRACE_WL2_DATA, out GALRILOR.TestPro.DatabaseManagement.Interfaces.OTDR.IOTDRTraceData rebasedTraceData2);
-            resultTPDX.GetBlock(TPDXTag.__XTI_OTDR_RAW_TRACE_WL1_DATA, out GALRILOR.TestPro.DatabaseManagement.Interfaces.OTDR.IOTDRTraceData rebasedTraceData);
-            resultTPDX.GetBlock(TPDXTag.__XTI_OTDR_RAW_TRACE_WL1_EVENT, out GALRILOR.TestPro.DatabaseManagement.Interfaces.OTDR.IOTDREventData eventTraceData);
-            resultTPDX.GetBlock(TPDXTag.__XTI_OTDR_RAW_TRACE_WL2_EVENT, out GALRILOR.TestPro.DatabaseManagement.Interfaces.OTDR.IOTDREventData eventTraceData2);
+            resultTPDX.GetBlock(TPDXTag.FiberCableTag, out GALRILOR.TestPro.DatabaseManagement.Interfaces.Fiber.IFxCable fiberCable);
+            resultTPDX.GetBlock(TPDXTag.FiberConnectorTag, out GALRILOR.TestPro.DatabaseManagement.Interfaces.Fiber.IFxConnector fiberConnector);
+            resultTPDX.GetBlock(TPDXTag.OTDRWavelength2TestResultTag, out GALRILOR.TestPro.DatabaseManagement.Interfaces.OTDR.IOTDRTraceData rebasedTraceData2);
+            resultTPDX.GetBlock(TPDXTag.OTDRWavelength1TestResultTag, out GALRILOR.TestPro.DatabaseManagement.Interfaces.OTDR.IOTDRTraceData rebasedTraceData);
+            resultTPDX.GetBlock(TPDXTag.OTDRWavelength1EventDataTag, out GALRILOR.TestPro.DatabaseManagement.Interfaces.OTDR.IOTDREventData eventTraceData);
+            resultTPDX.GetBlock(TPDXTag.OTDRWavelength2EventDataTag, out GALRILOR.TestPro.DatabaseManagement.Interfaces.OTDR.IOTDREventData eventTraceData2);
             ProbeInfo probeInfo = new ProbeInfo
             {
                 CalDate = adapterInformation.CalibrationDate,
@@ -83,7 +83,7 @@ namespace Twilight.Module.Core
             {
                 Label = testResult.Label,
                 Operator = testResult.Operator,
-                ResultType = testResult.ResultType,
+                ResultType = (ResultType)testResult.ResultType,
                 Project = testResult.SiteName,
                 TestTime = testResult.TestTime,
                 Profile = TestType.OTDR.ToString(),
@@ -92,8 +92,8 @@ namespace Twilight.Module.Core
             };
 
             // TestType is set only for OTDR adapters. Any other adapter leaves it at its default.
-            if (adapterInformation.AdapterID == GALRILOR.TestPro.DatabaseManagement.Enums.AdapterID.OTDR
-                || adapterInformation.AdapterID == GALRILOR.TestPro.DatabaseManagement.Enums.AdapterID.OTDR_MINI)
+            if (adapterInformation.AdapterID == GALRILOR.TestPro.DatabaseManagement.Enums.AdapterID.PROBE_OTDR_MM
+                || adapterInformation.AdapterID == GALRILOR.TestPro.DatabaseManagement.Enums.AdapterID.PROBE_OTDR_SM)
             {
                 testResult1.TestType = TestType.OTDR;
             }
@@ -148,11 +148,11 @@ namespace Twilight.Module.Core
                         };
 
                         eventData1.Add(eventData);
-                        if (otdrEventData1.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.StartFiber)
+                        if (otdrEventData1.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.StartOfFiber)
                         {
                             startPosition = eventData.Distance;
                         }
-                        if (otdrEventData1.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.EndFiber)
+                        if (otdrEventData1.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.EndOfFiber)
                         {
                             endPosition = eventData.Distance;
                         }
@@ -161,8 +161,8 @@ namespace Twilight.Module.Core
                         // StartFiber and EndFiber seen. A missing marker leaves its side at 0.
                         OTDRLength1 = OTDRLength = endPosition - startPosition;
 
-                        if (eventData.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.EndFiber ||
-                            eventData.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.StartFiber)
+                        if (eventData.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.EndOfFiber ||
+                            eventData.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.StartOfFiber)
                         {
                             // Start and end markers show no reflectance value.
                             eventData.ReflectionString = "-";
@@ -245,11 +245,11 @@ namespace Twilight.Module.Core
 
                         eventData2.Add(eventData);
 
-                        if (otdrEventData1.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.StartFiber)
+                        if (otdrEventData1.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.StartOfFiber)
                         {
                             startPosition = eventData.Distance;
                         }
-                        if (otdrEventData1.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.EndFiber)
+                        if (otdrEventData1.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.EndOfFiber)
                         {
                             endPosition = eventData.Distance;
                         }
@@ -258,8 +258,8 @@ namespace Twilight.Module.Core
                         // its value replaces the one from wavelength 1.
                         OTDRLength2 = OTDRLength = endPosition - startPosition;
 
-                        if (eventData.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.EndFiber ||
-                            eventData.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.StartFiber)
+                        if (eventData.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.EndOfFiber ||
+                            eventData.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.StartOfFiber)
                         {
                             eventData.ReflectionString = "-";
                         }

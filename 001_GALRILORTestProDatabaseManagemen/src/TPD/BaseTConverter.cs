@@ -68,7 +68,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
 
             // From Ver27 on, the stream holds an extra bool, which is read and discarded only to
             // advance, followed by the PoE standard. Older versions leave PoEStandard unset.
-            if (_version >= ResultVersion.Ver27) {
+            if (_version >= ResultVersion.V_0_2_7_0) {
                 serializer.GetBool();
                 limit.PoEStandard = (PoEStandard) serializer.GetInt();
             }

@@ -65,7 +65,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
             testResult.ICuTestResult.OverallResult = (ResultType)serializer.GetInt();
             serializer.GetInt(); //Peak Quiet Noise PSNEXT added in v3.5.X this values was pass fail
 
-            if ((int)_version >= (int)ResultVersion.v290)
+            if ((int)_version >= (int)ResultVersion.V_0_2_9_0)
             {
                 _testSettings.TestType = (CopperTestType)serializer.GetInt();
                 _testSettings.PairType = (PairType)serializer.GetInt();
@@ -220,11 +220,12 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
             }
 
             _testSettings.SweepFreq = sweepFrequency.ToArray();
+            _testSettings.TotalSweepPoints = totalSweepPoints;
 
             DeserializePlotLimit(serializer);
 
             //skipping extENDFlag as it is not being used.
-            if ((int)_version >= (int)ResultVersion.v300)
+            if ((int)_version >= (int)ResultVersion.V_0_3_0_0)
             {
                 serializer.GetBool(); //extEUDFlag;
             }    
@@ -301,8 +302,8 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
             bool copperWiringFlg = serializer.GetBool();
             serializer.GetInt(); // reserve
             _testSettings.WiringColor =
-                copperWiringFlg ? WiringColor.Yellow : WiringColor.White;
-            if ((int)_version >= (int)ResultVersion.v370)
+                copperWiringFlg ? WiringColor.T568A : WiringColor.T568B;
+            if ((int)_version >= (int)ResultVersion.V_0_3_7_0)
             {
                 _testSettings.WiringConstruction = (WiringConstruction)serializer.GetInt();
             }
@@ -429,7 +430,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
                 }
             }
 
-            if (isRemote)
+            if (!isRemote)
             {
                 result.LocalData = new float[noPairs][];
                 for (int i = 0; i < noPairs; i++)
@@ -490,7 +491,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
         {
             var rlSweepPoints = serializer.GetInt();
             var nextSweepPoints = 0;
-            if ((int)_version >= (int)ResultVersion.v290)
+            if ((int)_version >= (int)ResultVersion.V_0_2_9_0)
             {
                 nextSweepPoints = serializer.GetInt();
             }
@@ -510,12 +511,12 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
             DeserializeRFResult(ref _rlLocator, serializer);
             DeserializeRFResult(ref _nextLocator, serializer);
 
-            if ((int)_version >= (int)ResultVersion.v290)
+            if ((int)_version >= (int)ResultVersion.V_0_2_9_0)
             {
                 _shieldLocator.NoPairs = 3;
                 DeserializeRFResult(ref _shieldLocator, serializer);
             }
-            else if ((int)_version >= (int)ResultVersion.v200)
+            else if ((int)_version >= (int)ResultVersion.V_0_2_0_0)
             {
                 _shieldLocator.NoPairs = 1;
                 DeserializeRFResult(ref _shieldLocator, serializer);
@@ -824,7 +825,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
 
             wiremap.Result = (ResultType)serializer.GetInt();
 
-            if ((int)_version >= (int)ResultVersion.v290)
+            if ((int)_version >= (int)ResultVersion.V_0_2_9_0)
             {
                 wiremap.IsACShieldGood = serializer.GetInt() > 0;
                 wiremap.ACShieldLocalFaultDistance = serializer.GetFloat();

@@ -44,7 +44,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
             testResult.IFxTestResult.INetworkLimits = networkLimits;
 
             // Only records from TPD_250 on carry a reference block here.
-            if (_version >= ResultVersion.TPD_250)
+            if (_version >= ResultVersion.V_0_2_5_0)
             {
                 DeserializeFiberReference(in serializer, out IFxReference reference);
                 testResult.IFxTestResult.IFiberReference = reference;
@@ -83,14 +83,14 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
             serializer.GetBytes(4000);
 
             // From TPD_240 on, an int precedes the PoF double and is discarded.
-            if (_version >= ResultVersion.TPD_240)
+            if (_version >= ResultVersion.V_0_2_4_0)
             {
                 serializer.GetInt();
                 testResult.IFxTestResult.PoF = serializer.GetDouble();
             }
 
             // From TPD_350 on, the resistance and two wiremap ints follow, in that order.
-            if (_version >= ResultVersion.TPD_350)
+            if (_version >= ResultVersion.V_0_3_5_0)
             {
                 testResult.IFxTestResult.Resistance = serializer.GetDouble();
                 DeserializeWiremap(in serializer, out IFxWiremapResult wiremap);
@@ -177,7 +177,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
             };
 
             // The timestamp exists only from TPD_360 on and closes the reference block.
-            if (_version >= ResultVersion.TPD_360)
+            if (_version >= ResultVersion.V_0_3_6_0)
             {
                 fiberReference.Timestamp = serializer.GetDateTime();
             }
@@ -264,7 +264,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
 
                 // From TPD_230 on, the length limit is an int. Older records store a short, which
                 // caps it at 327.67.
-                if (_version >= ResultVersion.TPD_230)
+                if (_version >= ResultVersion.V_0_2_3_0)
                 {
                     networkLimit.LengthLimit = serializer.GetInt() * 0.01;
                 }
@@ -285,7 +285,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
 
             // From TPD_240 on, the limit starts with a name, standard and grade, and it ends with
             // the end-connector fields.
-            if (_version >= ResultVersion.TPD_240)
+            if (_version >= ResultVersion.V_0_2_4_0)
             {
                 fiberLimit.Name = serializer.GetString();
                 fiberLimit.Standard = serializer.GetString();
@@ -303,7 +303,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
             fiberLimit.ConnectorLoss = serializer.GetShort() * 0.01;
             fiberLimit.SpliceLoss = serializer.GetShort() * 0.01;
 
-            if (_version >= ResultVersion.TPD_240)
+            if (_version >= ResultVersion.V_0_2_4_0)
             {
                 fiberLimit.NoEndConnectors = serializer.GetShort();
                 fiberLimit.EndConnectorLoss = serializer.GetShort() * 0.01;
@@ -323,7 +323,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
                 RefractiveIdx2 = serializer.GetDouble()
             };
 
-            if (_version >= ResultVersion.TPD_290)
+            if (_version >= ResultVersion.V_0_2_9_0)
             {
                 // From TPD_290 on, two shorts follow the cable fields and are discarded.
                 serializer.GetShort();

@@ -69,14 +69,16 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
                 DeserializeDeviceInfo(serializer, out IDeviceInformation deviceInformation);
                 testResult.ILocalDevice = deviceInformation;
                 DeserializeDeviceInfo(serializer, out IDeviceInformation deviceInformation1);
-                testResult.ILocalDevice = deviceInformation1;
+                testResult.IRemoteDevice = deviceInformation1;
 
                 // The adapter layout depends on the version, so the version is passed through.
                 DeserializeAdapterInfo(version, serializer, out IAdapterInformation adapterInformation);
                 testResult.ILocalAdapter = adapterInformation;
                 DeserializeAdapterInfo(version, serializer, out IAdapterInformation adapterInformation1);
                 testResult.IRemoteAdapter = adapterInformation1;
-                _converters[testResult.TestType].Deserialize(version, serializer, ref testResult, onlySummary);
+                // A new set of converters for each file: CopperCertifierConverter keeps the objects
+                // it hands out in fields, so reusing it would change earlier results.
+                new TPDParser()._converters[testResult.TestType].Deserialize(version, serializer, ref testResult, onlySummary);
             }
 
             return TPDError.NoError;

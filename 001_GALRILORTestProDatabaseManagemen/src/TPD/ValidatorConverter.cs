@@ -3,10 +3,9 @@ using GALRILOR.TestPro.DatabaseManagement.Enums;
 using GALRILOR.TestPro.DatabaseManagement.Interfaces;
 using GALRILOR.TestPro.DatabaseManagement.Interfaces.Copper;
 using GALRILOR.TestPro.DatabaseManagement.Interfaces.Validator;
-using GALRILOR.TestPro.DatabaseManagement.TPD.Copper;
 using System.Collections.Generic;
 using ResultVersion = GALRILOR.TestPro.DatabaseManagement.Enums.ResultVersion;
-using TPDError = GALRILOR.TestPro.DatabaseManagement.DTOs.TPDError;
+using TPDError = GALRILOR.TestPro.DatabaseManagement.TPD.TPDError;
 
 namespace GALRILOR.TestPro.DatabaseManagement.TPD
 {
@@ -91,7 +90,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
                 };
             // Files from v270 on append a flag and the PoE standard. Older files end after the
             // 100M limit, and PoEStandard is not set.
-            if (_version >= ResultVersion.v270)
+            if (_version >= ResultVersion.V_0_2_7_0)
             {
                 // Read only to advance past the flag; its value is not stored.
                 serializer.GetBool();

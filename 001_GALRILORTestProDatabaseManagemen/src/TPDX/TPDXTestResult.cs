@@ -77,7 +77,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPDX
 
 			using (var fileStream = new FileStream(filename, FileMode.Create, FileAccess.Write))
 			{
-				stream.WriteTo(fileStream);
+				new MemoryStream(stream.ToArray()).WriteTo(fileStream);
 			}
 
 			return TPDXError.NoError;

@@ -2,7 +2,6 @@ using GALRILOR.TestPro.DatabaseManagement.Enums;
 using GALRILOR.TestPro.DatabaseManagement.Interfaces;
 using GALRILOR.TestPro.DatabaseManagement.Interfaces.Copper;
 using GALRILOR.TestPro.DatabaseManagement.TPDX;
-using GALRILOR.TestPro.DatabaseManagement.TPP.Interfaces;
 using GALRILOR.TestPro.DatabaseManagement.TPP.Models;
 using MoreLinq;
 using SQLite;
@@ -224,19 +223,19 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPP
                 TestResultSummary resultSummary = NewTestResultSummary(ref projects, rootHierarchy, testResult);
                 TPDXTestResult tpdxResult = new TPDXTestResult();
                 byte[] tpdx;
-                // Only copper results get blocks. Every other test type is saved from a
-                // TPDXTestResult with no blocks set.
+                // Every test type gets the information, device and adapter blocks; only copper
+                // results get result blocks.
+                tpdxResult.SetBlock(TPDXTag.TestResultInformationTag, testResult);
+                var localDev = testResult.ILocalDevice;
+                tpdxResult.SetBlock(TPDXTag.LocalDeviceInformationTag, localDev);
+                var remoteDev = testResult.IRemoteDevice;
+                tpdxResult.SetBlock(TPDXTag.RemoteDeviceInformationTag, remoteDev);
+                var localAdapter = testResult.ILocalAdapter;
+                tpdxResult.SetBlock(TPDXTag.LocalAdapterInformationTag, localAdapter);
+                var remoteAdapter = testResult.IRemoteAdapter;
+                tpdxResult.SetBlock(TPDXTag.RemoteAdapterInformationTag, remoteAdapter);
                 if (testResult.TestType == TestType.CopperCertifier)
                 {
-                    tpdxResult.SetBlock(TPDXTag.TestResultInformationTag, testResult);
-                    var localDev = testResult.ILocalDevice;
-                    tpdxResult.SetBlock(TPDXTag.LocalDeviceInformationTag, localDev);
-                    var remoteDev = testResult.ILocalDevice;
-                    tpdxResult.SetBlock(TPDXTag.RemoteDeviceInformationTag, remoteDev);
-                    var localAdapter = testResult.ILocalAdapter;
-                    tpdxResult.SetBlock(TPDXTag.LocalAdapterInformationTag, localAdapter);
-                    var remoteAdapter = testResult.ILocalAdapter;
-                    tpdxResult.SetBlock(TPDXTag.RemoteAdapterInformationTag, remoteAdapter);
                     var settings = testResult.ICuTestResult.ICopperTestSettings;
                     tpdxResult.SetBlock(TPDXTag.CopperTestSettingsTag, settings);
                     var cable = testResult.ICuTestResult.ICopperCable;
@@ -388,7 +387,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPP
 
         public TPPError MoveTestResultToHierarchy(int testResultId, int hierarchyId)
         {
-            TestResultSummary testResult = _db.Get<TestResultSummary>(testResultId);
+            TestResultSummary testResult = _db.Find<TestResultSummary>(testResultId);
             if (testResult == null)
             {
                 return TPPError.TestResultNotExist;
@@ -471,9 +470,28 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPP
             return this.GetFullTestResult(in testResultSummary, out testResults);
         }
 
+        public TPPError ReplaceTestResult(in int id, ref ITestResult testResults)
+        {
+            TestResultSummary old = _db.Find<TestResultSummary>(id);
+            if (old == null)
+            {
+                return TPPError.TestResultNotExist;
+            }
+            // The replacement is stored like a new result, then moved onto the old row, which
+            // keeps its id and its place in the hierarchy.
+            InsertTestResults(new List<ITestResult> { testResults });
+            TestResultSummary replacement = _db.Table<TestResultSummary>().OrderByDescending(t => t.Id).First();
+            _db.Delete(replacement);
+            replacement.Id = old.Id;
+            replacement.HierarchyId = old.HierarchyId;
+            _db.Update(replacement);
+            _tpdParser.Parse(replacement.TPDX, out testResults, false);
+            return TPPError.NoError;
+        }
+
         public TPPError RenameLabel(in int id, String name)
         {
-            TestResultSummary testResult = _db.Get<TestResultSummary>(id);
+            TestResultSummary testResult = _db.Find<TestResultSummary>(id);
             if (testResult == null)
             {
                 return TPPError.TestResultNotExist;
@@ -485,7 +503,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPP
 
         public TPPError RenameOperator(in int id, String name)
         {
-            TestResultSummary testResult = _db.Get<TestResultSummary>(id);
+            TestResultSummary testResult = _db.Find<TestResultSummary>(id);
             if (testResult == null)
             {
                 return TPPError.TestResultNotExist;

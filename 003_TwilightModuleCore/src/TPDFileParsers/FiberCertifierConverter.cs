@@ -2,19 +2,12 @@ using System.Collections.Generic;
 using System.Linq;
 using GALRILOR.TestPro.DatabaseManagement;
 using Prism.Events;
-using Prism.Logging;
 using Twilight.Infrastructure;
 using Twilight.Infrastructure.Models;
-using Twilight.Infrastructure.Prism.Events;
 using Twilight.Infrastructure.Services;
-using Twilight.Module.Core.Configuration;
-using Twilight.Module.Core.Fimi;
-using Twilight.Module.Core.FileManagement;
 using Twilight.Module.Core.Models;
 using Twilight.Module.Core.Models.Copper;
 using Twilight.Module.Core.Models.Fiber;
-using Twilight.Module.Core.Services;
-using Twilight.TPDXParser.ResultConverters;
 
 namespace Twilight.Module.Core.TPDFileParsers
 {

@@ -8,6 +8,7 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Security.Authentication;
 using System.Threading;
+using Twilight.Infrastructure.Services;
 
 namespace Twilight.Module.Core.TestPro
 {
@@ -25,7 +26,7 @@ namespace Twilight.Module.Core.TestPro
 
         public event EventHandler<EventArgs> Disconnected;
 
-        private readonly string IP = "192.168.7.2";
+        private readonly string IP;
         private readonly int PORT = 22;
 
         ConnectionInfo _connInfo;
@@ -37,8 +38,9 @@ namespace Twilight.Module.Core.TestPro
         #region IDisposable Support
         private bool disposedValue = false;
 
-        public Communicator()
+        public Communicator(IAppSettingService appSettingService)
         {
+            IP = appSettingService.TestProAddress;
             _connInfo = new ConnectionInfo(IP, PORT, "root", new PasswordAuthenticationMethod("root", "<password>"));
             _sshClient = new SshClient(_connInfo);
             _scpClient = new ScpClient(_connInfo);
@@ -134,7 +136,7 @@ namespace Twilight.Module.Core.TestPro
             {
                 output = cmd.Execute();
                 output = output + cmd.Error;
-                return cmd.ExitStatus;
+                return cmd.ExitStatus ?? -1;
             }
         }
 

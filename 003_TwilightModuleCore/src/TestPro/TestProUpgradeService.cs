@@ -8,6 +8,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using Twilight.Infrastructure.Services;
 
 namespace Twilight.Module.Core.TestPro
 {
@@ -19,7 +20,7 @@ namespace Twilight.Module.Core.TestPro
     {
         private readonly string UPGRADE_PACKAGE_FILE;
         private readonly string SHELL_FILE;
-        public const string TESTPRO_PACKAGE_URL = "https://helpcenter.vendor.example/hubfs/Software%20and%20Firmware%20Updates/Current%20Release/OSUpgrade.zip";
+        private readonly string TESTPRO_PACKAGE_URL;
 
         private readonly string BACKUP_FOLDER = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"TestDataPro\Backup");
         private readonly string TS_FOLDER = "/root/TSData";
@@ -32,8 +33,9 @@ namespace Twilight.Module.Core.TestPro
         public event EventHandler<EventArgs> DownloadCompleted;
         public event EventHandler<EventArgs> DownloadError;
 
-        public TestProUpgradeService(ICommunicator communicator)
+        public TestProUpgradeService(ICommunicator communicator, IAppSettingService appSettingService)
         {
+            TESTPRO_PACKAGE_URL = appSettingService.TestProPackageUrl;
             // The package is always written to this one fixed path, so each download overwrites
             // the previous one.
             UPGRADE_PACKAGE_FILE = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"TestDataPro\OSUpgrade.zip");

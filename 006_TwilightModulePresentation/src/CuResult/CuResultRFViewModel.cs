@@ -144,11 +144,11 @@ namespace Twilight.Module.Presentation.CuResult
                 }
             }
 
-            // For result versions 290 and later, remote curves are shown only for Cat6 tests; for
+            // For result versions 290 and later, remote curves are shown only for DualEnded tests; for
             // older results they are shown unless the test ran with the SingleEnded option. This
             // one flag gates every remote series and remote worst-margin row below, and also the
             // remote shield-locator curve.
-            var viewRemoteResult = (rfResult.CuTestResult.TestResult.Version >= 290) ? rfResult.CuTestResult.TestType == CopperTestType.Cat6 : !rfResult.CuTestResult.TestOptions.HasFlag(CopperTestOptions.SingleEnded);
+            var viewRemoteResult = (rfResult.CuTestResult.TestResult.Version >= 290) ? rfResult.CuTestResult.TestType == CopperTestType.DualEnded : !rfResult.CuTestResult.TestOptions.HasFlag(CopperTestOptions.SingleEnded);
             switch (rfResult.RFType)
             {
                 case RFType.IL:
@@ -167,10 +167,10 @@ namespace Twilight.Module.Presentation.CuResult
                         // For IL, invalid pairs are removed from the local curves and also from
                         // both worst-margin dictionaries, so no row appears for a pair that is not
                         // drawn.
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair12)) { localPair.Remove(PairWise.Pair12); ilLocalWorstMarginPair.Remove(PairWise.Pair12); worstValueMarginPair.Remove(PairWise.Pair12); }
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair36)) { localPair.Remove(PairWise.Pair36); ilLocalWorstMarginPair.Remove(PairWise.Pair36); worstValueMarginPair.Remove(PairWise.Pair36); }
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair45)) { localPair.Remove(PairWise.Pair45); ilLocalWorstMarginPair.Remove(PairWise.Pair45); worstValueMarginPair.Remove(PairWise.Pair45); }
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair78)) { localPair.Remove(PairWise.Pair78); ilLocalWorstMarginPair.Remove(PairWise.Pair78); worstValueMarginPair.Remove(PairWise.Pair78); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_12)) { localPair.Remove(PairWise.PAIR_12); ilLocalWorstMarginPair.Remove(PairWise.PAIR_12); worstValueMarginPair.Remove(PairWise.PAIR_12); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_36)) { localPair.Remove(PairWise.PAIR_36); ilLocalWorstMarginPair.Remove(PairWise.PAIR_36); worstValueMarginPair.Remove(PairWise.PAIR_36); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_45)) { localPair.Remove(PairWise.PAIR_45); ilLocalWorstMarginPair.Remove(PairWise.PAIR_45); worstValueMarginPair.Remove(PairWise.PAIR_45); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_78)) { localPair.Remove(PairWise.PAIR_78); ilLocalWorstMarginPair.Remove(PairWise.PAIR_78); worstValueMarginPair.Remove(PairWise.PAIR_78); }
 
                         // IL plots and lists only local curves, even when remote results would
                         // otherwise be shown.
@@ -200,7 +200,7 @@ namespace Twilight.Module.Presentation.CuResult
                     }
                 case RFType.RL:
                 case RFType.TCL:
-                case RFType.TCTL:
+                case RFType.ELTCTL:
                     {
                         var localPair = rfResult.GetPairsData<PairWise>(false, 4);
                         var remotePair = rfResult.GetPairsData<PairWise>(true, 4);
@@ -208,10 +208,10 @@ namespace Twilight.Module.Presentation.CuResult
                         var rlRemoteWorstMarginPair = rfResult.GetWorstMarginData<PairWise>(true, 4);
                         var pairDescriptionConv = new EnumDescriptionTypeConverter<PairWise>();
 
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair12)) { localPair.Remove(PairWise.Pair12); }
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair36)) { localPair.Remove(PairWise.Pair36); }
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair45)) { localPair.Remove(PairWise.Pair45); }
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair78)) { localPair.Remove(PairWise.Pair78); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_12)) { localPair.Remove(PairWise.PAIR_12); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_36)) { localPair.Remove(PairWise.PAIR_36); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_45)) { localPair.Remove(PairWise.PAIR_45); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_78)) { localPair.Remove(PairWise.PAIR_78); }
 
                         // Only localPair is filtered by the validity flags, so its keys also
                         // decide which remote curves appear. remotePair is indexed with the same
@@ -265,10 +265,10 @@ namespace Twilight.Module.Presentation.CuResult
 
                         // Power-sum curves are dropped for a pair when its own flag is clear, and
                         // also for every pair when no pair combination is valid at all.
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair12) || rfResult.CuTestResult.PairComboValid == PairComboFlag.None) { localPair.Remove(PairWise.Pair12); }
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair36) || rfResult.CuTestResult.PairComboValid == PairComboFlag.None) { localPair.Remove(PairWise.Pair36); }
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair45) || rfResult.CuTestResult.PairComboValid == PairComboFlag.None) { localPair.Remove(PairWise.Pair45); }
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair78) || rfResult.CuTestResult.PairComboValid == PairComboFlag.None) { localPair.Remove(PairWise.Pair78); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_12) || rfResult.CuTestResult.PairComboValid == 0) { localPair.Remove(PairWise.PAIR_12); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_36) || rfResult.CuTestResult.PairComboValid == 0) { localPair.Remove(PairWise.PAIR_36); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_45) || rfResult.CuTestResult.PairComboValid == 0) { localPair.Remove(PairWise.PAIR_45); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_78) || rfResult.CuTestResult.PairComboValid == 0) { localPair.Remove(PairWise.PAIR_78); }
 
                         foreach (var key in localPair.Keys)
                         {
@@ -318,12 +318,12 @@ namespace Twilight.Module.Presentation.CuResult
                         var remoteWorstMarginPair = rfResult.GetWorstMarginData<PairCombo>(true, 6);
                         var pairDescriptionConv = new EnumDescriptionTypeConverter<PairCombo>();
 
-                        if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.Pair13to26)) { localPair.Remove(PairCombo.Pair13to26); }
-                        if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.Pair16to23)) { localPair.Remove(PairCombo.Pair16to23); }
-                        if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.Pair36to45)) { localPair.Remove(PairCombo.Pair36to45); }
-                        if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.Pair34to56)) { localPair.Remove(PairCombo.Pair34to56); }
-                        if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.Pair46to35)) { localPair.Remove(PairCombo.Pair46to35); }
-                        if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.Pair36to78)) { localPair.Remove(PairCombo.Pair36to78); }
+                        if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_1236)) { localPair.Remove(PairCombo.PAIR_1236); }
+                        if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_1245)) { localPair.Remove(PairCombo.PAIR_1245); }
+                        if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_1278)) { localPair.Remove(PairCombo.PAIR_1278); }
+                        if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_3645)) { localPair.Remove(PairCombo.PAIR_3645); }
+                        if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_3678)) { localPair.Remove(PairCombo.PAIR_3678); }
+                        if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_4578)) { localPair.Remove(PairCombo.PAIR_4578); }
 
                         foreach (var key in localPair.Keys)
                         {
@@ -371,18 +371,18 @@ namespace Twilight.Module.Presentation.CuResult
                         var remoteWorstMarginPair = rfResult.GetWorstMarginData<PairComboACRF>(true, 12);
                         var pairDescriptionConv = new EnumDescriptionTypeConverter<PairComboACRF>();
 
-                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.Pair13to26)) { localPair.Remove(PairComboACRF.Pair13to26); }
-                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.Pair16to23)) { localPair.Remove(PairComboACRF.Pair16to23); }
-                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.Pair36to45)) { localPair.Remove(PairComboACRF.Pair36to45); }
-                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.Pair34to56)) { localPair.Remove(PairComboACRF.Pair34to56); }
-                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.Pair46to35)) { localPair.Remove(PairComboACRF.Pair46to35); }
-                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.Pair36to78)) { localPair.Remove(PairComboACRF.Pair36to78); }
-                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.Pair45to36)) { localPair.Remove(PairComboACRF.Pair45to36); }
-                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.Pair16to34)) { localPair.Remove(PairComboACRF.Pair16to34); }
-                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.Pair64to35)) { localPair.Remove(PairComboACRF.Pair64to35); }
-                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.Pair16to56)) { localPair.Remove(PairComboACRF.Pair16to56); }
-                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.Pair64to53)) { localPair.Remove(PairComboACRF.Pair64to53); }
-                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.Pair78to36)) { localPair.Remove(PairComboACRF.Pair78to36); }
+                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_1236)) { localPair.Remove(PairComboACRF.PAIR_1236); }
+                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_1245)) { localPair.Remove(PairComboACRF.PAIR_1245); }
+                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_1278)) { localPair.Remove(PairComboACRF.PAIR_1278); }
+                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_3612)) { localPair.Remove(PairComboACRF.PAIR_3612); }
+                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_3645)) { localPair.Remove(PairComboACRF.PAIR_3645); }
+                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_3678)) { localPair.Remove(PairComboACRF.PAIR_3678); }
+                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_4512)) { localPair.Remove(PairComboACRF.PAIR_4512); }
+                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_4536)) { localPair.Remove(PairComboACRF.PAIR_4536); }
+                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_4578)) { localPair.Remove(PairComboACRF.PAIR_4578); }
+                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_7812)) { localPair.Remove(PairComboACRF.PAIR_7812); }
+                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_7836)) { localPair.Remove(PairComboACRF.PAIR_7836); }
+                        if (!rfResult.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_7845)) { localPair.Remove(PairComboACRF.PAIR_7845); }
 
                         foreach (var key in localPair.Keys)
                         {
@@ -429,10 +429,10 @@ namespace Twilight.Module.Presentation.CuResult
                             var localPair = rfResult.GetPairsData<PairWise>(false, 4);
                             var pairDescriptionConv = new EnumDescriptionTypeConverter<PairWise>();
 
-                            if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair12)) { localPair.Remove(PairWise.Pair12); }
-                            if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair36)) { localPair.Remove(PairWise.Pair36); }
-                            if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair45)) { localPair.Remove(PairWise.Pair45); }
-                            if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair78)) { localPair.Remove(PairWise.Pair78); }
+                            if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_12)) { localPair.Remove(PairWise.PAIR_12); }
+                            if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_36)) { localPair.Remove(PairWise.PAIR_36); }
+                            if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_45)) { localPair.Remove(PairWise.PAIR_45); }
+                            if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_78)) { localPair.Remove(PairWise.PAIR_78); }
 
                             // Distance values arrive in metres, matching the "(m)" axis title.
                             // They are converted before the series are built, because AddSeries
@@ -462,12 +462,12 @@ namespace Twilight.Module.Presentation.CuResult
                             var localPair = rfResult.GetPairsData<PairCombo>(false, 6);
                             var pairDescriptionConv = new EnumDescriptionTypeConverter<PairCombo>();
 
-                            if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.Pair13to26)) { localPair.Remove(PairCombo.Pair13to26); }
-                            if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.Pair16to23)) { localPair.Remove(PairCombo.Pair16to23); }
-                            if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.Pair36to45)) { localPair.Remove(PairCombo.Pair36to45); }
-                            if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.Pair34to56)) { localPair.Remove(PairCombo.Pair34to56); }
-                            if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.Pair46to35)) { localPair.Remove(PairCombo.Pair46to35); }
-                            if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.Pair36to78)) { localPair.Remove(PairCombo.Pair36to78); }
+                            if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_1236)) { localPair.Remove(PairCombo.PAIR_1236); }
+                            if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_1245)) { localPair.Remove(PairCombo.PAIR_1245); }
+                            if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_1278)) { localPair.Remove(PairCombo.PAIR_1278); }
+                            if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_3645)) { localPair.Remove(PairCombo.PAIR_3645); }
+                            if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_3678)) { localPair.Remove(PairCombo.PAIR_3678); }
+                            if (!rfResult.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_4578)) { localPair.Remove(PairCombo.PAIR_4578); }
 
                             if (_appSettings.IsLengthFeet)
                             {
@@ -518,9 +518,9 @@ namespace Twilight.Module.Presentation.CuResult
 
                                     foreach (var key in remotePair.Keys)
                                     {
-                                        // Every remote shield curve is labelled with the Pair3_6
+                                        // Every remote shield curve is labelled with the PAIR_Remote_Step
                                         // description, whatever its key.
-                                        RenderableSeries.Add(AddSeries(pairDescriptionConv.GetDescription(ShieldLocatorPair.Pair3_6), remotePair[key], _colorGenerator.GetNextColor()));
+                                        RenderableSeries.Add(AddSeries(pairDescriptionConv.GetDescription(ShieldLocatorPair.PAIR_Remote_Step), remotePair[key], _colorGenerator.GetNextColor()));
                                     }
                                 }
                             }
@@ -556,10 +556,10 @@ namespace Twilight.Module.Presentation.CuResult
                         var remotePair = rfResult.GetPairsData<PairWise>(true, 4);
                         var pairDescriptionConv = new EnumDescriptionTypeConverter<PairWise>();
 
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair12)) { localPair.Remove(PairWise.Pair12); }
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair36)) { localPair.Remove(PairWise.Pair36); }
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair45)) { localPair.Remove(PairWise.Pair45); }
-                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.Pair78)) { localPair.Remove(PairWise.Pair78); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_12)) { localPair.Remove(PairWise.PAIR_12); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_36)) { localPair.Remove(PairWise.PAIR_36); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_45)) { localPair.Remove(PairWise.PAIR_45); }
+                        if (!rfResult.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_78)) { localPair.Remove(PairWise.PAIR_78); }
 
                         foreach (var key in localPair.Keys)
                         {
@@ -578,7 +578,7 @@ namespace Twilight.Module.Presentation.CuResult
                 case RFType.ACRF:
                 case RFType.PSACRF:
                 case RFType.TCL:
-                case RFType.TCTL:
+                case RFType.ELTCTL:
                     {
                         RenderableSeries.Add(AddSeries(Resources.Limit, rfResult.GetLimitData(), Colors.Red));
                         break;
@@ -689,7 +689,7 @@ namespace Twilight.Module.Presentation.CuResult
                     return Resources.PSACRN;
                 case RFType.TCL:
                     return Resources.TCL;
-                case RFType.TCTL:
+                case RFType.ELTCTL:
                     // This branch reads _rfResult rather than the argument, so SetPlotResult must
                     // store the result before it asks for the plot name.
                     if (_rfResult.CuTestResult.IsELTCTL)
@@ -730,7 +730,7 @@ namespace Twilight.Module.Presentation.CuResult
                 case RFType.PSACRF:
                 case RFType.PSACRN:
                 case RFType.TCL:
-                case RFType.TCTL:
+                case RFType.ELTCTL:
                     XTitle = Resources.Frequency + " (MHz)";
                     YTitle = Resources.Magnitude + " (dB)";
                     break;

@@ -7,7 +7,7 @@ using Prism.Mvvm;
 using Prism.Regions;
 using System.Windows;
 using Twilight.Infrastructure.Models;
-using Twilight.Control.WiremapPresenter;
+using static Twilight.Control.WiremapPresenter;
 using Twilight.Module.Core.Models;
 using System.Windows.Media;
 using System.Windows.Media.Media3D;
@@ -44,10 +44,10 @@ namespace Twilight.Module.Presentation.CuResult
             // Maps each result pair type one-to-one onto the wiremap control's draw type.
             _pairTypeToDrawType = new Dictionary<PairType, DrawWireType>
             {
-                [PairType.LowPair] = DrawWireType.LowPair,
-                [PairType.LowMidPair] = DrawWireType.LowMidPair,
-                [PairType.HighMidPair] = DrawWireType.HighMidPair,
-                [PairType.HighPair] = DrawWireType.HighPair,
+                [PairType.Copper4Pairs] = DrawWireType.Copper4Pairs,
+                [PairType.Copper2Pairs] = DrawWireType.Copper2Pairs,
+                [PairType.Copper1Pair] = DrawWireType.Copper1Pair,
+                [PairType.COAXWire] = DrawWireType.COAX,
             };
         }
 
@@ -324,28 +324,28 @@ namespace Twilight.Module.Presentation.CuResult
                 }
 
                 // Ignore data which we don't have data for
-                if (item.RFType == RFType.IL && CuTestResult.TestType == CopperTestType.Enhanced)
+                if (item.RFType == RFType.IL && CuTestResult.TestType == CopperTestType.SingleEnded)
                 {
-                    // Enhanced tests get no IL summary row, but the IL chart is still built below
+                    // SingleEnded tests get no IL summary row, but the IL chart is still built below
                     // if an IL result exists.
                     continue;
                 }
                 else if ((item.RFType == RFType.NEXT || item.RFType == RFType.PSNEXT || item.RFType == RFType.PSACRN || item.RFType == RFType.ACRN)
-                    && CuTestResult.PairComboValid == PairComboFlag.Nothing)
+                    && CuTestResult.PairComboValid == 0)
                 {
                     // Without any valid pair combination there is nothing to rank for NEXT,
                     // PSNEXT, ACRN or PSACRN.
                     continue;
                 }
-                else if ((item.RFType == RFType.ACRF || item.RFType == RFType.PSACRF) && CuTestResult.PairComboACRFValid == PairComboACRFFlag.Nothing) 
+                else if ((item.RFType == RFType.ACRF || item.RFType == RFType.PSACRF) && CuTestResult.PairComboACRFValid == 0) 
                 {
                     // ACRF and PSACRF have their own validity flags, separate from PairComboValid.
                     continue;
                 }
                 else if ((item.RFType == RFType.ELTCTL || item.RFType == RFType.TCL)
-                    && (CuTestResult.PairType == PairType.HighPair || CuTestResult.TestType == CopperTestType.Compliance))
+                    && (CuTestResult.PairType == PairType.COAXWire || CuTestResult.TestType == CopperTestType.SingleEndedTerminated))
                 {
-                    // TCL and ELTCTL rows are left out for HighPair cables and for Compliance
+                    // TCL and ELTCTL rows are left out for COAXWire cables and for SingleEndedTerminated
                     // tests.
                     continue;
                 }
@@ -423,19 +423,19 @@ namespace Twilight.Module.Presentation.CuResult
             // Only pairs flagged in PairWiseValid get a row, always in the order 12, 36, 45, 78.
             // With no flags set, the collection stays empty. The delay, skew and resistance tables
             // below use the same filter.
-            if((CuTestResult.PairWiseValid & PairWiseFlag.P12) == PairWiseFlag.P12)
+            if((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_12) == PairWiseFlag.PAIR_12)
             {
                 LengthResult.Add(r12);
             }
-            if ((CuTestResult.PairWiseValid & PairWiseFlag.P36) == PairWiseFlag.P36)
+            if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_36) == PairWiseFlag.PAIR_36)
             {
                 LengthResult.Add(r36);
             }
-            if ((CuTestResult.PairWiseValid & PairWiseFlag.P45) == PairWiseFlag.P45)
+            if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_45) == PairWiseFlag.PAIR_45)
             {
                 LengthResult.Add(r45);
             }
-            if ((CuTestResult.PairWiseValid & PairWiseFlag.P78) == PairWiseFlag.P78)
+            if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_78) == PairWiseFlag.PAIR_78)
             {
                 LengthResult.Add(r78);
             }
@@ -486,19 +486,19 @@ namespace Twilight.Module.Presentation.CuResult
             r78.Result = CuTestResult.DelayResult.ResultData78;
 
             DelayResult = new ObservableCollection<CuPairResult>();
-            if ((CuTestResult.PairWiseValid & PairWiseFlag.P12) == PairWiseFlag.P12)
+            if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_12) == PairWiseFlag.PAIR_12)
             {
                 DelayResult.Add(r12);
             }
-            if ((CuTestResult.PairWiseValid & PairWiseFlag.P36) == PairWiseFlag.P36)
+            if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_36) == PairWiseFlag.PAIR_36)
             {
                 DelayResult.Add(r36);
             }
-            if ((CuTestResult.PairWiseValid & PairWiseFlag.P45) == PairWiseFlag.P45)
+            if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_45) == PairWiseFlag.PAIR_45)
             {
                 DelayResult.Add(r45);
             }
-            if ((CuTestResult.PairWiseValid & PairWiseFlag.P78) == PairWiseFlag.P78)
+            if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_78) == PairWiseFlag.PAIR_78)
             {
                 DelayResult.Add(r78);
             }
@@ -546,19 +546,19 @@ namespace Twilight.Module.Presentation.CuResult
             r78.Result = CuTestResult.DelayResult.ResultDelaySkew78;
 
             DelaySkewResult = new ObservableCollection<CuPairResult>();
-            if ((CuTestResult.PairWiseValid & PairWiseFlag.P12) == PairWiseFlag.P12)
+            if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_12) == PairWiseFlag.PAIR_12)
             {
                 DelaySkewResult.Add(r12);
             }
-            if ((CuTestResult.PairWiseValid & PairWiseFlag.P36) == PairWiseFlag.P36)
+            if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_36) == PairWiseFlag.PAIR_36)
             {
                 DelaySkewResult.Add(r36);
             }
-            if ((CuTestResult.PairWiseValid & PairWiseFlag.P45) == PairWiseFlag.P45)
+            if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_45) == PairWiseFlag.PAIR_45)
             {
                 DelaySkewResult.Add(r45);
             }
-            if ((CuTestResult.PairWiseValid & PairWiseFlag.P78) == PairWiseFlag.P78)
+            if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_78) == PairWiseFlag.PAIR_78)
             {
                 DelaySkewResult.Add(r78);
             }
@@ -598,29 +598,29 @@ namespace Twilight.Module.Presentation.CuResult
             ValidatePairResult(r12, r36, r45, r78);
 
             LoopResistanceResult = new ObservableCollection<CuPairResult>();
-            if ((CuTestResult.PairWiseValid & PairWiseFlag.P12) == PairWiseFlag.P12)
+            if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_12) == PairWiseFlag.PAIR_12)
             {
                 LoopResistanceResult.Add(r12);
             }
-            if ((CuTestResult.PairWiseValid & PairWiseFlag.P36) == PairWiseFlag.P36)
+            if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_36) == PairWiseFlag.PAIR_36)
             {
                 LoopResistanceResult.Add(r36);
             }
-            if ((CuTestResult.PairWiseValid & PairWiseFlag.P45) == PairWiseFlag.P45)
+            if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_45) == PairWiseFlag.PAIR_45)
             {
                 LoopResistanceResult.Add(r45);
             }
-            if ((CuTestResult.PairWiseValid & PairWiseFlag.P78) == PairWiseFlag.P78)
+            if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_78) == PairWiseFlag.PAIR_78)
             {
                 LoopResistanceResult.Add(r78);
             }
 
             ResistanceResult = CuTestResult.DCResistanceResult.Result;
 
-            // Per-pair unbalance rows are built only outside Compliance tests, and only when some
+            // Per-pair unbalance rows are built only outside SingleEndedTerminated tests, and only when some
             // pair combination is valid. Otherwise UnbalanceDCResistanceResult is not assigned in
             // this call, so on a fresh instance it stays null.
-            if (CuTestResult.TestType != CopperTestType.Compliance && CuTestResult.PairComboValid != PairComboFlag.Nothing)
+            if (CuTestResult.TestType != CopperTestType.SingleEndedTerminated && CuTestResult.PairComboValid != 0)
             {
                 r12 = new CuPairResult
                 {
@@ -657,19 +657,19 @@ namespace Twilight.Module.Presentation.CuResult
                 ValidatePairResult(r12, r36, r45, r78);
 
                 UnbalanceDCResistanceResult = new ObservableCollection<CuPairResult>();
-                if ((CuTestResult.PairWiseValid & PairWiseFlag.P12) == PairWiseFlag.P12)
+                if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_12) == PairWiseFlag.PAIR_12)
                 {
                     UnbalanceDCResistanceResult.Add(r12);
                 }
-                if ((CuTestResult.PairWiseValid & PairWiseFlag.P36) == PairWiseFlag.P36)
+                if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_36) == PairWiseFlag.PAIR_36)
                 {
                     UnbalanceDCResistanceResult.Add(r36);
                 }
-                if ((CuTestResult.PairWiseValid & PairWiseFlag.P45) == PairWiseFlag.P45)
+                if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_45) == PairWiseFlag.PAIR_45)
                 {
                     UnbalanceDCResistanceResult.Add(r45);
                 }
-                if ((CuTestResult.PairWiseValid & PairWiseFlag.P78) == PairWiseFlag.P78)
+                if ((CuTestResult.PairWiseValid & PairWiseFlag.PAIR_78) == PairWiseFlag.PAIR_78)
                 {
                     UnbalanceDCResistanceResult.Add(r78);
                 }
@@ -677,7 +677,7 @@ namespace Twilight.Module.Presentation.CuResult
             
             // Pair-to-pair unbalance rows are built for every test type, and all six share
             // LimitUBP2P. Each row is shown only if its combination flag is set in PairComboValid;
-            // for example, P3_6_1_2 controls the 12-36 row.
+            // for example, PAIR_1236 controls the 12-36 row.
             var r12v36 = new CuPairResult
             {
                 Name = "12-36",
@@ -729,27 +729,27 @@ namespace Twilight.Module.Presentation.CuResult
             ValidatePairResult(r12v36, r12v45, r12v78, r36v45, r36v78, r45v78);
 
             UnbalanceP2PDCResistanceResult = new ObservableCollection<CuPairResult>();
-            if ((CuTestResult.PairComboValid & PairComboFlag.P3_6_1_2) == PairComboFlag.P3_6_1_2)
+            if ((CuTestResult.PairComboValid & PairComboFlag.PAIR_1236) == PairComboFlag.PAIR_1236)
             {
                 UnbalanceP2PDCResistanceResult.Add(r12v36);
             }
-            if ((CuTestResult.PairComboValid & PairComboFlag.P4_5_1_2) == PairComboFlag.P4_5_1_2)
+            if ((CuTestResult.PairComboValid & PairComboFlag.PAIR_1245) == PairComboFlag.PAIR_1245)
             {
                 UnbalanceP2PDCResistanceResult.Add(r12v45);
             }
-            if ((CuTestResult.PairComboValid & PairComboFlag.P7_8_1_2) == PairComboFlag.P7_8_1_2)
+            if ((CuTestResult.PairComboValid & PairComboFlag.PAIR_1278) == PairComboFlag.PAIR_1278)
             {
                 UnbalanceP2PDCResistanceResult.Add(r12v78);
             }
-            if ((CuTestResult.PairComboValid & PairComboFlag.P4_5_3_6) == PairComboFlag.P4_5_3_6)
+            if ((CuTestResult.PairComboValid & PairComboFlag.PAIR_3645) == PairComboFlag.PAIR_3645)
             {
                 UnbalanceP2PDCResistanceResult.Add(r36v45);
             }
-            if ((CuTestResult.PairComboValid & PairComboFlag.P7_8_3_6) == PairComboFlag.P7_8_3_6)
+            if ((CuTestResult.PairComboValid & PairComboFlag.PAIR_3678) == PairComboFlag.PAIR_3678)
             {
                 UnbalanceP2PDCResistanceResult.Add(r36v78);
             }
-            if ((CuTestResult.PairComboValid & PairComboFlag.P7_8_4_5) == PairComboFlag.P7_8_4_5)
+            if ((CuTestResult.PairComboValid & PairComboFlag.PAIR_4578) == PairComboFlag.PAIR_4578)
             {
                 UnbalanceP2PDCResistanceResult.Add(r45v78);
             }

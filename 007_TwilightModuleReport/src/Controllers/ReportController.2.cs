@@ -9,8 +9,8 @@ using Twilight.Infrastructure.Events;
 using Unity;
 using Twilight.Module.Report.Documents;
 using System;
-using PdfSharp.Pdf.IO;
-using PdfSharp.Pdf;
+using PdfSharpCore.Pdf.IO;
+using PdfSharpCore.Pdf;
 using System.Linq;
 using Twilight.Infrastructure.Models;
 using Twilight.Infrastructure.Extensions;
@@ -90,19 +90,19 @@ namespace Twilight.Module.Report.Controllers
 
                 // PdfSharp will not save a document with no pages, so a blank placeholder page is
                 // added and then removed before the final save.
-                PdfSharp.Pdf.PdfDocument outPdf = new PdfSharp.Pdf.PdfDocument();
+                PdfSharpCore.Pdf.PdfDocument outPdf = new PdfSharpCore.Pdf.PdfDocument();
                 outPdf.AddPage();
                 outPdf.Save(saveArgs.Destination);
                 // Reopening from disk in Modify mode sets FullPath to Destination, which the final
                 // save relies on.
-                outPdf = PdfSharp.Pdf.IO.PdfReader.Open(saveArgs.Destination, PdfDocumentOpenMode.Modify);
+                outPdf = PdfSharpCore.Pdf.IO.PdfReader.Open(saveArgs.Destination, PdfDocumentOpenMode.Modify);
 
                 var summary = _container.Resolve<SummaryReport>();
                 summary.TestResults = saveArgs.Content;
                 pdfReport.InsertPage(summary);
                 pdfReport.GenerateAndSave(filename);
                 // Pages can only be copied into another document from one opened in Import mode.
-                PdfDocument input = PdfSharp.Pdf.IO.PdfReader.Open(filename, PdfDocumentOpenMode.Import);
+                PdfDocument input = PdfSharpCore.Pdf.IO.PdfReader.Open(filename, PdfDocumentOpenMode.Import);
                 CopyPages(input, outPdf);
                 input.Close();
                 input.Dispose();
@@ -148,7 +148,7 @@ namespace Twilight.Module.Report.Controllers
                 {
                     // Only CU results produce a file, named by UUID. Every result still advances
                     // progress.
-                    if(result.TestType == Core.Models.TestType.CU)
+                    if(result.TestType == Core.Models.TestType.CopperCertifier)
                     { 
                         var CSVReport = _container.Resolve<ICSVReportService>();
                         var filename = Path.Combine(saveArgs.Destination, $"{result.UUID}.csv");
@@ -175,7 +175,7 @@ namespace Twilight.Module.Report.Controllers
                 var progress = 1;
                 foreach (var result in saveArgs.Content)
                 {
-                    if (result.TestType == Core.Models.TestType.CU)
+                    if (result.TestType == Core.Models.TestType.CopperCertifier)
                     {
                         var CSVReport = _container.Resolve<ICSVReportService>();
                         var filename = Path.Combine(saveArgs.Destination, $"{result.UUID}.csv");
@@ -209,7 +209,7 @@ namespace Twilight.Module.Report.Controllers
                 // advances only for those two types.
                 foreach (var result in saveArgs.Content)
                 {
-                    if (result.TestType == Core.Models.TestType.CU)
+                    if (result.TestType == Core.Models.TestType.CopperCertifier)
                     {
                         var csvReport = _container.Resolve<CuSummaryCSVReport>();
                         csvReport.TestResult = result;
@@ -220,7 +220,7 @@ namespace Twilight.Module.Report.Controllers
 
                 foreach (var result in saveArgs.Content)
                 {
-                    if (result.TestType == Core.Models.TestType.FX)
+                    if (result.TestType == Core.Models.TestType.FiberCertifier)
                     {
                         var csvReport = _container.Resolve<FxSummaryCSVReport>();
                         csvReport.TestResult = result;
@@ -277,27 +277,27 @@ namespace Twilight.Module.Report.Controllers
             {
                 switch (result.TestType)
                 {
-                    case TestType.AQ:
+                    case TestType.NBaseT:
                         var aqReport = _container.Resolve<AQReport>();
                         aqReport.TestResult = result;
                         pdfReport.InsertPage(aqReport);
                         break;
-                    case TestType.MV:
+                    case TestType.BaseT:
                         var mvReport = _container.Resolve<MVReport>();
                         mvReport.TestResult = result;
                         pdfReport.InsertPage(mvReport);
                         break;
-                    case TestType.CU:
+                    case TestType.CopperCertifier:
                         var cuReport = _container.Resolve<CuReport>();
                         cuReport.TestResult = result;
                         pdfReport.InsertPage(cuReport);
                         break;
-                    case TestType.FX:
+                    case TestType.FiberCertifier:
                         var fxReport = _container.Resolve<FxReport>();
                         fxReport.TestResult = result;
                         pdfReport.InsertPage(fxReport);
                         break;
-                    case TestType.NW:
+                    case TestType.NetworkTestCertifier:
                         var nwReport = _container.Resolve<NWReport>();
                         nwReport.TestResult = result;
                         pdfReport.InsertPage(nwReport);
@@ -324,27 +324,27 @@ namespace Twilight.Module.Report.Controllers
             {
                 switch (result.TestType)
                 {
-                    case TestType.AQ:
+                    case TestType.NBaseT:
                         var aqReport = _container.Resolve<AQReport>();
                         aqReport.TestResult = result;
                         pdfReport.InsertPage(aqReport);
                         break;
-                    case TestType.MV:
+                    case TestType.BaseT:
                         var mvReport = _container.Resolve<MVReport>();
                         mvReport.TestResult = result;
                         pdfReport.InsertPage(mvReport);
                         break;
-                    case TestType.CU:
+                    case TestType.CopperCertifier:
                         var cuReport = _container.Resolve<CuReport>();
                         cuReport.TestResult = result;
                         pdfReport.InsertPage(cuReport);
                         break;
-                    case TestType.FX:
+                    case TestType.FiberCertifier:
                         var fxReport = _container.Resolve<FxReport>();
                         fxReport.TestResult = result;
                         pdfReport.InsertPage(fxReport);
                         break;
-                    case TestType.NW:
+                    case TestType.NetworkTestCertifier:
                         var nwReport = _container.Resolve<NWReport>();
                         nwReport.TestResult = result;
                         pdfReport.InsertPage(nwReport);
@@ -366,27 +366,27 @@ namespace Twilight.Module.Report.Controllers
         {
             switch (testResult.TestType)
             {
-                case TestType.AQ:
+                case TestType.NBaseT:
                     var aqReport = _container.Resolve<AQReport>();
                     aqReport.TestResult = testResult;
                     pdfReport.InsertPage(aqReport);
                     break;
-                case TestType.MV:
+                case TestType.BaseT:
                     var mvReport = _container.Resolve<MVReport>();
                     mvReport.TestResult = testResult;
                     pdfReport.InsertPage(mvReport);
                     break;
-                case TestType.CU:
+                case TestType.CopperCertifier:
                     var cuReport = _container.Resolve<CuReport>();
                     cuReport.TestResult = testResult;
                     pdfReport.InsertPage(cuReport);
                     break;
-                case TestType.FX:
+                case TestType.FiberCertifier:
                     var fxReport = _container.Resolve<FxReport>();
                     fxReport.TestResult = testResult;
                     pdfReport.InsertPage(fxReport);
                     break;
-                case TestType.NW:
+                case TestType.NetworkTestCertifier:
                     var nwReport = _container.Resolve<NWReport>();
                     nwReport.TestResult = testResult;
                     pdfReport.InsertPage(nwReport);

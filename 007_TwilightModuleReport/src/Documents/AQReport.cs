@@ -1,5 +1,5 @@
 using GALRILOR.TestPro.DatabaseManagement;
-using MigraDoc.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel;
 using System;
 using System.Collections.Generic;
 using Twilight.Infrastructure;
@@ -9,6 +9,7 @@ using Twilight.Infrastructure.Models;
 using Twilight.Infrastructure.Services;
 using Twilight.Module.Core.Models.NetworkTest;
 using Twilight.Module.Report.Services;
+using ImageSource = MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes.ImageSource;
 
 namespace Twilight.Module.Report.Documents
 {
@@ -18,8 +19,8 @@ namespace Twilight.Module.Report.Documents
     /// </summary>
     public class AQReport : TestResultTemplate, IPDFPage
     {
-        private MigraDoc.DocumentObjectModel.Tables.Table _snrTable;
-        private MigraDoc.DocumentObjectModel.Tables.Table _poeTable;
+        private MigraDocCore.DocumentObjectModel.Tables.Table _snrTable;
+        private MigraDocCore.DocumentObjectModel.Tables.Table _poeTable;
         private readonly IWiremapDrawing _wiremap;
         private readonly IAppSettingService _appSetting;
 
@@ -118,8 +119,8 @@ namespace Twilight.Module.Report.Documents
             }
 
             var bitmap = _wiremap.GetWiremapDrawing(wiremapData, false, false,
-                Models.DrawWireType.Copper4PairsNoShield, TestResult.AQTestResult.WiremapResult.Result != CableDiagResultStatus.Normal);
-            section.AddParagraph(string.Empty, "CenterNormal").AddImage(bitmap);
+                Models.DrawWireType.Copper4PairsNoShield, TestResult.AQTestResult.WiremapResult.Result != ResultType.Pass);
+            section.AddParagraph(string.Empty, "CenterNormal").AddImage(ImageSource.FromFile(bitmap));
         }
 
         private void SetPOETable(Section section)
@@ -157,13 +158,13 @@ namespace Twilight.Module.Report.Documents
                 {
                     switch (result.ConnectionSpeed)
                     {
-                        case NetworkConnectionSpeed.Speed100M:
-                        case NetworkConnectionSpeed.Speed1000M:
+                        case NetworkConnectionSpeed.Speed_100M:
+                        case NetworkConnectionSpeed.Speed_1G:
                             isPass = result.IsConnected;
                             break;
-                        case NetworkConnectionSpeed.Speed2500M:
-                        case NetworkConnectionSpeed.Speed5G:
-                        case NetworkConnectionSpeed.Speed10G:
+                        case NetworkConnectionSpeed.Speed_2_5G:
+                        case NetworkConnectionSpeed.Speed_5G:
+                        case NetworkConnectionSpeed.Speed_10G:
                             limit = result.Limit;
                             var dev = result.WorstSNR - limit;
                             if (dev < 0)
@@ -263,31 +264,31 @@ namespace Twilight.Module.Report.Documents
             // grows with power. Class is compared by enum order. Example: 30 W with Class2 gives
             // "1,2,3,4", but 30 W with Class1 fails that tier and gives "1,2,3". At 3.84 W or less
             // the text is empty.
-            if (power > 71.3 && pDClass >= PDClass.Class4)
+            if (power > 71.3 && pDClass >= PDClass.Class_8)
             {
                 return Resources.POECompliant + "1,2,3,4,5,6,7,8";
             }
-            else if (power > 62 && pDClass >= PDClass.Class4)
+            else if (power > 62 && pDClass >= PDClass.Class_8)
             {
                 return Resources.POECompliant + "1,2,3,4,5,6,7";
             }
-            else if (power > 51 && pDClass >= PDClass.Class3)
+            else if (power > 51 && pDClass >= PDClass.Class_6)
             {
                 return Resources.POECompliant + "1,2,3,4,5,6";
             }
-            else if (power > 40 && pDClass >= PDClass.Class3)
+            else if (power > 40 && pDClass >= PDClass.Class_6)
             {
                 return Resources.POECompliant + "1,2,3,4,5";
             }
-            else if (power > 25.5 && pDClass >= PDClass.Class2)
+            else if (power > 25.5 && pDClass >= PDClass.Class_4)
             {
                 return Resources.POECompliant + "1,2,3,4";
             }
-            else if (power > 13 && pDClass >= PDClass.Class1)
+            else if (power > 13 && pDClass >= PDClass.Class_3)
             {
                 return Resources.POECompliant + "1,2,3";
             }
-            else if (power > 6.49 && pDClass >= PDClass.Class1)
+            else if (power > 6.49 && pDClass >= PDClass.Class_3)
             {
                 return Resources.POECompliant + "1,2";
             }

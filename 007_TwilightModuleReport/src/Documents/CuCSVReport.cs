@@ -5,7 +5,6 @@ using Twilight.Infrastructure;
 using Twilight.Infrastructure.Converters;
 using Twilight.Infrastructure.Globalization;
 using Twilight.Infrastructure.Services;
-using Twilight.Module.Core.Extensions;
 using Twilight.Module.Core.Models;
 using Twilight.Module.Core.Models.Copper;
 using Twilight.Module.Presentation.Models;
@@ -92,7 +91,7 @@ namespace Twilight.Module.Report.Documents
 			_summaryData.Add(Resources.Panel + ",");
 			_summaryData.Add(Resources.LabelSource + ",");
 			// Any wiring code other than T568B is reported as T568A.
-			_summaryData.Add(Resources.WiremapResult + "," + resultTypeConverter.GetDescription(CuTestResult.WiremapResult.Result) + "," + (CuTestResult.WiringCode == WiringCodeType.WiringT568B ? "T568B" : "T568A"));
+			_summaryData.Add(Resources.WiremapResult + "," + resultTypeConverter.GetDescription(CuTestResult.WiremapResult.Result) + "," + (CuTestResult.WiringCode == WiringCodeType.T568B ? "T568B" : "T568A"));
 			//lengh, delay and skew
 			if (_appSetting.IsLengthFeet)
 			{
@@ -140,14 +139,14 @@ namespace Twilight.Module.Report.Documents
 						var lSplitVWorstMarginData = item.GetWorstMarginData<PairWise>(true, 4);
 						// Pairs flagged invalid are dropped before the scan, so their margins
 						// never reach the worst-margin pick.
-						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseType.Pr12Dist))
-							lSplitData.Remove(PairWise.Pr12Dist);
-						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseType.Pr36Dist))
-							lSplitData.Remove(PairWise.Pr36Dist);
-						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseType.Pr45Dist))
-							lSplitData.Remove(PairWise.Pr45Dist);
-						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseType.Pr78Dist))
-							lSplitData.Remove(PairWise.Pr78Dist);
+						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_12))
+							lSplitData.Remove(PairWise.PAIR_12);
+						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_36))
+							lSplitData.Remove(PairWise.PAIR_36);
+						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_45))
+							lSplitData.Remove(PairWise.PAIR_45);
+						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_78))
+							lSplitData.Remove(PairWise.PAIR_78);
 
 						foreach (PairWise lkey in lSplitData.Keys)
 						{
@@ -173,14 +172,14 @@ namespace Twilight.Module.Report.Documents
 						var lCombXTdata = item.GetPairsData<PairWise>(false, 4);
 						var lCombDataXTMWorstMargin = item.GetWorstMarginData<PairWise>(false, 4);
 						var lCombDataXTVWorstMargin = item.GetWorstMarginData<PairWise>(true, 4);
-						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseType.Pr12Dist))
-							lCombXTdata.Remove(PairWise.Pr12Dist);
-						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseType.Pr36Dist))
-							lCombXTdata.Remove(PairWise.Pr36Dist);
-						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseType.Pr45Dist))
-							lCombXTdata.Remove(PairWise.Pr45Dist);
-						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseType.Pr78Dist))
-							lCombXTdata.Remove(PairWise.Pr78Dist);
+						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_12))
+							lCombXTdata.Remove(PairWise.PAIR_12);
+						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_36))
+							lCombXTdata.Remove(PairWise.PAIR_36);
+						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_45))
+							lCombXTdata.Remove(PairWise.PAIR_45);
+						if (!item.CuTestResult.PairWiseValid.HasFlag(PairWiseFlag.PAIR_78))
+							lCombXTdata.Remove(PairWise.PAIR_78);
 						foreach (PairWise lkey in lCombXTdata.Keys)
 						{
 							if (lCombDataXTMWorstMargin.ContainsKey(lkey) && item.LimitTotalPts > 0)
@@ -206,18 +205,18 @@ namespace Twilight.Module.Report.Documents
 						var lCombNEXTdata = item.GetPairsData<PairCombo>(false, 6);
 						var lCombNEXTdataGMWorstMargin = item.GetWorstMarginData<PairCombo>(false, 6);
 						var lCombNEXTdataGVWorstMargin = item.GetWorstMarginData<PairCombo>(true, 6);
-						if (!item.CuTestResult.PairComboValid.HasFlag(PairComboType.Pr1236))
-							lCombNEXTdata.Remove(PairCombo.Pr1236);
-						if (!item.CuTestResult.PairComboValid.HasFlag(PairComboType.Pr1245))
-							lCombNEXTdata.Remove(PairCombo.Pr1245);
-						if (!item.CuTestResult.PairComboValid.HasFlag(PairComboType.Pr1278))
-							lCombNEXTdata.Remove(PairCombo.Pr1278);
-						if (!item.CuTestResult.PairComboValid.HasFlag(PairComboType.Pr3645))
-							lCombNEXTdata.Remove(PairCombo.Pr3645);
-						if (!item.CuTestResult.PairComboValid.HasFlag(PairComboType.Pr3678))
-							lCombNEXTdata.Remove(PairCombo.Pr3678);
-						if (!item.CuTestResult.PairComboValid.HasFlag(PairComboType.Pr4578))
-							lCombNEXTdata.Remove(PairCombo.Pr4578);
+						if (!item.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_1236))
+							lCombNEXTdata.Remove(PairCombo.PAIR_1236);
+						if (!item.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_1245))
+							lCombNEXTdata.Remove(PairCombo.PAIR_1245);
+						if (!item.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_1278))
+							lCombNEXTdata.Remove(PairCombo.PAIR_1278);
+						if (!item.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_3645))
+							lCombNEXTdata.Remove(PairCombo.PAIR_3645);
+						if (!item.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_3678))
+							lCombNEXTdata.Remove(PairCombo.PAIR_3678);
+						if (!item.CuTestResult.PairComboValid.HasFlag(PairComboFlag.PAIR_4578))
+							lCombNEXTdata.Remove(PairCombo.PAIR_4578);
 						foreach (PairCombo lkey in lCombNEXTdata.Keys)
 						{
 							if (lCombNEXTdataGMWorstMargin.ContainsKey(lkey) && item.LimitTotalPts > 0)
@@ -242,30 +241,30 @@ namespace Twilight.Module.Report.Documents
 						var lCombFENdata = item.GetPairsData<PairComboACRF>(false, 12);
 						var lCombFENdataGMWorstMargin = item.GetWorstMarginData<PairComboACRF>(false, 12);
 						var lCombFENdataGVWorstMargin = item.GetWorstMarginData<PairComboACRF>(true, 12);
-						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFType.Pr1236))
-							lCombFENdata.Remove(PairComboACRF.Pr1236);
-						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFType.Pr1245))
-							lCombFENdata.Remove(PairComboACRF.Pr1245);
-						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFType.Pr1278))
-							lCombFENdata.Remove(PairComboACRF.Pr1278);
-						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFType.Pr3645))
-							lCombFENdata.Remove(PairComboACRF.Pr3645);
-						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFType.Pr3678))
-							lCombFENdata.Remove(PairComboACRF.Pr3678);
-						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFType.Pr4578))
-							lCombFENdata.Remove(PairComboACRF.Pr4578);
-						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFType.Pr3612))
-							lCombFENdata.Remove(PairComboACRF.Pr3612);
-						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFType.Pr4512))
-							lCombFENdata.Remove(PairComboACRF.Pr4512);
-						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFType.Pr7812))
-							lCombFENdata.Remove(PairComboACRF.Pr7812);
-						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFType.Pr4536))
-							lCombFENdata.Remove(PairComboACRF.Pr4536);
-						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFType.Pr7836))
-							lCombFENdata.Remove(PairComboACRF.Pr7836);
-						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFType.Pr7845))
-							lCombFENdata.Remove(PairComboACRF.Pr7845);
+						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_1236))
+							lCombFENdata.Remove(PairComboACRF.PAIR_1236);
+						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_1245))
+							lCombFENdata.Remove(PairComboACRF.PAIR_1245);
+						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_1278))
+							lCombFENdata.Remove(PairComboACRF.PAIR_1278);
+						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_3645))
+							lCombFENdata.Remove(PairComboACRF.PAIR_3645);
+						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_3678))
+							lCombFENdata.Remove(PairComboACRF.PAIR_3678);
+						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_4578))
+							lCombFENdata.Remove(PairComboACRF.PAIR_4578);
+						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_3612))
+							lCombFENdata.Remove(PairComboACRF.PAIR_3612);
+						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_4512))
+							lCombFENdata.Remove(PairComboACRF.PAIR_4512);
+						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_7812))
+							lCombFENdata.Remove(PairComboACRF.PAIR_7812);
+						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_4536))
+							lCombFENdata.Remove(PairComboACRF.PAIR_4536);
+						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_7836))
+							lCombFENdata.Remove(PairComboACRF.PAIR_7836);
+						if (!item.CuTestResult.PairComboACRFValid.HasFlag(PairComboACRFFlag.PAIR_7845))
+							lCombFENdata.Remove(PairComboACRF.PAIR_7845);
 						foreach (PairComboACRF lkey in lCombFENdata.Keys)
 						{
 							if (lCombFENdataGMWorstMargin.ContainsKey(lkey) && item.LimitTotalPts > 0)

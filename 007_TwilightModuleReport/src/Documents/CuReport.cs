@@ -1,7 +1,7 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Shapes.Charts;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Shapes.Charts;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Twilight.Infrastructure;
 using System;
 using System.Collections.Generic;
@@ -17,6 +17,8 @@ using Twilight.Module.Report.Services;
 using Twilight.Module.Report;
 using Charting = System.Windows.Forms.DataVisualization.Charting;
 using Twilight.Module.Report.Models;
+using Twilight.Module.Presentation.Models;
+using ImageSource = MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes.ImageSource;
 
 namespace Twilight.Module.Report.Documents
 {
@@ -61,19 +63,19 @@ namespace Twilight.Module.Report.Documents
             _pairTypeToDrawType = new Dictionary<PairType, DrawWireType>
             {
                 {
-                    PairType._4Pair,
+                    PairType.Copper4Pairs,
                     DrawWireType.Copper4Pairs
                 },
                 {
-                    PairType._2Pair,
+                    PairType.Copper2Pairs,
                     DrawWireType.Copper2Pairs
                 },
                 {
-                    PairType._1Pair,
+                    PairType.Copper1Pair,
                     DrawWireType.Copper1Pair
                 },
                 {
-                    PairType._Coax,
+                    PairType.COAXWire,
                     DrawWireType.COAX
                 }
             };
@@ -87,23 +89,23 @@ namespace Twilight.Module.Report.Documents
         {
             _supportedNetworkDict = new Dictionary<CopperLimitGrade, string>()
             {
-                {CopperLimitGrade.Cat3, "10BASE-T"},
-                {CopperLimitGrade.Cat5e, "10BASE-T, 100BASE-T" },
-                {CopperLimitGrade.Cat6, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T" },
-                {CopperLimitGrade.Cat6A, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T" },
-                {CopperLimitGrade.Cat7, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T" },
-                {CopperLimitGrade.Cat7A, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T" },
-                {CopperLimitGrade.Cat8, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T" },
-                {CopperLimitGrade.Cat8_2, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T, 40GBASE-T" },
-                {CopperLimitGrade.Cat8_3, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T, 40GBASE-T" },
-                {CopperLimitGrade.CAT3_P_IEEE, "10BASE-T" },
-                {CopperLimitGrade.CAT5e_P_IEEE, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T"},
-                {CopperLimitGrade.CAT6_P_IEEE, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T"},
-                {CopperLimitGrade.CAT6a_P_IEEE, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T"},
-                {CopperLimitGrade.CAT6a_P_ATX, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T"},
-                {CopperLimitGrade.CAT7_P_IEEE, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T"},
-                {CopperLimitGrade.CAT7_P_ATX, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T, 40GBASE-T"},
-                {CopperLimitGrade.CAT7a_P_IEEE, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T, 40GBASE-T"},
+                {CopperLimitGrade.Limit_CAT_3, "10BASE-T"},
+                {CopperLimitGrade.Limit_CAT_5, "10BASE-T, 100BASE-T" },
+                {CopperLimitGrade.Limit_CAT_5E, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T" },
+                {CopperLimitGrade.Limit_CAT_6, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T" },
+                {CopperLimitGrade.Limit_CAT_6A, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T" },
+                {CopperLimitGrade.Limit_CAT_7, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T" },
+                {CopperLimitGrade.Limit_CAT_7A, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T" },
+                {CopperLimitGrade.Limit_CAT_8_1, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T, 40GBASE-T" },
+                {CopperLimitGrade.Limit_CAT_8_2, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T, 40GBASE-T" },
+                {CopperLimitGrade.Limit_CLASS_C, "10BASE-T" },
+                {CopperLimitGrade.Limit_CLASS_D, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T"},
+                {CopperLimitGrade.Limit_CLASS_E, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T"},
+                {CopperLimitGrade.Limit_CLASS_EA, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T"},
+                {CopperLimitGrade.Limit_CLASS_F, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T"},
+                {CopperLimitGrade.Limit_CLASS_FA, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T"},
+                {CopperLimitGrade.Limit_CLASS_FA_1600, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T, 40GBASE-T"},
+                {CopperLimitGrade.Limit_CLASS_I, "10BASE-T, 100BASE-T, 1000BASE-T, 2.5GBASE-T, 5GBASE-T, 10GBASE-T, 40GBASE-T"},
             };
         }
 
@@ -137,7 +139,7 @@ namespace Twilight.Module.Report.Documents
                 }
                 else
                 {
-                    isDualEnds = !TestResult.CuTestResult.TestOptions.HasFlag(CopperTestOptions.SingleTest);
+                    isDualEnds = !TestResult.CuTestResult.TestOptions.HasFlag(CopperTestOptions.SingleEnded);
                 }
 
 
@@ -179,7 +181,7 @@ namespace Twilight.Module.Report.Documents
             SetParameterSection(section);
             section.AddParagraph();
 
-            section.AddParagraph(Resources.RFParameters, Styles.Heading1);
+            section.AddParagraph(Resources.RFParameters, ReportStyleNames.Heading1);
 
             //Create RF Parameter Table
             if (TestResult.LocalDeviceInfo.InstrumentType == "NSA")
@@ -196,7 +198,7 @@ namespace Twilight.Module.Report.Documents
             }
 
             // Coax results get only the RL and IL rows.
-            if (TestResult.CuTestResult.PairType == PairType._Coax)
+            if (TestResult.CuTestResult.PairType == PairType.COAXWire)
             {
                 // FirstOrDefault yields null when an RF type is missing, and ProcessRFParameter
                 // then fails. Each type listed here must be present in RFResults whenever its row
@@ -233,7 +235,7 @@ namespace Twilight.Module.Report.Documents
 
                 // The grade test compares enum values, so it depends on the declaration order of
                 // CopperLimitGrade: every grade declared at or after CAT3_P_IEEE qualifies.
-                if (TestResult.CuTestResult.LimitGrade >= CopperLimitGrade.CAT3_P_IEEE &&
+                if (TestResult.CuTestResult.LimitGrade >= CopperLimitGrade.Limit_CLASS_C &&
                     TestResult.CuTestResult.PairComboValid != PairComboFlag.None &&
                     TestResult.CuTestResult.PairComboValid != PairComboFlag.None)
                 {
@@ -260,7 +262,7 @@ namespace Twilight.Module.Report.Documents
 
             // The chart table sits on document.LastSection after the RF table, so the charts
             // follow it on the page.
-            if (TestResult.CuTestResult.PairType == PairType._Coax)
+            if (TestResult.CuTestResult.PairType == PairType.COAXWire)
             {
                 ProcessCoaxChartTable();
             }
@@ -270,13 +272,13 @@ namespace Twilight.Module.Report.Documents
             }
 
             //get applicable technology
-            if (TestResult.CuTestResult.PairType == PairType._4Pair)
+            if (TestResult.CuTestResult.PairType == PairType.Copper4Pairs)
             {
                 // The speed list appears only for a 4-pair link whose grade is in the map and
                 // whose overall result is Pass or Pass_Margin. Any other case adds no paragraph.
                 if (_supportedNetworkDict.ContainsKey(TestResult.CuTestResult.LimitGrade))
                 {
-                    if ((TestResult.CuTestResult.OverallResult == ResultType.Pass) || (TestResult.CuTestResult.OverallResult == ResultType.Pass_Margin))
+                    if ((TestResult.CuTestResult.OverallResult == ResultType.Pass) || (TestResult.CuTestResult.OverallResult == ResultType.MarginalPass))
                     {
                         string networkText = _supportedNetworkDict[TestResult.CuTestResult.LimitGrade];
 
@@ -284,8 +286,8 @@ namespace Twilight.Module.Report.Documents
                         //For CAT5e, this only ensures 1 of 4 pairs up to 31.5 dB
                         //Test Pro has Cat 6 limits defined as computer data to 250Mhz. That Cat 6 data could be run up to a frequency of 500MHz and its IL would still pass 5GBASE-T. 
 
-                        if (((TestResult.CuTestResult.LimitGrade == CopperLimitGrade.Cat6A) && (TestResult.CuTestResult.LengthResult.OverallLength <= 55)) ||
-                            ((TestResult.CuTestResult.LimitGrade == CopperLimitGrade.CAT6_P_IEEE) && (TestResult.CuTestResult.LengthResult.OverallLength <= 55)))
+                        if (((TestResult.CuTestResult.LimitGrade == CopperLimitGrade.Limit_CAT_6) && (TestResult.CuTestResult.LengthResult.OverallLength <= 55)) ||
+                            ((TestResult.CuTestResult.LimitGrade == CopperLimitGrade.Limit_CLASS_E) && (TestResult.CuTestResult.LengthResult.OverallLength <= 55)))
                         {
                             // OverallLength is compared in stored units, which elsewhere are
                             // multiplied by M2FT_CONSTANT to get feet, so 55 here means metres
@@ -332,7 +334,7 @@ namespace Twilight.Module.Report.Documents
             chart.YAxis.Title.Caption = Resources.Magnitude + " (dB)";
 
 
-            if (rfResult.RFType != RFType.Locator_RL && rfResult.RFType != RFType.Locator_XTALK_NEXT_ALIEN)
+            if (rfResult.RFType != RFType.RLLocator && rfResult.RFType != RFType.NEXTLocator)
             {
                 // Curves are stored back to back, TotalSweepFreqPts values each, with local curves
                 // first and remote curves after them. With 500 sweep points, 4 local and 4 remote
@@ -354,6 +356,8 @@ namespace Twilight.Module.Report.Documents
                 // The validity flags decide which curve indexes are drawn. Indexes missing from
                 // the list are skipped even though their data is present.
                 List<int> plotPair = GetPairToPlot(rfResult);
+                // MigraDoc series hold Y values only; the frequencies go to the chart's X values.
+                AddFrequencyXValues(chart, frequencyData, pointTotal);
                
                 //Add each pair plot
                 for (int i = 0; i < totalLine; i++)
@@ -373,11 +377,11 @@ namespace Twilight.Module.Report.Documents
                             {
                                 // SweepFreq values are scaled by 0.001 for the MHz axis, so 250000
                                 // is drawn at 250.
-                                lineSerie.Add(frequencyData[j] * 0.001, -1 * totalOfData[j + rfResult.CuTestResult.TotalSweepFreqPts * i]);
+                                lineSerie.Add(-1 * totalOfData[j + rfResult.CuTestResult.TotalSweepFreqPts * i]);
                             }
                             else
                             {
-                                lineSerie.Add(frequencyData[j] * 0.001, totalOfData[j + rfResult.CuTestResult.TotalSweepFreqPts * i]);
+                                lineSerie.Add(totalOfData[j + rfResult.CuTestResult.TotalSweepFreqPts * i]);
 
                             }
                             
@@ -403,11 +407,11 @@ namespace Twilight.Module.Report.Documents
                     {
                         if (_appSetting.IsFlipYaxis)
                         {
-                            lineSerie.Add(frequencyData[j] * 0.001, -1 * yvals[j]);
+                            lineSerie.Add(-1 * yvals[j]);
                         }
                         else
                         {
-                            lineSerie.Add(frequencyData[j] * 0.001, yvals[j]);
+                            lineSerie.Add(yvals[j]);
                         }
                         
                     }
@@ -430,6 +434,7 @@ namespace Twilight.Module.Report.Documents
                 }
 
                 List<int> plotPair = GetPairToPlot(rfResult);
+                AddFrequencyXValues(chart, frequencyData, pointTotal);
                 //Add each pair plot
                 for (int i = 0; i < totalLine; i++)
                 {
@@ -444,11 +449,11 @@ namespace Twilight.Module.Report.Documents
                         {
                             if (_appSetting.IsFlipYaxis)
                             {
-                                lineSerie.Add(frequencyData[j] * 0.001, -1 * totalOfData[j + rfResult.TotalSweepPts * i]);
+                                lineSerie.Add(-1 * totalOfData[j + rfResult.TotalSweepPts * i]);
                             }
                             else
                             {
-                                lineSerie.Add(frequencyData[j] * 0.001, totalOfData[j + rfResult.TotalSweepPts * i]);
+                                lineSerie.Add(totalOfData[j + rfResult.TotalSweepPts * i]);
                             }
                            
                         }
@@ -458,7 +463,7 @@ namespace Twilight.Module.Report.Documents
                 // labelled as impedance, and the NEXT locator keeps the magnitude caption.
                 chart.XAxis.Title.Caption = Resources.Distance + " (m)";
 
-                if (rfResult.RFType == RFType.Locator_RL)
+                if (rfResult.RFType == RFType.RLLocator)
                 {
                     chart.YAxis.Title.Caption = Resources.Impedance + " (" + GlobalConstants.OHM_SYMBOL + ")";
                 }
@@ -499,6 +504,15 @@ namespace Twilight.Module.Report.Documents
             }
 
             return chart;
+        }
+
+        private static void AddFrequencyXValues(Chart chart, List<int> frequencyData, int pointTotal)
+        {
+            var xSeries = chart.XValues.AddXSeries();
+            for (int j = 0; j < pointTotal; j++)
+            {
+                xSeries.Add((frequencyData[j] * 0.001).ToString());
+            }
         }
 
         /// <summary>
@@ -663,7 +677,7 @@ namespace Twilight.Module.Report.Documents
                         pairToPlot.Add(7);
                     }
                     break;
-                case RFType.Locator_RL:
+                case RFType.RLLocator:
                     if (((int)rfResult.CuTestResult.PairWiseValid & 1) == 1)
                     {
                         pairToPlot.Add(0);
@@ -686,7 +700,7 @@ namespace Twilight.Module.Report.Documents
                     }
                     break;
                 // The NEXT locator lists only local curves 0 to 5 and never adds a remote index.
-                case RFType.Locator_XTALK_NEXT_ALIEN:
+                case RFType.NEXTLocator:
                     if (((int)rfResult.CuTestResult.PairComboValid & 1) == 1)// Only the unique NEXT locator curves are valid
                     {
                         pairToPlot.Add(0);
@@ -748,7 +762,7 @@ namespace Twilight.Module.Report.Documents
                 totalOfData.AddRange(rfResult.RemoteData);
             }
 
-            if (rfResult.RFType != RFType.Locator_RL && rfResult.RFType != RFType.Locator_XTALK_NEXT_ALIEN)
+            if (rfResult.RFType != RFType.RLLocator && rfResult.RFType != RFType.NEXTLocator)
             {
                 // Same curve layout and point count rules as AddLineChart.
                 int totalLine = totalOfData.Count / rfResult.CuTestResult.TotalSweepFreqPts;
@@ -852,7 +866,7 @@ namespace Twilight.Module.Report.Documents
                 // set y-axis formating.
                 lineChartArea.AxisY.LabelStyle.Format = "0.00";
                 lineChartArea.AxisX.Title = Resources.Distance + " (m)";
-                if (rfResult.RFType == RFType.Locator_RL)
+                if (rfResult.RFType == RFType.RLLocator)
                 {
                     lineChartArea.AxisY.Title = Resources.Impedance + " (" + GlobalConstants.OHM_SYMBOL + ")";
                     lineChartArea.AxisY.Minimum = DrawMin - 1;
@@ -868,7 +882,7 @@ namespace Twilight.Module.Report.Documents
             //save the chart to a temporary image file.
             chart.SaveImage(filename, System.Drawing.Imaging.ImageFormat.Jpeg);
 
-            Image img = new Image(filename);
+            Image img = new Image { Source = ImageSource.FromFile(filename) };
 
             return img;
         }
@@ -909,9 +923,9 @@ namespace Twilight.Module.Report.Documents
                     {
                         return Resources.TCTL;
                     }
-                case RFType.Locator_XTALK_NEXT_ALIEN:
+                case RFType.NEXTLocator:
                     return Resources.NEXTLocator;
-                case RFType.Locator_RL:
+                case RFType.RLLocator:
                     return Resources.RLLocator;
                 default:
                     return string.Empty;
@@ -933,9 +947,9 @@ namespace Twilight.Module.Report.Documents
             Row headingRow = headingTable.AddRow();
 
             headingRow.Cells[0].AddParagraph(Resources.Length);
-            headingRow.Cells[0].Style = Styles.Heading1;
+            headingRow.Cells[0].Style = ReportStyleNames.Heading1;
             headingRow.Cells[2].AddParagraph(Resources.Delay);
-            headingRow.Cells[2].Style = Styles.Heading1;
+            headingRow.Cells[2].Style = ReportStyleNames.Heading1;
 
 
             Row dataTableRow = headingTable.AddRow();
@@ -982,9 +996,9 @@ namespace Twilight.Module.Report.Documents
             Row headingRow = headingTable.AddRow();
 
             headingRow.Cells[0].AddParagraph(Resources.DelaySkew);
-            headingRow.Cells[0].Style = Styles.Heading1;
+            headingRow.Cells[0].Style = ReportStyleNames.Heading1;
             headingRow.Cells[2].AddParagraph(Resources.LoopResistance);
-            headingRow.Cells[2].Style = Styles.Heading1;
+            headingRow.Cells[2].Style = ReportStyleNames.Heading1;
 
             Row dataTableRow = headingTable.AddRow();
 
@@ -1015,9 +1029,9 @@ namespace Twilight.Module.Report.Documents
             Row headingRow = headingTable.AddRow();
 
             headingRow.Cells[0].AddParagraph(Resources.UnbalanceInPair);
-            headingRow.Cells[0].Style = Styles.Heading1;
+            headingRow.Cells[0].Style = ReportStyleNames.Heading1;
             headingRow.Cells[2].AddParagraph(Resources.UnbalanceP2P);
-            headingRow.Cells[2].Style = Styles.Heading1;
+            headingRow.Cells[2].Style = ReportStyleNames.Heading1;
 
             Row dataTableRow = headingTable.AddRow();
 
@@ -1103,7 +1117,7 @@ namespace Twilight.Module.Report.Documents
             // The pair type lookup throws KeyNotFoundException for any PairType outside the four
             // entries in _pairTypeToDrawType. The last argument is true for any wiremap result
             // other than Pass.
-            cell.Elements.AddImage(_wiremap.GetWiremapDrawing(wiremapData, TestResult.CuTestResult.WiringCode == WiringCodeType.T568A, TestResult.CuTestResult.WiringCode == WiringCodeType.GIGACross, _pairTypeToDrawType[TestResult.CuTestResult.PairType], TestResult.CuTestResult.WiremapResult.Result != ResultType.Pass));
+            cell.Elements.AddImage(ImageSource.FromFile(_wiremap.GetWiremapDrawing(wiremapData, TestResult.CuTestResult.WiringCode == WiringCodeType.T568A, TestResult.CuTestResult.WiringCode == WiringCodeType.Crossover_1000BASE_T, _pairTypeToDrawType[TestResult.CuTestResult.PairType], TestResult.CuTestResult.WiremapResult.Result != ResultType.Pass)));
         }
 
         /// <summary>
@@ -1121,13 +1135,13 @@ namespace Twilight.Module.Report.Documents
 
             Row row = _pairResultTable.AddRow();
             row.Cells[0].AddParagraph(Resources.Pair);
-            row.Cells[0].Style = Styles.Bold;
+            row.Cells[0].Style = ReportStyleNames.Bold;
             row.Cells[1].AddParagraph(Resources.Result);
-            row.Cells[1].Style = Styles.Bold;
+            row.Cells[1].Style = ReportStyleNames.Bold;
             row.Cells[2].AddParagraph(Resources.Data);
-            row.Cells[2].Style = Styles.Bold;
+            row.Cells[2].Style = ReportStyleNames.Bold;
             row.Cells[3].AddParagraph(Resources.Limit);
-            row.Cells[3].Style = Styles.Bold;
+            row.Cells[3].Style = ReportStyleNames.Bold;
         }
 
         /// <summary>
@@ -1141,13 +1155,13 @@ namespace Twilight.Module.Report.Documents
 
             Row row = _pairResultTable.AddRow();
             row.Cells[0].AddParagraph(name);
-            row.Cells[0].Style = Styles.Bold;
+            row.Cells[0].Style = ReportStyleNames.Bold;
             row.Cells[1].AddParagraph(isPass == true ? Resources.Pass : Resources.Fail);
-            row.Cells[1].Style = isPass == true ? Styles.CenterNormal : Styles.RedCenterNormal;
+            row.Cells[1].Style = isPass == true ? ReportStyleNames.CenterNormal : ReportStyleNames.RedCenterNormal;
             row.Cells[2].AddParagraph(string.Format("{0:0.0} {1}", data, unit));
-            row.Cells[2].Style = Styles.RightNormal;
+            row.Cells[2].Style = ReportStyleNames.RightNormal;
             row.Cells[3].AddParagraph(string.Format("{0:0.0} {1}", limit, unit));
-            row.Cells[3].Style = Styles.RightNormal;
+            row.Cells[3].Style = ReportStyleNames.RightNormal;
         }
 
         /// <summary>
@@ -1166,17 +1180,17 @@ namespace Twilight.Module.Report.Documents
 
             Row row = _worstMarginTable.AddRow();
             row.Cells[0].AddParagraph(Resources.Pair);
-            row.Cells[0].Style = Styles.Bold;
+            row.Cells[0].Style = ReportStyleNames.Bold;
             row.Cells[1].AddParagraph(Resources.Result);
-            row.Cells[1].Style = Styles.Bold;
+            row.Cells[1].Style = ReportStyleNames.Bold;
             row.Cells[2].AddParagraph(Resources.Frequency);
-            row.Cells[2].Style = Styles.Bold;
+            row.Cells[2].Style = ReportStyleNames.Bold;
             row.Cells[3].AddParagraph(Resources.Data);
-            row.Cells[3].Style = Styles.Bold;
+            row.Cells[3].Style = ReportStyleNames.Bold;
             row.Cells[4].AddParagraph(Resources.Limit);
-            row.Cells[4].Style = Styles.Bold;
+            row.Cells[4].Style = ReportStyleNames.Bold;
             row.Cells[5].AddParagraph(Resources.Margin);
-            row.Cells[5].Style = Styles.Bold;
+            row.Cells[5].Style = ReportStyleNames.Bold;
         }
 
         /// <summary>
@@ -1190,17 +1204,17 @@ namespace Twilight.Module.Report.Documents
 
             Row row = _worstMarginTable.AddRow();
             row.Cells[0].AddParagraph(name);
-            row.Cells[0].Style = Styles.Bold;
+            row.Cells[0].Style = ReportStyleNames.Bold;
             row.Cells[1].AddParagraph(isPass == true ? Resources.Pass : Resources.Fail);
-            row.Cells[1].Style = isPass == true ? Styles.CenterNormal : Styles.RedCenterNormal;
+            row.Cells[1].Style = isPass == true ? ReportStyleNames.CenterNormal : ReportStyleNames.RedCenterNormal;
             row.Cells[2].AddParagraph(string.Format("{0:0.0} {1}", freq, "MHz"));
-            row.Cells[2].Style = Styles.RightNormal;
+            row.Cells[2].Style = ReportStyleNames.RightNormal;
             row.Cells[3].AddParagraph(string.Format("{0:0.0} {1}", data, unit));
-            row.Cells[3].Style = Styles.RightNormal;
+            row.Cells[3].Style = ReportStyleNames.RightNormal;
             row.Cells[4].AddParagraph(string.Format("{0:0.0} {1}", limit, unit));
-            row.Cells[4].Style = Styles.RightNormal;
+            row.Cells[4].Style = ReportStyleNames.RightNormal;
             row.Cells[5].AddParagraph(string.Format("{0:0.0} {1}", margin, unit));
-            row.Cells[5].Style = isPass == true ? Styles.RightNormal : Styles.RedRightNormal;
+            row.Cells[5].Style = isPass == true ? ReportStyleNames.RightNormal : ReportStyleNames.RedRightNormal;
         }
 
         /// <summary>
@@ -1231,7 +1245,7 @@ namespace Twilight.Module.Report.Documents
 
             // Coax gets only the length and delay rows, since skew, resistance and unbalance rows
             // are per pair.
-            if (TestResult.CuTestResult.PairType == PairType._Coax)
+            if (TestResult.CuTestResult.PairType == PairType.COAXWire)
             {
                 InsertParameterTable(Resources.Length + string.Format("({0})", _appSetting.IsLengthFeet ? ("ft") : ("m")), calcData, "{0:0.0}");
                 InsertParameterTable(Resources.PropDelay + "(ns)", GetMaxPropDelay(), "{0:0.0}");
@@ -1254,7 +1268,7 @@ namespace Twilight.Module.Report.Documents
             SetWiremapImg(dataTableRow.Cells[1]);
             // Only 4-pair links get the wiremap result and wiring code text; other pair types get
             // the drawing alone.
-            if (TestResult.CuTestResult.PairType == PairType._4Pair)
+            if (TestResult.CuTestResult.PairType == PairType.Copper4Pairs)
             {
                 dataTableRow.Cells[1].AddParagraph(TestResult.CuTestResult.WiremapResult.Result == ResultType.Pass ? (Resources.WiremapResult + ": " + Resources.Pass) : (Resources.WiremapResult + ": " + Resources.Fail));
                 // Wiring codes without a case add no label line.
@@ -1266,17 +1280,17 @@ namespace Twilight.Module.Report.Documents
                     case WiringCodeType.T568B:
                         dataTableRow.Cells[1].AddParagraph("T568B");
                         break;
-                    case WiringCodeType.Cross:
+                    case WiringCodeType.Crossover:
                         dataTableRow.Cells[1].AddParagraph("Crossover");
                         break;
-                    case WiringCodeType.TwoPairCross:
+                    case WiringCodeType.Crossover_2Pairs:
                         dataTableRow.Cells[1].AddParagraph("2 Pair Crossed");
                         break;
-                    case WiringCodeType.GIGACross:
+                    case WiringCodeType.Crossover_1000BASE_T:
                         dataTableRow.Cells[1].AddParagraph("1000Base-T Crossover");
                         break;
                 }
-                dataTableRow.Cells[1].Style = Styles.CenterBold;
+                dataTableRow.Cells[1].Style = ReportStyleNames.CenterBold;
             }
         }
 
@@ -1676,11 +1690,11 @@ namespace Twilight.Module.Report.Documents
             {
                 Row row = _parameterTable.AddRow();
                 row.Cells[0].AddParagraph(name);
-                row.Cells[0].Style = Styles.Bold;
+                row.Cells[0].Style = ReportStyleNames.Bold;
                 row.Cells[1].AddParagraph(GetResultTypeString(data.Result));
                 // Both Fail and Fail_Margin get the red style. Every other result, None included,
                 // uses the normal style.
-                row.Cells[1].Style = (data.Result == ResultType.Fail || data.Result == ResultType.Fail_Margin) ? Styles.RedCenterNormal : Styles.CenterNormal;
+                row.Cells[1].Style = (data.Result == ResultType.Fail || data.Result == ResultType.MarginalFail) ? ReportStyleNames.RedCenterNormal : ReportStyleNames.CenterNormal;
 
                 if (data.Pair == null)
                 {
@@ -1690,7 +1704,7 @@ namespace Twilight.Module.Report.Documents
                 {
                     row.Cells[2].AddParagraph(hidePair ? "" : data.Pair);
                 }
-                row.Cells[2].Style = Styles.Normal;
+                row.Cells[2].Style = ReportStyleNames.Normal;
 
                 // A null value goes through the same format string with an empty string argument.
                 // A string ignores the numeric format, so the cell is blank rather than "0.0".
@@ -1702,7 +1716,7 @@ namespace Twilight.Module.Report.Documents
                 {
                     row.Cells[3].AddParagraph(string.Format(decimalPlaces, data.Value.Value));
                 }
-                row.Cells[3].Style = Styles.RightNormal;
+                row.Cells[3].Style = ReportStyleNames.RightNormal;
 
                 if (!data.Limit.HasValue)
                 {
@@ -1713,7 +1727,7 @@ namespace Twilight.Module.Report.Documents
                     row.Cells[4].AddParagraph(string.Format(decimalPlaces, data.Limit.Value));
                 }
 
-                row.Cells[4].Style = Styles.RightNormal;
+                row.Cells[4].Style = ReportStyleNames.RightNormal;
             }
             catch (Exception)
             {
@@ -1735,13 +1749,13 @@ namespace Twilight.Module.Report.Documents
                 case ResultType.Fail:
                     return Resources.Fail;
 
-                case ResultType.Pass_Margin:
+                case ResultType.MarginalPass:
                     return "*" + Resources.Pass;
 
-                case ResultType.Fail_Margin:
+                case ResultType.MarginalFail:
                     return "*" + Resources.Fail;
 
-                case ResultType.None:
+                case ResultType.Info:
                     return Resources.Info;
 
                 default:
@@ -1765,15 +1779,15 @@ namespace Twilight.Module.Report.Documents
 
             Row row = _parameterTable.AddRow();
             row.Cells[0].AddParagraph(Resources.Parameter);
-            row.Cells[0].Style = Styles.Bold;
+            row.Cells[0].Style = ReportStyleNames.Bold;
             row.Cells[1].AddParagraph(Resources.Result);
-            row.Cells[1].Style = Styles.Bold;
+            row.Cells[1].Style = ReportStyleNames.Bold;
             row.Cells[2].AddParagraph(Resources.Pair);
-            row.Cells[2].Style = Styles.Bold;
+            row.Cells[2].Style = ReportStyleNames.Bold;
             row.Cells[3].AddParagraph(Resources.Value);
-            row.Cells[3].Style = Styles.Bold;
+            row.Cells[3].Style = ReportStyleNames.Bold;
             row.Cells[4].AddParagraph(Resources.Limit);
-            row.Cells[4].Style = Styles.Bold;
+            row.Cells[4].Style = ReportStyleNames.Bold;
         }
 
         /// <summary>
@@ -1802,19 +1816,19 @@ namespace Twilight.Module.Report.Documents
             row.VerticalAlignment = VerticalAlignment.Center;
 
             row.Cells[0].AddParagraph(Resources.Parameter);
-            row.Cells[0].Style = Styles.Bold;
+            row.Cells[0].Style = ReportStyleNames.Bold;
             // MergeDown 2 spans the three header rows. MergeRight 7 spans eight columns: 2-9 for
             // local and 10-17 for remote.
             row.Cells[0].MergeDown = 2;
             row.Cells[1].AddParagraph(Resources.Result);
-            row.Cells[1].Style = Styles.Bold;
+            row.Cells[1].Style = ReportStyleNames.Bold;
             row.Cells[1].MergeDown = 2;
             row.Cells[2].AddParagraph(Resources.Local);
             row.Cells[2].MergeRight = 7;
-            row.Cells[2].Style = Styles.CenterBold;
+            row.Cells[2].Style = ReportStyleNames.CenterBold;
             row.Cells[10].AddParagraph(Resources.Remote);
             row.Cells[10].MergeRight = 7;
-            row.Cells[10].Style = Styles.CenterBold;
+            row.Cells[10].Style = ReportStyleNames.CenterBold;
             
             #endregion
 
@@ -1823,16 +1837,16 @@ namespace Twilight.Module.Report.Documents
             // Each MergeRight 3 covers four columns, one sub-block of the local or remote block.
             Row row0 = _rfParameterTable.AddRow();
             row0.Cells[2].AddParagraph(Resources.WorstMargin);
-            row0.Cells[2].Style = Styles.CenterBold;
+            row0.Cells[2].Style = ReportStyleNames.CenterBold;
             row0.Cells[2].MergeRight = 3;
             row0.Cells[6].AddParagraph(Resources.WorstValue);
-            row0.Cells[6].Style = Styles.CenterBold;
+            row0.Cells[6].Style = ReportStyleNames.CenterBold;
             row0.Cells[6].MergeRight = 3;
             row0.Cells[10].AddParagraph(Resources.WorstMargin);
-            row0.Cells[10].Style = Styles.CenterBold;
+            row0.Cells[10].Style = ReportStyleNames.CenterBold;
             row0.Cells[10].MergeRight = 3;
             row0.Cells[14].AddParagraph(Resources.WorstValue);
-            row0.Cells[14].Style = Styles.CenterBold;
+            row0.Cells[14].Style = ReportStyleNames.CenterBold;
             row0.Cells[14].MergeRight = 3;
 
             #endregion
@@ -1843,40 +1857,40 @@ namespace Twilight.Module.Report.Documents
             row1.VerticalAlignment = VerticalAlignment.Center;
 
             row1.Cells[2].AddParagraph(Resources.Pair);
-            row1.Cells[2].Style = Styles.Bold;
+            row1.Cells[2].Style = ReportStyleNames.Bold;
             row1.Cells[3].AddParagraph(Resources.Margin + " (dB)");
-            row1.Cells[3].Style = Styles.Bold;
+            row1.Cells[3].Style = ReportStyleNames.Bold;
             row1.Cells[4].AddParagraph(Resources.Limit + " (dB)");
-            row1.Cells[4].Style = Styles.Bold;
+            row1.Cells[4].Style = ReportStyleNames.Bold;
             row1.Cells[5].AddParagraph(Resources.Freq + " (MHz)");
-            row1.Cells[5].Style = Styles.Bold;
+            row1.Cells[5].Style = ReportStyleNames.Bold;
 
             row1.Cells[6].AddParagraph(Resources.Pair);
-            row1.Cells[6].Style = Styles.Bold;
+            row1.Cells[6].Style = ReportStyleNames.Bold;
             row1.Cells[7].AddParagraph(Resources.Value + " (dB)");
-            row1.Cells[7].Style = Styles.Bold;
+            row1.Cells[7].Style = ReportStyleNames.Bold;
             row1.Cells[8].AddParagraph(Resources.Limit + " (dB)");
-            row1.Cells[8].Style = Styles.Bold;
+            row1.Cells[8].Style = ReportStyleNames.Bold;
             row1.Cells[9].AddParagraph(Resources.Freq + " (MHz)");
-            row1.Cells[9].Style = Styles.Bold;
+            row1.Cells[9].Style = ReportStyleNames.Bold;
 
             row1.Cells[10].AddParagraph(Resources.Pair);
-            row1.Cells[10].Style = Styles.Bold;
+            row1.Cells[10].Style = ReportStyleNames.Bold;
             row1.Cells[11].AddParagraph(Resources.Margin + " (dB)");
-            row1.Cells[11].Style = Styles.Bold;
+            row1.Cells[11].Style = ReportStyleNames.Bold;
             row1.Cells[12].AddParagraph(Resources.Limit + " (dB)");
-            row1.Cells[12].Style = Styles.Bold;
+            row1.Cells[12].Style = ReportStyleNames.Bold;
             row1.Cells[13].AddParagraph(Resources.Freq + " (MHz)");
-            row1.Cells[13].Style = Styles.Bold;
+            row1.Cells[13].Style = ReportStyleNames.Bold;
 
             row1.Cells[14].AddParagraph(Resources.Pair);
-            row1.Cells[14].Style = Styles.Bold;
+            row1.Cells[14].Style = ReportStyleNames.Bold;
             row1.Cells[15].AddParagraph(Resources.Value + " (dB)");
-            row1.Cells[15].Style = Styles.Bold;
+            row1.Cells[15].Style = ReportStyleNames.Bold;
             row1.Cells[16].AddParagraph(Resources.Limit + " (dB)");
-            row1.Cells[16].Style = Styles.Bold;
+            row1.Cells[16].Style = ReportStyleNames.Bold;
             row1.Cells[17].AddParagraph(Resources.Freq + " (MHz)");
-            row1.Cells[17].Style = Styles.Bold;
+            row1.Cells[17].Style = ReportStyleNames.Bold;
             #endregion
         }
 
@@ -1901,24 +1915,24 @@ namespace Twilight.Module.Report.Documents
             row.VerticalAlignment = VerticalAlignment.Center;
 
             row.Cells[0].AddParagraph(Resources.Parameter);
-            row.Cells[0].Style = Styles.Bold;
+            row.Cells[0].Style = ReportStyleNames.Bold;
             row.Cells[0].MergeDown = 2;
             row.Cells[1].AddParagraph(Resources.Result);
-            row.Cells[1].Style = Styles.Bold;
+            row.Cells[1].Style = ReportStyleNames.Bold;
             row.Cells[1].MergeDown = 2;
             row.Cells[2].AddParagraph(Resources.Local);
             row.Cells[2].MergeRight = 7;
-            row.Cells[2].Style = Styles.CenterBold;
+            row.Cells[2].Style = ReportStyleNames.CenterBold;
             #endregion
 
             #region Second Row
 
             Row row0 = _rfParameterTable.AddRow();
             row0.Cells[2].AddParagraph(Resources.WorstMargin);
-            row0.Cells[2].Style = Styles.CenterBold;
+            row0.Cells[2].Style = ReportStyleNames.CenterBold;
             row0.Cells[2].MergeRight = 3;
             row0.Cells[6].AddParagraph(Resources.WorstValue);
-            row0.Cells[6].Style = Styles.CenterBold;
+            row0.Cells[6].Style = ReportStyleNames.CenterBold;
             row0.Cells[6].MergeRight = 3;
 
             #endregion
@@ -1928,22 +1942,22 @@ namespace Twilight.Module.Report.Documents
             Row row1 = _rfParameterTable.AddRow();
             row1.VerticalAlignment = VerticalAlignment.Center;
             row1.Cells[2].AddParagraph(Resources.Pair);
-            row1.Cells[2].Style = Styles.Bold;
+            row1.Cells[2].Style = ReportStyleNames.Bold;
             row1.Cells[3].AddParagraph(Resources.Margin + " (dB)");
-            row1.Cells[3].Style = Styles.Bold;
+            row1.Cells[3].Style = ReportStyleNames.Bold;
             row1.Cells[4].AddParagraph(Resources.Limit + " (dB)");
-            row1.Cells[4].Style = Styles.Bold;
+            row1.Cells[4].Style = ReportStyleNames.Bold;
             row1.Cells[5].AddParagraph(Resources.Freq + " (MHz)");
-            row1.Cells[5].Style = Styles.Bold;
+            row1.Cells[5].Style = ReportStyleNames.Bold;
 
             row1.Cells[6].AddParagraph(Resources.Pair);
-            row1.Cells[6].Style = Styles.Bold;
+            row1.Cells[6].Style = ReportStyleNames.Bold;
             row1.Cells[7].AddParagraph(Resources.Value + " (dB)");
-            row1.Cells[7].Style = Styles.Bold;
+            row1.Cells[7].Style = ReportStyleNames.Bold;
             row1.Cells[8].AddParagraph(Resources.Limit + " (dB)");
-            row1.Cells[8].Style = Styles.Bold;
+            row1.Cells[8].Style = ReportStyleNames.Bold;
             row1.Cells[9].AddParagraph(Resources.Freq + " (MHz)");
-            row1.Cells[9].Style = Styles.Bold;
+            row1.Cells[9].Style = ReportStyleNames.Bold;
             #endregion
         }
 
@@ -1960,59 +1974,59 @@ namespace Twilight.Module.Report.Documents
             row.VerticalAlignment = VerticalAlignment.Center;
 
             row.Cells[0].AddParagraph(name);
-            row.Cells[0].Style = Styles.Bold;
+            row.Cells[0].Style = ReportStyleNames.Bold;
 
             row.Cells[1].AddParagraph(GetResultTypeString(result));
-            row.Cells[1].Style = (result == ResultType.Fail || result == ResultType.Fail_Margin) ? Styles.RedCenterNormal : Styles.CenterNormal;
+            row.Cells[1].Style = (result == ResultType.Fail || result == ResultType.MarginalFail) ? ReportStyleNames.RedCenterNormal : ReportStyleNames.CenterNormal;
 
-            if (result != ResultType.None || worstMarginLocal.Limit > 0)
+            if (result != ResultType.Info || worstMarginLocal.Limit > 0)
             {
                 row.Cells[2].AddParagraph(worstMarginLocal.Pair == null ? "-" : worstMarginLocal.Pair);
-                row.Cells[2].Style = Styles.Normal;
+                row.Cells[2].Style = ReportStyleNames.Normal;
                 row.Cells[3].AddParagraph(worstMarginLocal.Margin == null ? "-" : worstMarginLocal.Margin.Value.ToString("0.0"));
-                row.Cells[3].Style = Styles.RightNormal;
+                row.Cells[3].Style = ReportStyleNames.RightNormal;
                 // The second style assignment is the one that applies. The margin cell is centred,
                 // and it turns red only when a margin exists and is negative.
-                row.Cells[3].Style = (worstMarginLocal.Margin == null || worstMarginLocal.Margin >= 0) ? Styles.CenterNormal : Styles.RedCenterNormal;
+                row.Cells[3].Style = (worstMarginLocal.Margin == null || worstMarginLocal.Margin >= 0) ? ReportStyleNames.CenterNormal : ReportStyleNames.RedCenterNormal;
                 row.Cells[4].AddParagraph(worstMarginLocal.Limit == null ? "-" : worstMarginLocal.Limit.Value.ToString("0.0"));
-                row.Cells[4].Style = Styles.RightNormal;
+                row.Cells[4].Style = ReportStyleNames.RightNormal;
                 // Frequencies keep two decimals in a 7.5 pt font.
                 row.Cells[5].AddParagraph(worstMarginLocal.Freq == null ? "-" : worstMarginLocal.Freq.Value.ToString("0.00"));
-                row.Cells[5].Style = Styles.RightNormal;
+                row.Cells[5].Style = ReportStyleNames.RightNormal;
                 row.Cells[5].Format.Font.Size = Unit.FromPoint(7.5);
 
                 // The value pair and both remote pair cells take the Pair text as it is, with no
                 // dash fallback, which is why ProcessRFParameter presets every Pair to an empty
                 // string.
                 row.Cells[6].AddParagraph(worstValueLocal.Pair);
-                row.Cells[6].Style = Styles.Normal;
+                row.Cells[6].Style = ReportStyleNames.Normal;
                 row.Cells[7].AddParagraph(worstValueLocal.Value == null ? "-" : worstValueLocal.Value.Value.ToString("0.0"));
-                row.Cells[7].Style = Styles.RightNormal;
+                row.Cells[7].Style = ReportStyleNames.RightNormal;
                 row.Cells[8].AddParagraph(worstValueLocal.Limit == null ? "-" : worstValueLocal.Limit.Value.ToString("0.0"));
-                row.Cells[8].Style = Styles.RightNormal;
+                row.Cells[8].Style = ReportStyleNames.RightNormal;
                 row.Cells[9].AddParagraph(worstValueLocal.Freq == null ? "-" : worstValueLocal.Freq.Value.ToString("0.00"));
-                row.Cells[9].Style = Styles.RightNormal;
+                row.Cells[9].Style = ReportStyleNames.RightNormal;
                 row.Cells[9].Format.Font.Size = Unit.FromPoint(7.5);
 
                 row.Cells[10].AddParagraph(worstMarginRemote.Pair);
-                row.Cells[10].Style = Styles.Normal;
+                row.Cells[10].Style = ReportStyleNames.Normal;
                 row.Cells[11].AddParagraph(worstMarginRemote.Margin == null ? "-" : worstMarginRemote.Margin.Value.ToString("0.0"));
-                row.Cells[11].Style = Styles.RightNormal;
-                row.Cells[11].Style = (worstMarginRemote.Margin == null || worstMarginRemote.Margin >= 0) ? Styles.CenterNormal : Styles.RedCenterNormal;
+                row.Cells[11].Style = ReportStyleNames.RightNormal;
+                row.Cells[11].Style = (worstMarginRemote.Margin == null || worstMarginRemote.Margin >= 0) ? ReportStyleNames.CenterNormal : ReportStyleNames.RedCenterNormal;
                 row.Cells[12].AddParagraph(worstMarginRemote.Limit == null ? "-" : worstMarginRemote.Limit.Value.ToString("0.0"));
-                row.Cells[12].Style = Styles.RightNormal;
+                row.Cells[12].Style = ReportStyleNames.RightNormal;
                 row.Cells[13].AddParagraph(worstMarginRemote.Freq == null ? "-" : worstMarginRemote.Freq.Value.ToString("0.00"));
-                row.Cells[13].Style = Styles.RightNormal;
+                row.Cells[13].Style = ReportStyleNames.RightNormal;
                 row.Cells[13].Format.Font.Size = Unit.FromPoint(7.5);
 
                 row.Cells[14].AddParagraph(worstValueRemote.Pair);
-                row.Cells[14].Style = Styles.Normal;
+                row.Cells[14].Style = ReportStyleNames.Normal;
                 row.Cells[15].AddParagraph(worstValueRemote.Value == null ? "-" : worstValueRemote.Value.Value.ToString("0.0"));
-                row.Cells[15].Style = Styles.RightNormal;
+                row.Cells[15].Style = ReportStyleNames.RightNormal;
                 row.Cells[16].AddParagraph(worstValueRemote.Limit == null ? "-" : worstValueRemote.Limit.Value.ToString("0.0"));
-                row.Cells[16].Style = Styles.RightNormal;
+                row.Cells[16].Style = ReportStyleNames.RightNormal;
                 row.Cells[17].AddParagraph(worstValueRemote.Freq == null ? "-" : worstValueRemote.Freq.Value.ToString("0.00"));
-                row.Cells[17].Style = Styles.RightNormal;
+                row.Cells[17].Style = ReportStyleNames.RightNormal;
                 row.Cells[17].Format.Font.Size = Unit.FromPoint(7.5);
             }
         }
@@ -2027,32 +2041,32 @@ namespace Twilight.Module.Report.Documents
             row.VerticalAlignment = VerticalAlignment.Center;
 
             row.Cells[0].AddParagraph(name);
-            row.Cells[0].Style = Styles.Bold;
+            row.Cells[0].Style = ReportStyleNames.Bold;
 
             row.Cells[1].AddParagraph(GetResultTypeString(result));
-            row.Cells[1].Style = (result == ResultType.Fail || result == ResultType.Fail_Margin) ? Styles.RedCenterNormal : Styles.CenterNormal;
+            row.Cells[1].Style = (result == ResultType.Fail || result == ResultType.MarginalFail) ? ReportStyleNames.RedCenterNormal : ReportStyleNames.CenterNormal;
 
-            if (result != ResultType.None || worstMarginLocal.Limit > 0f)//special for hide when the data is zero.
+            if (result != ResultType.Info || worstMarginLocal.Limit > 0f)//special for hide when the data is zero.
             {
                 row.Cells[2].AddParagraph(worstMarginLocal.Pair == null ? "-" : worstMarginLocal.Pair);
-                row.Cells[2].Style = Styles.Normal;
+                row.Cells[2].Style = ReportStyleNames.Normal;
                 row.Cells[3].AddParagraph(worstMarginLocal.Margin == null ? "-" : worstMarginLocal.Margin.Value.ToString("0.0"));
-                row.Cells[3].Style = Styles.RightNormal;
-                row.Cells[3].Style = (worstMarginLocal.Margin == null || worstMarginLocal.Margin >= 0) ? Styles.CenterNormal : Styles.RedCenterNormal;
+                row.Cells[3].Style = ReportStyleNames.RightNormal;
+                row.Cells[3].Style = (worstMarginLocal.Margin == null || worstMarginLocal.Margin >= 0) ? ReportStyleNames.CenterNormal : ReportStyleNames.RedCenterNormal;
                 row.Cells[4].AddParagraph(worstMarginLocal.Limit == null ? "-" : worstMarginLocal.Limit.Value.ToString("0.0"));
-                row.Cells[4].Style = Styles.RightNormal;
+                row.Cells[4].Style = ReportStyleNames.RightNormal;
                 row.Cells[5].AddParagraph(worstMarginLocal.Freq == null ? "-" : worstMarginLocal.Freq.Value.ToString("0.00"));
-                row.Cells[5].Style = Styles.RightNormal;
+                row.Cells[5].Style = ReportStyleNames.RightNormal;
                 row.Cells[5].Format.Font.Size = Unit.FromPoint(7.5);
 
                 row.Cells[6].AddParagraph(worstValueLocal.Pair);
-                row.Cells[6].Style = Styles.Normal;
+                row.Cells[6].Style = ReportStyleNames.Normal;
                 row.Cells[7].AddParagraph(worstValueLocal.Value == null ? "-" : worstValueLocal.Value.Value.ToString("0.0"));
-                row.Cells[7].Style = Styles.RightNormal;
+                row.Cells[7].Style = ReportStyleNames.RightNormal;
                 row.Cells[8].AddParagraph(worstValueLocal.Limit == null ? "-" : worstValueLocal.Limit.Value.ToString("0.0"));
-                row.Cells[8].Style = Styles.RightNormal;
+                row.Cells[8].Style = ReportStyleNames.RightNormal;
                 row.Cells[9].AddParagraph(worstValueLocal.Freq == null ? "-" : worstValueLocal.Freq.Value.ToString("0.00"));
-                row.Cells[9].Style = Styles.RightNormal;
+                row.Cells[9].Style = ReportStyleNames.RightNormal;
             }
 
         }
@@ -2080,7 +2094,7 @@ namespace Twilight.Module.Report.Documents
             }
             else
             {
-                isDualEnded = !rfResult.CuTestResult.TestOptions.HasFlag(CopperTestOptions.SingleTest);
+                isDualEnded = !rfResult.CuTestResult.TestOptions.HasFlag(CopperTestOptions.SingleEnded);
             }
 
             // NSA tests always take the local-only row, matching the ten-column table built for
@@ -2116,32 +2130,32 @@ namespace Twilight.Module.Report.Documents
                         // removes that pair from all four dictionaries before anything is picked.
                         if ((((int)rfResult.CuTestResult.PairWiseValid) & 0x01) != 1)//use for PairWiseFlag 
                         {
-                            premarginsL.Remove(PairWise._12);
-                            premarginsR.Remove(PairWise._12);
-                            valuesL.Remove(PairWise._12);
-                            valuesR.Remove(PairWise._12);
+                            premarginsL.Remove(PairWise.PAIR_12);
+                            premarginsR.Remove(PairWise.PAIR_12);
+                            valuesL.Remove(PairWise.PAIR_12);
+                            valuesR.Remove(PairWise.PAIR_12);
 
                         }
                         if ((((int)rfResult.CuTestResult.PairWiseValid) & 0x02) != 2)//use for PairWiseFlag 
                         {
-                            premarginsL.Remove(PairWise._36);
-                            premarginsR.Remove(PairWise._36);
-                            valuesL.Remove(PairWise._36);
-                            valuesR.Remove(PairWise._36);
+                            premarginsL.Remove(PairWise.PAIR_36);
+                            premarginsR.Remove(PairWise.PAIR_36);
+                            valuesL.Remove(PairWise.PAIR_36);
+                            valuesR.Remove(PairWise.PAIR_36);
                         }
                         if ((((int)rfResult.CuTestResult.PairWiseValid) & 0x04) != 4)//use for PairWiseFlag 
                         {
-                            premarginsL.Remove(PairWise._45);
-                            premarginsR.Remove(PairWise._45);
-                            valuesL.Remove(PairWise._45);
-                            valuesR.Remove(PairWise._45);
+                            premarginsL.Remove(PairWise.PAIR_45);
+                            premarginsR.Remove(PairWise.PAIR_45);
+                            valuesL.Remove(PairWise.PAIR_45);
+                            valuesR.Remove(PairWise.PAIR_45);
                         }
                         if ((((int)rfResult.CuTestResult.PairWiseValid) & 0x08) != 8)//use for PairWiseFlag 
                         {
-                            premarginsL.Remove(PairWise._78);
-                            premarginsR.Remove(PairWise._78);
-                            valuesL.Remove(PairWise._78);
-                            valuesR.Remove(PairWise._78);
+                            premarginsL.Remove(PairWise.PAIR_78);
+                            premarginsR.Remove(PairWise.PAIR_78);
+                            valuesL.Remove(PairWise.PAIR_78);
+                            valuesR.Remove(PairWise.PAIR_78);
                         }
                         #endregion
 
@@ -2195,32 +2209,32 @@ namespace Twilight.Module.Report.Documents
 
                         if ((((int)rfResult.CuTestResult.PairWiseValid) & 0x01) != 1)//use for PairWiseFlag 
                         {
-                            premarginsL.Remove(PairWise._12);
-                            premarginsR.Remove(PairWise._12);
-                            valuesL.Remove(PairWise._12);
-                            valuesR.Remove(PairWise._12);
+                            premarginsL.Remove(PairWise.PAIR_12);
+                            premarginsR.Remove(PairWise.PAIR_12);
+                            valuesL.Remove(PairWise.PAIR_12);
+                            valuesR.Remove(PairWise.PAIR_12);
 
                         }
                         if ((((int)rfResult.CuTestResult.PairWiseValid) & 0x02) != 2)//use for PairWiseFlag 
                         {
-                            premarginsL.Remove(PairWise._36);
-                            premarginsR.Remove(PairWise._36);
-                            valuesL.Remove(PairWise._36);
-                            valuesR.Remove(PairWise._36);
+                            premarginsL.Remove(PairWise.PAIR_36);
+                            premarginsR.Remove(PairWise.PAIR_36);
+                            valuesL.Remove(PairWise.PAIR_36);
+                            valuesR.Remove(PairWise.PAIR_36);
                         }
                         if ((((int)rfResult.CuTestResult.PairWiseValid) & 0x04) != 4)//use for PairWiseFlag 
                         {
-                            premarginsL.Remove(PairWise._45);
-                            premarginsR.Remove(PairWise._45);
-                            valuesL.Remove(PairWise._45);
-                            valuesR.Remove(PairWise._45);
+                            premarginsL.Remove(PairWise.PAIR_45);
+                            premarginsR.Remove(PairWise.PAIR_45);
+                            valuesL.Remove(PairWise.PAIR_45);
+                            valuesR.Remove(PairWise.PAIR_45);
                         }
                         if ((((int)rfResult.CuTestResult.PairWiseValid) & 0x08) != 8)//use for PairWiseFlag 
                         {
-                            premarginsL.Remove(PairWise._78);
-                            premarginsR.Remove(PairWise._78);
-                            valuesL.Remove(PairWise._78);
-                            valuesR.Remove(PairWise._78);
+                            premarginsL.Remove(PairWise.PAIR_78);
+                            premarginsR.Remove(PairWise.PAIR_78);
+                            valuesL.Remove(PairWise.PAIR_78);
+                            valuesR.Remove(PairWise.PAIR_78);
                         }
                         #endregion
 
@@ -2295,46 +2309,46 @@ namespace Twilight.Module.Report.Documents
 
                         if ((((int)rfResult.CuTestResult.PairComboValid) & 0x01) != 1)//use for PairComboFlag 
                         {
-                            premarginsL.Remove(PairCombo._12_to_36);
-                            premarginsR.Remove(PairCombo._12_to_36);
-                            valuesL.Remove(PairCombo._12_to_36);
-                            valuesR.Remove(PairCombo._12_to_36);
+                            premarginsL.Remove(PairCombo.PAIR_1236);
+                            premarginsR.Remove(PairCombo.PAIR_1236);
+                            valuesL.Remove(PairCombo.PAIR_1236);
+                            valuesR.Remove(PairCombo.PAIR_1236);
 
                         }
                         if ((((int)rfResult.CuTestResult.PairComboValid) & 0x02) != 2)//use for PairComboFlag 
                         {
-                            premarginsL.Remove(PairCombo._12_to_45);
-                            premarginsR.Remove(PairCombo._12_to_45);
-                            valuesL.Remove(PairCombo._12_to_45);
-                            valuesR.Remove(PairCombo._12_to_45);
+                            premarginsL.Remove(PairCombo.PAIR_1245);
+                            premarginsR.Remove(PairCombo.PAIR_1245);
+                            valuesL.Remove(PairCombo.PAIR_1245);
+                            valuesR.Remove(PairCombo.PAIR_1245);
                         }
                         if ((((int)rfResult.CuTestResult.PairComboValid) & 0x04) != 4)//use for PairComboFlag 
                         {
-                            premarginsL.Remove(PairCombo._12_to_78);
-                            premarginsR.Remove(PairCombo._12_to_78);
-                            valuesL.Remove(PairCombo._12_to_78);
-                            valuesR.Remove(PairCombo._12_to_78);
+                            premarginsL.Remove(PairCombo.PAIR_1278);
+                            premarginsR.Remove(PairCombo.PAIR_1278);
+                            valuesL.Remove(PairCombo.PAIR_1278);
+                            valuesR.Remove(PairCombo.PAIR_1278);
                         }
                         if ((((int)rfResult.CuTestResult.PairComboValid) & 0x08) != 8)//use for PairComboFlag 
                         {
-                            premarginsL.Remove(PairCombo._36_to_12);
-                            premarginsR.Remove(PairCombo._36_to_12);
-                            valuesL.Remove(PairCombo._36_to_12);
-                            valuesR.Remove(PairCombo._36_to_12);
+                            premarginsL.Remove(PairCombo.PAIR_3645);
+                            premarginsR.Remove(PairCombo.PAIR_3645);
+                            valuesL.Remove(PairCombo.PAIR_3645);
+                            valuesR.Remove(PairCombo.PAIR_3645);
                         }
                         if ((((int)rfResult.CuTestResult.PairComboValid) & 0x10) != 16)//use for PairComboFlag 
                         {
-                            premarginsL.Remove(PairCombo._45_to_12);
-                            premarginsR.Remove(PairCombo._45_to_12);
-                            valuesL.Remove(PairCombo._45_to_12);
-                            valuesR.Remove(PairCombo._45_to_12);
+                            premarginsL.Remove(PairCombo.PAIR_3678);
+                            premarginsR.Remove(PairCombo.PAIR_3678);
+                            valuesL.Remove(PairCombo.PAIR_3678);
+                            valuesR.Remove(PairCombo.PAIR_3678);
                         }
                         if ((((int)rfResult.CuTestResult.PairComboValid) & 0x20) != 32)//use for PairComboFlag 
                         {
-                            premarginsL.Remove(PairCombo._78_to_12);
-                            premarginsR.Remove(PairCombo._78_to_12);
-                            valuesL.Remove(PairCombo._78_to_12);
-                            valuesR.Remove(PairCombo._78_to_12);
+                            premarginsL.Remove(PairCombo.PAIR_4578);
+                            premarginsR.Remove(PairCombo.PAIR_4578);
+                            valuesL.Remove(PairCombo.PAIR_4578);
+                            valuesR.Remove(PairCombo.PAIR_4578);
                         }
                         #endregion
 
@@ -2406,91 +2420,91 @@ namespace Twilight.Module.Report.Documents
 
                         if ((((int)rfResult.CuTestResult.PairComboACRFValid) & 0x01) != 1) // use for PairComboACRFFlag 
                         {
-                            premarginsL.Remove(PairComboACRF._12_to_36);
-                            premarginsR.Remove(PairComboACRF._12_to_36);
-                            valuesL.Remove(PairComboACRF._12_to_36);
-                            valuesR.Remove(PairComboACRF._12_to_36);
+                            premarginsL.Remove(PairComboACRF.PAIR_1236);
+                            premarginsR.Remove(PairComboACRF.PAIR_1236);
+                            valuesL.Remove(PairComboACRF.PAIR_1236);
+                            valuesR.Remove(PairComboACRF.PAIR_1236);
                         }
                         if ((((int)rfResult.CuTestResult.PairComboACRFValid) & 0x02) != 2) // use for PairComboACRFFlag 
                         {
-                            premarginsL.Remove(PairComboACRF._12_to_45);
-                            premarginsR.Remove(PairComboACRF._12_to_45);
-                            valuesL.Remove(PairComboACRF._12_to_45);
-                            valuesR.Remove(PairComboACRF._12_to_45);
+                            premarginsL.Remove(PairComboACRF.PAIR_1245);
+                            premarginsR.Remove(PairComboACRF.PAIR_1245);
+                            valuesL.Remove(PairComboACRF.PAIR_1245);
+                            valuesR.Remove(PairComboACRF.PAIR_1245);
                         }
                         if ((((int)rfResult.CuTestResult.PairComboACRFValid) & 0x04) != 4) // use for PairComboACRFFlag 
                         {
-                            premarginsL.Remove(PairComboACRF._12_to_78);
-                            premarginsR.Remove(PairComboACRF._12_to_78);
-                            valuesL.Remove(PairComboACRF._12_to_78);
-                            valuesR.Remove(PairComboACRF._12_to_78);
+                            premarginsL.Remove(PairComboACRF.PAIR_1278);
+                            premarginsR.Remove(PairComboACRF.PAIR_1278);
+                            valuesL.Remove(PairComboACRF.PAIR_1278);
+                            valuesR.Remove(PairComboACRF.PAIR_1278);
                         }
 
                         if ((((int)rfResult.CuTestResult.PairComboACRFValid) & 0x10) != 16) // use for PairComboACRFFlag 
                         {
-                            premarginsL.Remove(PairComboACRF._45_to_12);
-                            premarginsR.Remove(PairComboACRF._45_to_12);
-                            valuesL.Remove(PairComboACRF._45_to_12);
-                            valuesR.Remove(PairComboACRF._45_to_12);
+                            premarginsL.Remove(PairComboACRF.PAIR_3645);
+                            premarginsR.Remove(PairComboACRF.PAIR_3645);
+                            valuesL.Remove(PairComboACRF.PAIR_3645);
+                            valuesR.Remove(PairComboACRF.PAIR_3645);
                         }
                         if ((((int)rfResult.CuTestResult.PairComboACRFValid) & 0x20) != 32) // use for PairComboACRFFlag 
                         {
-                            premarginsL.Remove(PairComboACRF._78_to_12);
-                            premarginsR.Remove(PairComboACRF._78_to_12);
-                            valuesL.Remove(PairComboACRF._78_to_12);
-                            valuesR.Remove(PairComboACRF._78_to_12);
+                            premarginsL.Remove(PairComboACRF.PAIR_3678);
+                            premarginsR.Remove(PairComboACRF.PAIR_3678);
+                            valuesL.Remove(PairComboACRF.PAIR_3678);
+                            valuesR.Remove(PairComboACRF.PAIR_3678);
                         }
 
                         if ((((int)rfResult.CuTestResult.PairComboACRFValid) & 0x100) != 256) // use for PairComboACRFFlag 
                         {
-                            premarginsL.Remove(PairComboACRF._36_to_12);
-                            premarginsR.Remove(PairComboACRF._36_to_12);
-                            valuesL.Remove(PairComboACRF._36_to_12);
-                            valuesR.Remove(PairComboACRF._36_to_12);
+                            premarginsL.Remove(PairComboACRF.PAIR_4578);
+                            premarginsR.Remove(PairComboACRF.PAIR_4578);
+                            valuesL.Remove(PairComboACRF.PAIR_4578);
+                            valuesR.Remove(PairComboACRF.PAIR_4578);
                         }
                         if ((((int)rfResult.CuTestResult.PairComboACRFValid) & 0x08) != 8) // use for PairComboACRFFlag 
                         {
-                            premarginsL.Remove(PairComboACRF._36_to_45);
-                            premarginsR.Remove(PairComboACRF._36_to_45);
-                            valuesL.Remove(PairComboACRF._36_to_45);
-                            valuesR.Remove(PairComboACRF._36_to_45);
+                            premarginsL.Remove(PairComboACRF.PAIR_3612);
+                            premarginsR.Remove(PairComboACRF.PAIR_3612);
+                            valuesL.Remove(PairComboACRF.PAIR_3612);
+                            valuesR.Remove(PairComboACRF.PAIR_3612);
                         }
                         if ((((int)rfResult.CuTestResult.PairComboACRFValid) & 0x40) != 64) // use for PairComboACRFFlag 
                         {
-                            premarginsL.Remove(PairComboACRF._36_to_78);
-                            premarginsR.Remove(PairComboACRF._36_to_78);
-                            valuesL.Remove(PairComboACRF._36_to_78);
-                            valuesR.Remove(PairComboACRF._36_to_78);
+                            premarginsL.Remove(PairComboACRF.PAIR_4512);
+                            premarginsR.Remove(PairComboACRF.PAIR_4512);
+                            valuesL.Remove(PairComboACRF.PAIR_4512);
+                            valuesR.Remove(PairComboACRF.PAIR_4512);
                         }
 
                         if ((((int)rfResult.CuTestResult.PairComboACRFValid) & 0x200) != 512) // use for PairComboACRFFlag 
                         {
-                            premarginsL.Remove(PairComboACRF._45_to_36);
-                            premarginsR.Remove(PairComboACRF._45_to_36);
-                            valuesL.Remove(PairComboACRF._45_to_36);
-                            valuesR.Remove(PairComboACRF._45_to_36);
+                            premarginsL.Remove(PairComboACRF.PAIR_7812);
+                            premarginsR.Remove(PairComboACRF.PAIR_7812);
+                            valuesL.Remove(PairComboACRF.PAIR_7812);
+                            valuesR.Remove(PairComboACRF.PAIR_7812);
                         }
                         if ((((int)rfResult.CuTestResult.PairComboACRFValid) & 0x80) != 128) // use for PairComboACRFFlag 
                         {
-                            premarginsL.Remove(PairComboACRF._78_to_36);
-                            premarginsR.Remove(PairComboACRF._78_to_36);
-                            valuesL.Remove(PairComboACRF._78_to_36);
-                            valuesR.Remove(PairComboACRF._78_to_36);
+                            premarginsL.Remove(PairComboACRF.PAIR_4536);
+                            premarginsR.Remove(PairComboACRF.PAIR_4536);
+                            valuesL.Remove(PairComboACRF.PAIR_4536);
+                            valuesR.Remove(PairComboACRF.PAIR_4536);
                         }
 
                         if ((((int)rfResult.CuTestResult.PairComboACRFValid) & 0x400) != 1024) // use for PairComboACRFFlag 
                         {
-                            premarginsL.Remove(PairComboACRF._78_to_45);
-                            premarginsR.Remove(PairComboACRF._78_to_45);
-                            valuesL.Remove(PairComboACRF._78_to_45);
-                            valuesR.Remove(PairComboACRF._78_to_45);
+                            premarginsL.Remove(PairComboACRF.PAIR_7836);
+                            premarginsR.Remove(PairComboACRF.PAIR_7836);
+                            valuesL.Remove(PairComboACRF.PAIR_7836);
+                            valuesR.Remove(PairComboACRF.PAIR_7836);
                         }
                         if ((((int)rfResult.CuTestResult.PairComboACRFValid) & 0x800) != 2048) // use for PairComboACRFFlag 
                         {
-                            premarginsL.Remove(PairComboACRF._45_to_78);
-                            premarginsR.Remove(PairComboACRF._45_to_78);
-                            valuesL.Remove(PairComboACRF._45_to_78);
-                            valuesR.Remove(PairComboACRF._45_to_78);
+                            premarginsL.Remove(PairComboACRF.PAIR_7845);
+                            premarginsR.Remove(PairComboACRF.PAIR_7845);
+                            valuesL.Remove(PairComboACRF.PAIR_7845);
+                            valuesR.Remove(PairComboACRF.PAIR_7845);
                         }
                         #endregion
 
@@ -2612,13 +2626,13 @@ namespace Twilight.Module.Report.Documents
             }
             else
             {
-                isDualEnded = !TestResult.CuTestResult.TestOptions.HasFlag(CopperTestOptions.SingleTest);
+                isDualEnded = !TestResult.CuTestResult.TestOptions.HasFlag(CopperTestOptions.SingleEnded);
             }
 
             //always
 
-            SetChartRowColumn(row, 1).AddParagraph(Resources.IL).Style = Styles.Subtitle;
-            SetChartRowColumn(row, 2).AddParagraph(Resources.RL).Style = Styles.Subtitle;
+            SetChartRowColumn(row, 1).AddParagraph(Resources.IL).Style = ReportStyleNames.Subtitle;
+            SetChartRowColumn(row, 2).AddParagraph(Resources.RL).Style = ReportStyleNames.Subtitle;
 
             //IL
             if (_appSetting.IsFullReport)
@@ -2646,7 +2660,7 @@ namespace Twilight.Module.Report.Documents
                 // the order raises every later slot, and the later branches then need wider
                 // checks.
                 if (rfCount == 1 || rfCount == 2 || rfCount == 3) { row13 = row; }
-                SetChartRowColumn(row13, rfCount).AddParagraph(Resources.NEXT).Style = Styles.Subtitle;
+                SetChartRowColumn(row13, rfCount).AddParagraph(Resources.NEXT).Style = ReportStyleNames.Subtitle;
                 if (_appSetting.IsFullReport)
                 {
                     SetChartRowColumn(row13, rfCount).Add(AddLineChart(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.NEXT), isDualEnded));
@@ -2662,7 +2676,7 @@ namespace Twilight.Module.Report.Documents
             {
                 if (rfCount == 1 || rfCount == 2 || rfCount == 3) { row13 = row; }
                 if(rfCount==4 || rfCount == 5 || rfCount == 6) { row13 = row0; }
-                SetChartRowColumn(row13, rfCount).AddParagraph(Resources.TCL).Style = Styles.Subtitle;
+                SetChartRowColumn(row13, rfCount).AddParagraph(Resources.TCL).Style = ReportStyleNames.Subtitle;
                 if (_appSetting.IsFullReport)
                 {
                     SetChartRowColumn(row13, rfCount).Add(AddLineChart(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.TCL), isDualEnded));
@@ -2682,11 +2696,11 @@ namespace Twilight.Module.Report.Documents
 
                 if (TestResult.CuTestResult.IsELTCTL)
                 {
-                    SetChartRowColumn(row13, rfCount).AddParagraph(Resources.ELTCTL).Style = Styles.Subtitle;
+                    SetChartRowColumn(row13, rfCount).AddParagraph(Resources.ELTCTL).Style = ReportStyleNames.Subtitle;
                 }
                 else
                 {
-                    SetChartRowColumn(row13, rfCount).AddParagraph(Resources.TCTL).Style = Styles.Subtitle;
+                    SetChartRowColumn(row13, rfCount).AddParagraph(Resources.TCTL).Style = ReportStyleNames.Subtitle;
                 }
                     
                 if (_appSetting.IsFullReport)
@@ -2706,7 +2720,7 @@ namespace Twilight.Module.Report.Documents
                 if (rfCount == 4 || rfCount == 5 || rfCount == 6) { row13 = row0; }
                 if (rfCount == 7 || rfCount == 8 || rfCount == 9) { row13 = row2; }
 
-                SetChartRowColumn(row13, rfCount).AddParagraph(Resources.ACRF).Style = Styles.Subtitle;
+                SetChartRowColumn(row13, rfCount).AddParagraph(Resources.ACRF).Style = ReportStyleNames.Subtitle;
                 if (_appSetting.IsFullReport)
                 {
                     SetChartRowColumn(row13, rfCount).Add(AddLineChart(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.ACRF), isDualEnded));
@@ -2725,7 +2739,7 @@ namespace Twilight.Module.Report.Documents
                 if (rfCount == 4 || rfCount == 5 || rfCount == 6) { row13 = row0; }
                 if (rfCount == 7 || rfCount == 8 || rfCount == 9) { row13 = row2; }
 
-                SetChartRowColumn(row13, rfCount).AddParagraph(Resources.ACRN).Style = Styles.Subtitle;
+                SetChartRowColumn(row13, rfCount).AddParagraph(Resources.ACRN).Style = ReportStyleNames.Subtitle;
                 if (_appSetting.IsFullReport)
                 {
                     SetChartRowColumn(row13, rfCount).Add(AddLineChart(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.ACRN), isDualEnded));
@@ -2745,7 +2759,7 @@ namespace Twilight.Module.Report.Documents
                 if (rfCount == 4 || rfCount == 5 || rfCount == 6) { row13 = row0; }
                 if (rfCount == 7 || rfCount == 8 || rfCount == 9) { row13 = row2; }
 
-                SetChartRowColumn(row13, rfCount).AddParagraph(Resources.PSACRF).Style = Styles.Subtitle;
+                SetChartRowColumn(row13, rfCount).AddParagraph(Resources.PSACRF).Style = ReportStyleNames.Subtitle;
                 if (_appSetting.IsFullReport)
                 {
                     SetChartRowColumn(row13, rfCount).Add(AddLineChart(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.PSACRF), isDualEnded));
@@ -2764,7 +2778,7 @@ namespace Twilight.Module.Report.Documents
                 if (rfCount == 7 || rfCount == 8 || rfCount == 9) { row13 = row2; }
                 if (rfCount == 10 || rfCount == 11) { row13 = row6; }
 
-                SetChartRowColumn(row13, rfCount).AddParagraph(Resources.PSACRN).Style = Styles.Subtitle;
+                SetChartRowColumn(row13, rfCount).AddParagraph(Resources.PSACRN).Style = ReportStyleNames.Subtitle;
                 if (_appSetting.IsFullReport)
                 {
                     SetChartRowColumn(row13, rfCount).Add(AddLineChart(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.PSACRN), isDualEnded));
@@ -2783,7 +2797,7 @@ namespace Twilight.Module.Report.Documents
                 if (rfCount == 7 || rfCount == 8 || rfCount == 9) { row13 = row2; }
                 if (rfCount == 10 || rfCount == 11) { row13 = row6; }
 
-                SetChartRowColumn(row13, rfCount).AddParagraph(Resources.PSNEXT).Style = Styles.Subtitle;
+                SetChartRowColumn(row13, rfCount).AddParagraph(Resources.PSNEXT).Style = ReportStyleNames.Subtitle;
                 if (_appSetting.IsFullReport)
                 {
                     SetChartRowColumn(row13, rfCount).Add(AddLineChart(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.PSNEXT), isDualEnded));
@@ -2809,21 +2823,21 @@ namespace Twilight.Module.Report.Documents
                 // FirstOrDefault returns null when no Locator_RL result exists, and reading
                 // TotalSweepPts then throws, so such a result must be present whenever this branch
                 // runs. A sweep of one point or none adds no chart.
-                if (TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.Locator_RL).TotalSweepPts > 1)
+                if (TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.RLLocator).TotalSweepPts > 1)
                 {
                     if (rfCount == 1 || rfCount == 2 || rfCount == 3) { row13 = row; }
                     if (rfCount == 4 || rfCount == 5 || rfCount == 6) { row13 = row0; }
                     if (rfCount == 7 || rfCount == 8 || rfCount == 9) { row13 = row2; }
                     if (rfCount == 10 || rfCount == 11) { row13 = row6; }
-                    SetChartRowColumn(row13, rfCount).AddParagraph(Resources.RLLocator).Style = Styles.Subtitle;
+                    SetChartRowColumn(row13, rfCount).AddParagraph(Resources.RLLocator).Style = ReportStyleNames.Subtitle;
                     if (_appSetting.IsFullReport)
                     {
                         // Locator charts are passed false, so only local curves are drawn.
-                        SetChartRowColumn(row13, rfCount).Add(AddLineChart(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.Locator_RL), false));
+                        SetChartRowColumn(row13, rfCount).Add(AddLineChart(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.RLLocator), false));
                     }
                     else
                     {
-                        SetChartRowColumn(row13, rfCount).Add(AddLineChartImage(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.Locator_RL), false));
+                        SetChartRowColumn(row13, rfCount).Add(AddLineChartImage(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.RLLocator), false));
                     }
                     rfCount++;
                     if (rfCount == 10 || rfCount == 11)
@@ -2838,20 +2852,20 @@ namespace Twilight.Module.Report.Documents
             {
                 // The NEXT locator result has the same precondition. This is the last chart, so
                 // rfCount is not advanced.
-                if (TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.Locator_XTALK_NEXT_ALIEN).TotalSweepPts > 1)
+                if (TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.NEXTLocator).TotalSweepPts > 1)
                 {
                     if (rfCount == 1 || rfCount == 2 || rfCount == 3) { row13 = row; }
                     if (rfCount == 4 || rfCount == 5 || rfCount == 6) { row13 = row0; }
                     if (rfCount == 7 || rfCount == 8 || rfCount == 9) { row13 = row2; }
                     if (rfCount == 10 || rfCount == 11 || rfCount == 12) { row13 = row6; }
-                    SetChartRowColumn(row13, rfCount).AddParagraph(Resources.NEXTLocator).Style = Styles.Subtitle;
+                    SetChartRowColumn(row13, rfCount).AddParagraph(Resources.NEXTLocator).Style = ReportStyleNames.Subtitle;
                     if (_appSetting.IsFullReport)
                     {
-                        SetChartRowColumn(row13, rfCount).Add(AddLineChart(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.Locator_XTALK_NEXT_ALIEN), false));
+                        SetChartRowColumn(row13, rfCount).Add(AddLineChart(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.NEXTLocator), false));
                     }
                     else
                     {
-                        SetChartRowColumn(row13, rfCount).Add(AddLineChartImage(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.Locator_XTALK_NEXT_ALIEN), false));
+                        SetChartRowColumn(row13, rfCount).Add(AddLineChartImage(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.NEXTLocator), false));
                     }
                     if (rfCount == 10 || rfCount == 11 || rfCount == 12)
                     {
@@ -2910,7 +2924,7 @@ namespace Twilight.Module.Report.Documents
             bool isDualEnded = TestResult.CuTestResult.TestType == CopperTestType.DualEnded;
 
             //RL
-            row[0].AddParagraph(Resources.RL).Style = Styles.Subtitle;
+            row[0].AddParagraph(Resources.RL).Style = ReportStyleNames.Subtitle;
             row[0].AddParagraph();
             if (_appSetting.IsFullReport)
             {
@@ -2924,7 +2938,7 @@ namespace Twilight.Module.Report.Documents
             //NEXT
             if (TestResult.CuTestResult.PairComboValid != PairComboFlag.None)
             {
-                row[1].AddParagraph(Resources.NEXT).Style = Styles.Subtitle;
+                row[1].AddParagraph(Resources.NEXT).Style = ReportStyleNames.Subtitle;
                 if (_appSetting.IsFullReport)
                 {
                     row[1].Add(AddLineChart(TestResult.CuTestResult.RFResults.FirstOrDefault(result => result.RFType == RFType.NEXT), isDualEnded));
@@ -2945,8 +2959,8 @@ namespace Twilight.Module.Report.Documents
         {
             Row row = _chartTable.AddRow();
 
-            row[0].AddParagraph(Resources.RL).Style = Styles.Subtitle;//rl
-            row[1].AddParagraph(Resources.IL).Style = Styles.Subtitle;
+            row[0].AddParagraph(Resources.RL).Style = ReportStyleNames.Subtitle;//rl
+            row[1].AddParagraph(Resources.IL).Style = ReportStyleNames.Subtitle;
 
             if (_appSetting.IsFullReport)
             {

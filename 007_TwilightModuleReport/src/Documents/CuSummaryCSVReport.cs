@@ -28,7 +28,7 @@ namespace Twilight.Module.Report.Documents
             {
                 // When the stream already holds data, this extra break plus the one below leaves a
                 // blank line before the new block. A fresh file starts with a single blank line.
-                if (document.BaseStream.Position != 0)
+                if (document.BaseStream.Position > document.Encoding.GetPreamble().Length)
                 {
                     document.WriteLine();
                 }
@@ -149,7 +149,7 @@ namespace Twilight.Module.Report.Documents
             // exists. A missing or duplicated RF type aborts the row before anything is written.
             WriteRFMargin(TestResult.CuTestResult.RFResults.Single(result => result.RFType == RFType.IL), content);
 
-            WriteRFMargin(TestResult.CuTestResult.RFResults.Single(result => result.RFType == RFType.IRL), content);
+            WriteRFMargin(TestResult.CuTestResult.RFResults.Single(result => result.RFType == RFType.RL), content);
 
             WriteRFMargin(TestResult.CuTestResult.RFResults.Single(result => result.RFType == RFType.NEXT), content);
 
@@ -178,7 +178,7 @@ namespace Twilight.Module.Report.Documents
 
                     break;
                 }
-                case RFType.IRL:
+                case RFType.RL:
                 {
                     var worstMarginMain = rfResult.GetWorstMarginData<PairWise>(false, 4);
                     // Following the header, false feeds the Main columns and true the Remote

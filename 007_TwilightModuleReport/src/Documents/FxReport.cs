@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Twilight.Infrastructure;
 using Twilight.Infrastructure.Converters;
 using Twilight.Infrastructure.Globalization;
@@ -69,18 +69,18 @@ namespace Twilight.Module.Report.Documents
 
 			section.AddParagraph();
 			SetLossTableSection(section);
-			var loss1L1 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.FiberDirection1, Wavelength.Wavelength1, FiberWire.Wire1);
-			var loss1L2 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.FiberDirection1, Wavelength.Wavelength2, FiberWire.Wire1);
-			var loss2L1 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.FiberDirection1, Wavelength.Wavelength1, FiberWire.Wire2);
-			var loss2L2 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.FiberDirection1, Wavelength.Wavelength2, FiberWire.Wire2);
+			var loss1L1 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.Direction1, Wavelength.LowerLambda, FiberWire.Fiber1);
+			var loss1L2 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.Direction1, Wavelength.HigherLambda, FiberWire.Fiber1);
+			var loss2L1 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.Direction1, Wavelength.LowerLambda, FiberWire.Fiber2);
+			var loss2L2 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.Direction1, Wavelength.HigherLambda, FiberWire.Fiber2);
 
 			// Specification-based limits use the per-wavelength loss limit. Every other limit type
 			// uses the total-loss figure.
-			var w1 = TestResult.FxTestResult.FiberLimit.LimitType == FiberLimitType.SpecificationBased
+			var w1 = TestResult.FxTestResult.FiberLimit.LimitType == FiberLimitType.Certification
 				? TestResult.FxTestResult.FiberLimit.LossLimitW1
 				: TestResult.FxTestResult.FiberLimit.TotalLoss1;
 
-			var w2 = TestResult.FxTestResult.FiberLimit.LimitType == FiberLimitType.SpecificationBased
+			var w2 = TestResult.FxTestResult.FiberLimit.LimitType == FiberLimitType.Certification
 				? TestResult.FxTestResult.FiberLimit.LossLimitW2
 				: TestResult.FxTestResult.FiberLimit.TotalLoss2;
 
@@ -90,14 +90,14 @@ namespace Twilight.Module.Report.Documents
 			InsertLossTable(ref _lowerWavelengthLossTable, Resources.Fiber + " 2 " + Resources.R2M, loss2L1.Result, loss2L1.Loss, w1, loss2L1.Margin);
 			InsertLossTable(ref _higherWavelengthLossTable, Resources.Fiber + " 2 " + Resources.R2M, loss2L2.Result, loss2L2.Loss, w2, loss2L2.Margin);
 
-			if (TestResult.FxTestResult.FiberLimit.Configuration == FiberConfiguration.Bidirectional)
+			if (TestResult.FxTestResult.FiberLimit.Configuration == FiberConfiguration.DEBD)
 			{
 				// Direction 2 is the reverse pass, so the labels swap: Fiber 1 is shown as R2M and
 				// Fiber 2 as M2R.
-				var loss3L1 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.FiberDirection2, Wavelength.Wavelength1, FiberWire.Wire1);
-				var loss3L2 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.FiberDirection2, Wavelength.Wavelength1, FiberWire.Wire2);
-				var loss4L1 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.FiberDirection2, Wavelength.Wavelength2, FiberWire.Wire1);
-				var loss4L2 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.FiberDirection2, Wavelength.Wavelength2, FiberWire.Wire2);
+				var loss3L1 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.Direction2, Wavelength.LowerLambda, FiberWire.Fiber1);
+				var loss3L2 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.Direction2, Wavelength.LowerLambda, FiberWire.Fiber2);
+				var loss4L1 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.Direction2, Wavelength.HigherLambda, FiberWire.Fiber1);
+				var loss4L2 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.Direction2, Wavelength.HigherLambda, FiberWire.Fiber2);
 
 				// bidirectional 2nd loss
 				InsertLossTable(ref _lowerWavelengthLossTable, Resources.Fiber + " 1 " + Resources.R2M, loss3L1.Result, loss3L1.Loss, w1, loss3L1.Margin);
@@ -118,13 +118,13 @@ namespace Twilight.Module.Report.Documents
 				SetReferencePowerSection(section);
 				// Single throws unless exactly one reference result matches each wire/wavelength
 				// pair. The Main row reads Wire2 and the Remote row reads Wire1.
-				InsertPowerTable(ref _lowerWavelengthPowerTable, Resources.Main, TestResult.FxTestResult.FiberReference.ReferenceResults.Single(result => result.FiberWire == FiberWire.Wire2 && result.Wavelength == Wavelength.Wavelength1).Power);
-				InsertPowerTable(ref _higherWavelengthPowerTable, Resources.Main, TestResult.FxTestResult.FiberReference.ReferenceResults.Single(result => result.FiberWire == FiberWire.Wire2 && result.Wavelength == Wavelength.Wavelength2).Power);
+				InsertPowerTable(ref _lowerWavelengthPowerTable, Resources.Main, TestResult.FxTestResult.FiberReference.ReferenceResults.Single(result => result.FiberWire == FiberWire.Fiber2 && result.Wavelength == Wavelength.LowerLambda).Power);
+				InsertPowerTable(ref _higherWavelengthPowerTable, Resources.Main, TestResult.FxTestResult.FiberReference.ReferenceResults.Single(result => result.FiberWire == FiberWire.Fiber2 && result.Wavelength == Wavelength.HigherLambda).Power);
 				// A Local configuration has no remote unit, so only the Main rows are written.
-				if (TestResult.FxTestResult.FiberLimit.Configuration != FiberConfiguration.Local)
+				if (TestResult.FxTestResult.FiberLimit.Configuration != FiberConfiguration.Loopback)
 				{
-					InsertPowerTable(ref _lowerWavelengthPowerTable, Resources.Remote, TestResult.FxTestResult.FiberReference.ReferenceResults.Single(result => result.FiberWire == FiberWire.Wire1 && result.Wavelength == Wavelength.Wavelength1).Power);
-					InsertPowerTable(ref _higherWavelengthPowerTable, Resources.Remote, TestResult.FxTestResult.FiberReference.ReferenceResults.Single(result => result.FiberWire == FiberWire.Wire1 && result.Wavelength == Wavelength.Wavelength2).Power);
+					InsertPowerTable(ref _lowerWavelengthPowerTable, Resources.Remote, TestResult.FxTestResult.FiberReference.ReferenceResults.Single(result => result.FiberWire == FiberWire.Fiber1 && result.Wavelength == Wavelength.LowerLambda).Power);
+					InsertPowerTable(ref _higherWavelengthPowerTable, Resources.Remote, TestResult.FxTestResult.FiberReference.ReferenceResults.Single(result => result.FiberWire == FiberWire.Fiber1 && result.Wavelength == Wavelength.HigherLambda).Power);
 				}
 			}
 
@@ -138,13 +138,13 @@ namespace Twilight.Module.Report.Documents
 			SetCommonTable(document);
 
 			// Row 1
-			InsertCommonTable(Resources.TestTime, TestResult.TestTime.ToString(), Resources.Limit, TestResult.FxTestResult.FiberLimit.LimitType == FiberLimitType.SpecificationBased && TestResult.Version >= 240 ? TestResult.FxTestResult.FiberLimit.Name : _fiberLimitTypeConverter.GetDescription(TestResult.FxTestResult.FiberLimit.LimitType));
+			InsertCommonTable(Resources.TestTime, TestResult.TestTime.ToString(), Resources.Limit, TestResult.FxTestResult.FiberLimit.LimitType == FiberLimitType.Certification && TestResult.Version >= 240 ? TestResult.FxTestResult.FiberLimit.Name : _fiberLimitTypeConverter.GetDescription(TestResult.FxTestResult.FiberLimit.LimitType));
 
 			// Row 2
 			InsertCommonTable(Resources.Project, TestResult.Project, Resources.Model, TestResult.LocalDeviceInfo.InstrumentType);
 
 			// Row 3
-			if (TestResult.FxTestResult.FiberLimit.Configuration == FiberConfiguration.Local)
+			if (TestResult.FxTestResult.FiberLimit.Configuration == FiberConfiguration.Loopback)
 			{
 				// A Local configuration has no remote device, so RemoteDeviceInfo is not read
 				// here.
@@ -159,13 +159,13 @@ namespace Twilight.Module.Report.Documents
 			InsertCommonTable(Resources.Operator, TestResult.Operator, Resources.DeviceSoftware, TestResult.LocalDeviceInfo.SWVersion);
 
 			// Row 5
-			InsertCommonTable(Resources.JumperMethod, TestResult.FxTestResult.TestResult.Version >= 250 ? _fiberJumperMethodConverter.GetDescription(TestResult.FxTestResult.FiberReference.JumperMethod) : _fiberJumperMethodConverter.GetDescription(FiberJumperMethod.IL), Resources.CalibrationDate, TestResult.LocalDeviceInfo.CalibrationDate.ToLongDateString());
+			InsertCommonTable(Resources.JumperMethod, TestResult.FxTestResult.TestResult.Version >= 250 ? _fiberJumperMethodConverter.GetDescription(TestResult.FxTestResult.FiberReference.JumperMethod) : _fiberJumperMethodConverter.GetDescription(FiberJumperMethod.OneJumper), Resources.CalibrationDate, TestResult.LocalDeviceInfo.CalibrationDate.ToLongDateString());
 
 			// Row 6
 			InsertCommonTable(Resources.CableType, TestResult.FxTestResult.FiberCable.Name, Resources.MainAdapter, probeIDConverter.GetDescription(TestResult.LocalProbeInfo.ProbeID) + ", S/N: " + TestResult.LocalProbeInfo.SerialNo.ToString());
 
 			// Row 7
-			if (TestResult.FxTestResult.FiberLimit.Configuration == FiberConfiguration.Local)
+			if (TestResult.FxTestResult.FiberLimit.Configuration == FiberConfiguration.Loopback)
 			{
 				InsertCommonTable(Resources.Connector, TestResult.FxTestResult.FiberConnector.Name, string.Empty, string.Empty);
 			}
@@ -187,7 +187,7 @@ namespace Twilight.Module.Report.Documents
 			// Row 2
 			InsertFiberTable(Resources.Configuration, _fiberConfigurationConverter.GetDescription(TestResult.FxTestResult.FiberLimit.Configuration), Resources.Delay + "(ns)", $"{TestResult.FxTestResult.Delay}");
 			// Row 3
-			if (TestResult.FxTestResult.FiberLimit.LimitType == FiberLimitType.SpecificationBased)
+			if (TestResult.FxTestResult.FiberLimit.LimitType == FiberLimitType.Certification)
 			{
 				InsertFiberTable(Resources.NoEndConnectors, $"{TestResult.FxTestResult.FiberLimit.NoEndConnectors}", Resources.EndConnectorLoss, $"{TestResult.FxTestResult.FiberLimit.EndConnectorLoss}");
 				// Row 4
@@ -219,10 +219,10 @@ namespace Twilight.Module.Report.Documents
 
 			section.AddParagraph();
 			SetLossTableSection(section);
-			var loss1L1 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.FiberDirection1, Wavelength.Wavelength1, FiberWire.Wire1);
-			var loss1L2 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.FiberDirection1, Wavelength.Wavelength2, FiberWire.Wire1);
-			var loss2L1 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.FiberDirection1, Wavelength.Wavelength1, FiberWire.Wire2);
-			var loss2L2 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.FiberDirection1, Wavelength.Wavelength2, FiberWire.Wire2);
+			var loss1L1 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.Direction1, Wavelength.LowerLambda, FiberWire.Fiber1);
+			var loss1L2 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.Direction1, Wavelength.HigherLambda, FiberWire.Fiber1);
+			var loss2L1 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.Direction1, Wavelength.LowerLambda, FiberWire.Fiber2);
+			var loss2L2 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.Direction1, Wavelength.HigherLambda, FiberWire.Fiber2);
 
 			// Only the selected fiber's rows go into this page's tables, although all four
 			// measurements are looked up.
@@ -239,12 +239,12 @@ namespace Twilight.Module.Report.Documents
 				InsertLossTable(ref _higherWavelengthLossTable, Resources.Fiber + " 2 " + Resources.R2M, loss2L2.Result, loss2L2.Loss, loss2L2.Loss + loss2L2.Margin, loss2L2.Margin);
 			}
 
-			if (TestResult.FxTestResult.FiberLimit.Configuration == FiberConfiguration.Bidirectional)
+			if (TestResult.FxTestResult.FiberLimit.Configuration == FiberConfiguration.DEBD)
 			{
-				var loss3L1 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.FiberDirection2, Wavelength.Wavelength1, FiberWire.Wire1);
-				var loss3L2 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.FiberDirection2, Wavelength.Wavelength1, FiberWire.Wire2);
-				var loss4L1 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.FiberDirection2, Wavelength.Wavelength2, FiberWire.Wire1);
-				var loss4L2 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.FiberDirection2, Wavelength.Wavelength2, FiberWire.Wire2);
+				var loss3L1 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.Direction2, Wavelength.LowerLambda, FiberWire.Fiber1);
+				var loss3L2 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.Direction2, Wavelength.LowerLambda, FiberWire.Fiber2);
+				var loss4L1 = GetLossMargin(Resources.Fiber + " 1 " + Resources.M2R, FiberDirection.Direction2, Wavelength.HigherLambda, FiberWire.Fiber1);
+				var loss4L2 = GetLossMargin(Resources.Fiber + " 2 " + Resources.R2M, FiberDirection.Direction2, Wavelength.HigherLambda, FiberWire.Fiber2);
 
 				// bidirectional 2nd loss
 				if (type == FiberReportType.Fiber1)
@@ -307,13 +307,13 @@ namespace Twilight.Module.Report.Documents
 			{
 				var row = _networkLimitsTable.AddRow();
 				row.Cells[0].AddParagraph(networkLimits[i].Name);
-				row.Cells[0].Style = StyleNames.Normal;
+				row.Cells[0].Style = ReportStyleNames.Normal;
 				// On an odd count this is the last iteration, so continue simply leaves the right
 				// cell empty.
 				if (i + 1 >= networkLimits.Count)
 					continue;
 				row.Cells[1].AddParagraph(networkLimits[i + 1].Name);
-				row.Cells[1].Style = StyleNames.Normal;
+				row.Cells[1].Style = ReportStyleNames.Normal;
 			}
 		}
 
@@ -347,15 +347,15 @@ namespace Twilight.Module.Report.Documents
 		{
 			var row = _fiberTable.AddRow();
 			row.Cells[0].AddParagraph(typeLeft);
-			row.Cells[0].Style = StyleNames.Bold;
+			row.Cells[0].Style = ReportStyleNames.Bold;
 			// The ": " separator is added even when the value is empty.
 			row.Cells[1].AddParagraph(": " + valueLeft);
-			row.Cells[1].Style = StyleNames.Normal;
+			row.Cells[1].Style = ReportStyleNames.Normal;
 
 			row.Cells[2].AddParagraph(typeRight);
-			row.Cells[2].Style = StyleNames.Bold;
+			row.Cells[2].Style = ReportStyleNames.Bold;
 			row.Cells[3].AddParagraph(": " + valueRight);
-			row.Cells[3].Style = StyleNames.Normal;
+			row.Cells[3].Style = ReportStyleNames.Normal;
 		}
 		#endregion
 
@@ -373,9 +373,9 @@ namespace Twilight.Module.Report.Documents
 			// Multimode cables are tested at 850/1300 nm and single-mode cables at 1310/1550 nm.
 			// Wavelength1 always fills the left column and Wavelength2 the right.
 			row.Cells[0].AddParagraph(TestResult.FxTestResult.FiberCable.IsMultiMode ? "850 nm" : "1310 nm");
-			row.Cells[0].Style = StyleNames.Heading1;
+			row.Cells[0].Style = ReportStyleNames.Heading1;
 			row.Cells[1].AddParagraph(TestResult.FxTestResult.FiberCable.IsMultiMode ? "1300 nm" : "1550 nm");
-			row.Cells[1].Style = StyleNames.Heading1;
+			row.Cells[1].Style = ReportStyleNames.Heading1;
 
 			// Add In SubTable
 			row = _lossTable.AddRow();
@@ -424,15 +424,15 @@ namespace Twilight.Module.Report.Documents
 			// Add Header Rows
 			var row = table.AddRow();
 			row.Cells[0].AddParagraph(Resources.Pair);
-			row.Cells[0].Style = StyleNames.Bold;
+			row.Cells[0].Style = ReportStyleNames.Bold;
 			row.Cells[1].AddParagraph(Resources.Result);
-			row.Cells[1].Style = StyleNames.Bold;
+			row.Cells[1].Style = ReportStyleNames.Bold;
 			row.Cells[2].AddParagraph(Resources.Loss);
-			row.Cells[2].Style = StyleNames.Bold;
+			row.Cells[2].Style = ReportStyleNames.Bold;
 			row.Cells[3].AddParagraph(Resources.Limit);
-			row.Cells[3].Style = StyleNames.Bold;
+			row.Cells[3].Style = ReportStyleNames.Bold;
 			row.Cells[4].AddParagraph(Resources.Margin);
-			row.Cells[4].Style = StyleNames.Bold;
+			row.Cells[4].Style = ReportStyleNames.Bold;
 		}
 
 		private void SetPowerTable(ref Table table)
@@ -447,9 +447,9 @@ namespace Twilight.Module.Report.Documents
 			// Add Header Rows
 			var row = table.AddRow();
 			row.Cells[0].AddParagraph(Resources.Unit);
-			row.Cells[0].Style = StyleNames.Bold;
+			row.Cells[0].Style = ReportStyleNames.Bold;
 			row.Cells[1].AddParagraph(Resources.ReferencePower);
-			row.Cells[1].Style = StyleNames.Bold;
+			row.Cells[1].Style = ReportStyleNames.Bold;
 		}
 
 		/// <summary>
@@ -461,21 +461,21 @@ namespace Twilight.Module.Report.Documents
 			var row = table.AddRow();
 
 			row.Cells[0].AddParagraph(name);
-			row.Cells[0].Style = StyleNames.Bold;
+			row.Cells[0].Style = ReportStyleNames.Bold;
 
 			row.Cells[1].AddParagraph(GetResultTypeString(result));
 			// Both manual and auto fails are shown in red. The style names are looked up by
 			// string, so they must exist in the document's styles.
-			row.Cells[1].Style = result == ResultType.Fail || result == ResultType.Fail_Auto ? "RedCenterNormal" : "CenterNormal";
+			row.Cells[1].Style = result == ResultType.Fail || result == ResultType.MarginalFail ? "RedCenterNormal" : "CenterNormal";
 
 			row.Cells[2].AddParagraph(string.Format(decimalPlaces, data));
-			row.Cells[2].Style = StyleNames.RightNormal;
+			row.Cells[2].Style = ReportStyleNames.RightNormal;
 
 			row.Cells[3].AddParagraph(string.Format(decimalPlaces, limit));
-			row.Cells[3].Style = StyleNames.RightNormal;
+			row.Cells[3].Style = ReportStyleNames.RightNormal;
 
 			row.Cells[4].AddParagraph(string.Format(decimalPlaces, margin));
-			row.Cells[4].Style = StyleNames.RightNormal;
+			row.Cells[4].Style = ReportStyleNames.RightNormal;
 		}
 
 		private void InsertPowerTable(ref Table table, string name, double data)
@@ -483,10 +483,10 @@ namespace Twilight.Module.Report.Documents
 			var row = table.AddRow();
 
 			row.Cells[0].AddParagraph(name);
-			row.Cells[0].Style = StyleNames.Bold;
+			row.Cells[0].Style = ReportStyleNames.Bold;
 
 			row.Cells[1].AddParagraph($"{data:0.00}");
-			row.Cells[1].Style = StyleNames.RightNormal;
+			row.Cells[1].Style = ReportStyleNames.RightNormal;
 		}
 
 
@@ -502,9 +502,9 @@ namespace Twilight.Module.Report.Documents
 					return Resources.Pass;
 				case ResultType.Fail:
 					return Resources.Fail;
-				case ResultType.Pass_Auto:
+				case ResultType.MarginalPass:
 					return "*" + Resources.Pass;
-				case ResultType.Fail_Auto:
+				case ResultType.MarginalFail:
 					return "*" + Resources.Fail;
 				case ResultType.Info:
 					return Resources.Info;

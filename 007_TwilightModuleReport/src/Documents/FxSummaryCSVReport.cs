@@ -27,9 +27,9 @@ namespace Twilight.Module.Report.Documents
         {
             if (FirstShowHeader)
             {
-                // A non-zero position means earlier output exists. The blank line separates the
+                // A position past the byte-order mark means earlier output exists. The blank line separates the
                 // new header block from it.
-                if (document.BaseStream.Position != 0)
+                if (document.BaseStream.Position > document.Encoding.GetPreamble().Length)
                 {
                     document.WriteLine(); // add new line if there is previous information
                 }
@@ -58,16 +58,16 @@ namespace Twilight.Module.Report.Documents
               TestResult.FxTestResult.Length.ToString(),
               TestResult.FxTestResult.FiberLimit.LossLimitW1.ToString(),
               TestResult.FxTestResult.FiberLimit.LossLimitW2.ToString(),
-              TestResult.FxTestResult.GetWorstMargin(Wavelength.W1).ToString(),
-              TestResult.FxTestResult.GetWorstMargin(Wavelength.W2).ToString(),
-              this.GetLoss(FiberDirection.LocalToRemote,Wavelength.W1, FiberWire.FW1).ToString(),
-              this.GetLoss(FiberDirection.LocalToRemote,Wavelength.W2, FiberWire.FW1).ToString(),
-              this.GetLoss(FiberDirection.LocalToRemote,Wavelength.W1, FiberWire.FW2).ToString(),
-              this.GetLoss(FiberDirection.LocalToRemote,Wavelength.W2, FiberWire.FW2).ToString(),
-              this.GetLoss(FiberDirection.RemoteToLocal,Wavelength.W1, FiberWire.FW1).ToString(),
-              this.GetLoss(FiberDirection.RemoteToLocal,Wavelength.W2, FiberWire.FW1).ToString(),
-              this.GetLoss(FiberDirection.RemoteToLocal,Wavelength.W1, FiberWire.FW2).ToString(),
-              this.GetLoss(FiberDirection.RemoteToLocal,Wavelength.W2, FiberWire.FW2).ToString()
+              TestResult.FxTestResult.GetWorstMargin(Wavelength.LowerLambda).ToString(),
+              TestResult.FxTestResult.GetWorstMargin(Wavelength.HigherLambda).ToString(),
+              this.GetLoss(FiberDirection.Direction1,Wavelength.LowerLambda, FiberWire.Fiber1).ToString(),
+              this.GetLoss(FiberDirection.Direction1,Wavelength.HigherLambda, FiberWire.Fiber1).ToString(),
+              this.GetLoss(FiberDirection.Direction1,Wavelength.LowerLambda, FiberWire.Fiber2).ToString(),
+              this.GetLoss(FiberDirection.Direction1,Wavelength.HigherLambda, FiberWire.Fiber2).ToString(),
+              this.GetLoss(FiberDirection.Direction2,Wavelength.LowerLambda, FiberWire.Fiber1).ToString(),
+              this.GetLoss(FiberDirection.Direction2,Wavelength.HigherLambda, FiberWire.Fiber1).ToString(),
+              this.GetLoss(FiberDirection.Direction2,Wavelength.LowerLambda, FiberWire.Fiber2).ToString(),
+              this.GetLoss(FiberDirection.Direction2,Wavelength.HigherLambda, FiberWire.Fiber2).ToString()
             };
             document.WriteLine(string.Join(",", resultList));
         }

@@ -1,6 +1,6 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Twilight.Infrastructure;
 using Twilight.Infrastructure.Converters;
 using Twilight.Infrastructure.Globalization;
@@ -10,6 +10,7 @@ using Twilight.Module.Core;
 using Twilight.Module.Core.Models.NetworkTest;
 using Twilight.Module.Report.Models;
 using Twilight.Module.Report.Services;
+using ImageSource = MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes.ImageSource;
 
 namespace Twilight.Module.Report.Documents
 {
@@ -107,9 +108,9 @@ namespace Twilight.Module.Report.Documents
             }
 
             // The last flag is set for any wiremap result other than Pass.
-            section.AddParagraph(string.Empty, "CenterNormal").AddImage(_wiremap.GetWiremapDrawing(wiremapData,
+            section.AddParagraph(string.Empty, "CenterNormal").AddImage(ImageSource.FromFile(_wiremap.GetWiremapDrawing(wiremapData,
                 false, false, DrawWireType.Copper4PairsNoShield,
-                TestResult.MVTestResult.WiremapResult.Result != Result.Pass));
+                TestResult.MVTestResult.WiremapResult.Result != ResultType.Pass)));
         }
 
         private void ParseSNRResults()
@@ -122,8 +123,8 @@ namespace Twilight.Module.Report.Documents
                 {
                     switch (snrResult.ConnectionSpeed)
                     {
-                        case NetworkConnectionSpeed.MV2:
-                        case NetworkConnectionSpeed.MV10:
+                        case NetworkConnectionSpeed.Speed_100M:
+                        case NetworkConnectionSpeed.Speed_1G:
                             limit = snrResult.Limit;
                             // The pass test is "not below the limit", so an SNR exactly equal to
                             // the limit passes.
@@ -131,7 +132,7 @@ namespace Twilight.Module.Report.Documents
                             break;
                         // MV1 has no SNR limit: a connected link passes and limit stays null,
                         // which leaves the limit cell empty and no pair cell red.
-                        case NetworkConnectionSpeed.MV1:
+                        case NetworkConnectionSpeed.Speed_10M:
                             isPass = snrResult.IsConnected;
                             break;
                         // Other speeds fail even when connected, and show no limit.

@@ -4,9 +4,9 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Shapes;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Twilight.Module.Core.Models.Network;
 using Twilight.Module.Report.Services;
 using System.Windows.Forms.DataVisualization.Charting;
@@ -15,6 +15,7 @@ using System.Windows.Media;
 using Twilight.Infrastructure.PDFCreator;
 
 using Twilight.Infrastructure.Services;
+using ImageSource = MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes.ImageSource;
 
 namespace Twilight.Module.Report.Documents
 {
@@ -81,7 +82,7 @@ namespace Twilight.Module.Report.Documents
             table.AddColumn(Unit.FromCentimeter(10)).Format.Alignment = ParagraphAlignment.Center; ;
             
             var row = table.AddRow();
-            row.VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Top;
+            row.VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Top;
 
             // This call must run first because it sets CableType, and every later layout choice
             // and LoadImage depend on CableType.
@@ -159,7 +160,7 @@ namespace Twilight.Module.Report.Documents
 
             _parameterTable.Rows.Height = Unit.FromPoint(12);
 
-            _parameterTable.Rows.VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Center;
+            _parameterTable.Rows.VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Center;
             _parameterTable.Borders.Visible = true;
 
             _parameterTable.AddColumn(Unit.FromCentimeter(4)).Format.Alignment = ParagraphAlignment.Center;
@@ -230,7 +231,7 @@ namespace Twilight.Module.Report.Documents
 
             _parameterTable.Rows.Height = Unit.FromPoint(12);
 
-            _parameterTable.Rows.VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Center;
+            _parameterTable.Rows.VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Center;
             _parameterTable.Borders.Visible = true;
 
             _parameterTable.AddColumn(Unit.FromCentimeter(4)).Format.Alignment = ParagraphAlignment.Center;
@@ -288,7 +289,7 @@ namespace Twilight.Module.Report.Documents
 
             _parameterTable.Rows.Height = Unit.FromPoint(12);
 
-            _parameterTable.Rows.VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Center;
+            _parameterTable.Rows.VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Center;
             _parameterTable.Borders.Visible = true;
 
             _parameterTable.AddColumn(Unit.FromCentimeter(4)).Format.Alignment = ParagraphAlignment.Center;
@@ -321,7 +322,7 @@ namespace Twilight.Module.Report.Documents
             _parameterTable = table;
 
             _parameterTable.Rows.Height = Unit.FromPoint(12);
-            _parameterTable.Rows.VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Center;
+            _parameterTable.Rows.VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Center;
             _parameterTable.Borders.Visible = true;
 
             _parameterTable.AddColumn(Unit.FromCentimeter(4)).Format.Alignment = ParagraphAlignment.Center;
@@ -379,7 +380,7 @@ namespace Twilight.Module.Report.Documents
             _parameterTable = table;
 
             _parameterTable.Rows.Height = Unit.FromPoint(12);
-            _parameterTable.Rows.VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Center;
+            _parameterTable.Rows.VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Center;
             _parameterTable.Borders.Visible = true;
 
             _parameterTable.AddColumn(Unit.FromCentimeter(4)).Format.Alignment = ParagraphAlignment.Center;
@@ -424,7 +425,7 @@ namespace Twilight.Module.Report.Documents
 
             _parameterTable.Rows.Height = Unit.FromPoint(12);
 
-            _parameterTable.Rows.VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Center;
+            _parameterTable.Rows.VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Center;
             _parameterTable.Borders.Visible = true;
             
 
@@ -494,7 +495,7 @@ namespace Twilight.Module.Report.Documents
 
             _parameterTable.Rows.Height = Unit.FromPoint(12);
 
-            _parameterTable.Rows.VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Center;
+            _parameterTable.Rows.VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Center;
             _parameterTable.Borders.Visible = true;
 
             _parameterTable.AddColumn(Unit.FromCentimeter(4)).Format.Alignment = ParagraphAlignment.Center;
@@ -582,7 +583,7 @@ namespace Twilight.Module.Report.Documents
         {
             _parameterTable = table;
 
-            _parameterTable.Rows.VerticalAlignment = MigraDoc.DocumentObjectModel.Tables.VerticalAlignment.Center;
+            _parameterTable.Rows.VerticalAlignment = MigraDocCore.DocumentObjectModel.Tables.VerticalAlignment.Center;
 
             _parameterTable.AddColumn(Unit.FromCentimeter(6)).Format.Alignment = ParagraphAlignment.Center;
             _parameterTable.AddColumn(Unit.FromCentimeter(4)).Format.Alignment = ParagraphAlignment.Center;
@@ -638,7 +639,7 @@ namespace Twilight.Module.Report.Documents
             // MigraDoc keeps only the file path, so the temp JPEG must still exist when the
             // document is rendered.
             c1.SaveImage(fileName, System.Drawing.Imaging.ImageFormat.Jpeg);
-            row.Cells[0].Add(new MigraDoc.DocumentObjectModel.Shapes.Image(fileName));
+            row.Cells[0].Add(new MigraDocCore.DocumentObjectModel.Shapes.Image { Source = ImageSource.FromFile(fileName) });
 
             //CableType Graphic
             LoadImage(row.Cells[1], NwTestresult);
@@ -677,7 +678,7 @@ namespace Twilight.Module.Report.Documents
             // As with the chart, the image is added by path, so this temp file must outlive the
             // rendering.
             bit.Save(fileName);
-            imageCell.Elements.AddParagraph().AddImage(fileName);
+            imageCell.Elements.AddParagraph().AddImage(ImageSource.FromFile(fileName));
         }
 
     }

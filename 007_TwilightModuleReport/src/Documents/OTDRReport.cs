@@ -1,26 +1,27 @@
 using System;
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using Twilight.Module.Report.Services;
-using MigraDoc.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Shapes;
 using System.Collections.Generic;
 using Twilight.Module.Core.Models;
 using Twilight.Module.Core.Models.OTDR;
 using Twilight.Module.Report.Models;
 using System.Linq;
 using Twilight.Infrastructure.Globalization;
-using MigraDoc.DocumentObjectModel.Shapes.Charts;
+using MigraDocCore.DocumentObjectModel.Shapes.Charts;
 using static System.Math;
 using System.Windows.Forms.DataVisualization.Charting;
 using ChartArea = System.Windows.Forms.DataVisualization.Charting.ChartArea;
-using ChartType = MigraDoc.DocumentObjectModel.Shapes.Charts.ChartType;
+using ChartType = MigraDocCore.DocumentObjectModel.Shapes.Charts.ChartType;
 using Series = System.Windows.Forms.DataVisualization.Charting.Series;
-using Chart = MigraDoc.DocumentObjectModel.Shapes.Charts.Chart;
-using MarkerStyle = MigraDoc.DocumentObjectModel.Shapes.Charts.MarkerStyle;
+using Chart = MigraDocCore.DocumentObjectModel.Shapes.Charts.Chart;
+using MarkerStyle = MigraDocCore.DocumentObjectModel.Shapes.Charts.MarkerStyle;
 using Unity;
 using Twilight.Infrastructure.Services;
 using System.IO;
-using Color = MigraDoc.DocumentObjectModel.Color;
+using Color = MigraDocCore.DocumentObjectModel.Color;
+using ImageSource = MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes.ImageSource;
 
 namespace Twilight.Module.Report.Documents
 {
@@ -463,7 +464,7 @@ namespace Twilight.Module.Report.Documents
 
                 // Each event type maps to an icon inside the infrastructure assembly. The helper
                 // turns that pack URI into a temporary file that MigraDoc can load.
-                var image = row.Cells[3].AddParagraph().AddImage(_image.GetTempFileFromURI(this.EventTypeImgConverter(data.EventType)));
+                var image = row.Cells[3].AddParagraph().AddImage(ImageSource.FromFile(_image.GetTempFileFromURI(this.EventTypeImgConverter(data.EventType))));
                 image.Height = Unit.FromCentimeter(0.4);
 
                 row.Cells[4].AddParagraph(data.ResultType.ToString());
@@ -548,8 +549,8 @@ namespace Twilight.Module.Report.Documents
             double EndDistance = 0;
             foreach (var data in OTDRTestresultEventData)
             {
-                if (data.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.SOF) StartDistance = data.Distance;
-                if (data.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.EOF) EndDistance = data.Distance;
+                if (data.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.StartOfFiber) StartDistance = data.Distance;
+                if (data.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.EndOfFiber) EndDistance = data.Distance;
 
                 // This is recomputed for every event, so the values that survive are those
                 // computed on the last pass.
@@ -629,13 +630,13 @@ namespace Twilight.Module.Report.Documents
 
                 // Fail and Fail2 both end the scan as Fail. The break makes a failing event decide
                 // the result wherever it appears in the list.
-                if (item.ResultType == ResultType.Fail || item.ResultType == ResultType.Fail2)
+                if (item.ResultType == ResultType.Fail || item.ResultType == ResultType.MarginalFail)
                 {
                     Result = ResultType.Fail;
                     break;
                 }
 
-                if (item.ResultType == ResultType.Pass || (item.ResultType == ResultType.Pass2 && item.ResultType == ResultType.Fail1))
+                if (item.ResultType == ResultType.Pass || (item.ResultType == ResultType.MarginalPass && item.ResultType == ResultType.Info))
                 {
                     Result = ResultType.Pass;
                 }
@@ -646,7 +647,7 @@ namespace Twilight.Module.Report.Documents
 
                 if (x == item.OTDRTestResult.Wavelength1EventDatas.Count)
                 {
-                    Result = ResultType.Fail1;
+                    Result = ResultType.Info;
                 }
 
             }
@@ -750,8 +751,8 @@ namespace Twilight.Module.Report.Documents
             double EndDistance = 0;
             foreach (var data in OTDRTestresultEventData)
             {
-                if (data.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.SOF) StartDistance = data.Distance;
-                if (data.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.EOF) EndDistance = data.Distance;
+                if (data.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.StartOfFiber) StartDistance = data.Distance;
+                if (data.EventType == GALRILOR.TestPro.DatabaseManagement.Enums.EventType.EndOfFiber) EndDistance = data.Distance;
 
                 double TraceLength = (EndDistance - StartDistance);
 
@@ -812,13 +813,13 @@ namespace Twilight.Module.Report.Documents
             foreach (var item in OTDRTestresultEventData)
             {
 
-                if (item.ResultType == ResultType.Fail || item.ResultType == ResultType.Fail2)
+                if (item.ResultType == ResultType.Fail || item.ResultType == ResultType.MarginalFail)
                 {
                     Result = ResultType.Fail;
                     break;
                 }
 
-                if (item.ResultType == ResultType.Pass || (item.ResultType == ResultType.Pass2 && item.ResultType == ResultType.Fail1))
+                if (item.ResultType == ResultType.Pass || (item.ResultType == ResultType.MarginalPass && item.ResultType == ResultType.Info))
                 {
                     Result = ResultType.Pass;
                 }
@@ -829,7 +830,7 @@ namespace Twilight.Module.Report.Documents
 
                 if (j22 == item.OTDRTestResult.Wavelength2EventDatas.Count)
                 {
-                    Result = ResultType.Fail1;
+                    Result = ResultType.Info;
                 }
 
             }
@@ -952,7 +953,7 @@ namespace Twilight.Module.Report.Documents
                 row.Cells[1].AddParagraph(data.Loss.ToString("0.0"));
                 row.Cells[2].AddParagraph(data.Reflection.ToString("0.0"));
 
-                var image = row.Cells[3].AddParagraph().AddImage(_image.GetTempFileFromURI(this.EventTypeImgConverter(data.EventType)));
+                var image = row.Cells[3].AddParagraph().AddImage(ImageSource.FromFile(_image.GetTempFileFromURI(this.EventTypeImgConverter(data.EventType))));
                 image.Height = Unit.FromCentimeter(0.4);
 
                 row.Cells[4].AddParagraph(data.ResultType.ToString());
@@ -969,13 +970,13 @@ namespace Twilight.Module.Report.Documents
             
             switch (value)
             {
-                case GALRILOR.TestPro.DatabaseManagement.Enums.EventType.EOF:
+                case GALRILOR.TestPro.DatabaseManagement.Enums.EventType.EndOfFiber:
                     return "pack://application:,,,/Twilight.Infrastructure;component/Resources/Icons/EndOfFiberBlack.png";
-                case GALRILOR.TestPro.DatabaseManagement.Enums.EventType.NonReflective:
+                case GALRILOR.TestPro.DatabaseManagement.Enums.EventType.GenericNonReflectiveLoss:
                     return "pack://application:,,,/Twilight.Infrastructure;component/Resources/Icons/NonReflectionBlack.png";
-                case GALRILOR.TestPro.DatabaseManagement.Enums.EventType.Reflective:
+                case GALRILOR.TestPro.DatabaseManagement.Enums.EventType.GenericReflectance:
                     return "pack://application:,,,/Twilight.Infrastructure;component/Resources/Icons/ReflectEventBlack.png";
-                case GALRILOR.TestPro.DatabaseManagement.Enums.EventType.SOF:
+                case GALRILOR.TestPro.DatabaseManagement.Enums.EventType.StartOfFiber:
                     return "pack://application:,,,/Twilight.Infrastructure;component/Resources/Icons/StartOfFiberBlack.png";
                 default:
                     return "";
@@ -1101,7 +1102,7 @@ namespace Twilight.Module.Report.Documents
             var base64string = filepath;
             // The MigraDoc image holds only this file path, so the file must still exist when the
             // document is rendered.
-            MigraDoc.DocumentObjectModel.Shapes.Image image = new MigraDoc.DocumentObjectModel.Shapes.Image(base64string);
+            MigraDocCore.DocumentObjectModel.Shapes.Image image = new MigraDocCore.DocumentObjectModel.Shapes.Image { Source = ImageSource.FromFile(base64string) };
 
             return image;
         }
@@ -1120,6 +1121,9 @@ namespace Twilight.Module.Report.Documents
 
 
             var series = chart.SeriesCollection.AddSeries();
+            // MigraDoc series hold Y values only; each distance goes to the chart's X values.
+            var xSeries = chart.XValues.AddXSeries();
+            void AddPoint(double x, double y) { xSeries.Add(x.ToString()); series.Add(y); }
             series.ChartType = ChartType.Line;
             series.MarkerStyle = MarkerStyle.None;
             chart.XAxis.Title.Caption = Resources.Distance + " (m)";
@@ -1181,12 +1185,12 @@ namespace Twilight.Module.Report.Documents
                                 // upside down. The "-#;#;0" tick format set at the end turns the
                                 // labels back to the original numbers. For example, a sample of 20
                                 // dB is plotted at -20 and labelled "20".
-                                series.Add((i * tracedata.StepDistance / 1000), tracedataValues[i] * -1);
+                                AddPoint((i * tracedata.StepDistance / 1000), tracedataValues[i] * -1);
                             }
 
                             else
                             {
-                                series.Add((i * tracedata.StepDistance / 1000), tracedataValues[i]);
+                                AddPoint((i * tracedata.StepDistance / 1000), tracedataValues[i]);
                             }
                         }
                     }
@@ -1202,12 +1206,12 @@ namespace Twilight.Module.Report.Documents
                         {
                             if (_appSetting.IsFlipYaxis)
                             {
-                                series.Add((i * tracedata.StepDistance / 1000) / 1.609, tracedataValues[i] * -1);
+                                AddPoint((i * tracedata.StepDistance / 1000) / 1.609, tracedataValues[i] * -1);
                             }
 
                             else
                             {
-                                series.Add((i * tracedata.StepDistance / 1000) / 1.609, tracedataValues[i]);
+                                AddPoint((i * tracedata.StepDistance / 1000) / 1.609, tracedataValues[i]);
                             }
                         }
                     }
@@ -1231,12 +1235,12 @@ namespace Twilight.Module.Report.Documents
                         {
                             if (_appSetting.IsFlipYaxis)
                             {
-                                series.Add(i * tracedata.StepDistance, tracedataValues[i] * -1);
+                                AddPoint(i * tracedata.StepDistance, tracedataValues[i] * -1);
                             }
 
                             else
                             {
-                                series.Add(i * tracedata.StepDistance, tracedataValues[i]);
+                                AddPoint(i * tracedata.StepDistance, tracedataValues[i]);
                             }
                         }
                     }
@@ -1249,12 +1253,12 @@ namespace Twilight.Module.Report.Documents
                         {
                             if (_appSetting.IsFlipYaxis)
                             {
-                                series.Add(i * tracedata.StepDistance * 3.281, tracedataValues[i] * -1);
+                                AddPoint(i * tracedata.StepDistance * 3.281, tracedataValues[i] * -1);
                             }
 
                             else
                             {
-                                series.Add(i * tracedata.StepDistance * 3.281, tracedataValues[i]);
+                                AddPoint(i * tracedata.StepDistance * 3.281, tracedataValues[i]);
                             }
                         }
                     }
@@ -1278,12 +1282,12 @@ namespace Twilight.Module.Report.Documents
             chart.YAxis.TickLabels.Format = "0";
             chart.YAxis.HasMajorGridlines = true;
             chart.YAxis.MajorGridlines.LineFormat.Color = Colors.LightGray;
-            chart.YAxis.MajorGridlines.LineFormat.DashStyle = MigraDoc.DocumentObjectModel.Shapes.DashStyle.Dash;
+            chart.YAxis.MajorGridlines.LineFormat.DashStyle = MigraDocCore.DocumentObjectModel.Shapes.DashStyle.Dash;
             chart.YAxis.Title.VerticalAlignment = VerticalAlignment.Center;
             chart.YAxis.Title.Orientation = 90;
 
             chart.XAxis.MajorGridlines.LineFormat.Color = Colors.LightGray;
-            chart.XAxis.MajorGridlines.LineFormat.DashStyle = MigraDoc.DocumentObjectModel.Shapes.DashStyle.Dash;
+            chart.XAxis.MajorGridlines.LineFormat.DashStyle = MigraDocCore.DocumentObjectModel.Shapes.DashStyle.Dash;
 
             chart.PlotArea.LineFormat.Color = Colors.DarkGray;
             chart.PlotArea.LineFormat.Width = 1;
@@ -1400,7 +1404,7 @@ namespace Twilight.Module.Report.Documents
             chart.SaveImage(filepath, System.Drawing.Imaging.ImageFormat.Jpeg);
 
             var base64string = filepath;
-            MigraDoc.DocumentObjectModel.Shapes.Image image = new MigraDoc.DocumentObjectModel.Shapes.Image(base64string);
+            MigraDocCore.DocumentObjectModel.Shapes.Image image = new MigraDocCore.DocumentObjectModel.Shapes.Image { Source = ImageSource.FromFile(base64string) };
             return image;
         }
 
@@ -1417,6 +1421,9 @@ namespace Twilight.Module.Report.Documents
             chart.Height = Unit.FromCentimeter(5);
 
             var series = chart.SeriesCollection.AddSeries();
+            // MigraDoc series hold Y values only; each distance goes to the chart's X values.
+            var xSeries = chart.XValues.AddXSeries();
+            void AddPoint(double x, double y) { xSeries.Add(x.ToString()); series.Add(y); }
             series.ChartType = ChartType.Line;
             series.MarkerStyle = MarkerStyle.None;
             chart.XAxis.Title.Caption = Resources.Distance + " (m)";
@@ -1470,12 +1477,12 @@ namespace Twilight.Module.Report.Documents
                         {
                             if (_appSetting.IsFlipYaxis)
                             {
-                                series.Add((i * tracedata.StepDistance / 1000), tracedataValues[i] * -1);
+                                AddPoint((i * tracedata.StepDistance / 1000), tracedataValues[i] * -1);
                             }
 
                             else
                             {
-                                series.Add((i * tracedata.StepDistance / 1000), tracedataValues[i]);
+                                AddPoint((i * tracedata.StepDistance / 1000), tracedataValues[i]);
                             }
                         }
                     }
@@ -1489,12 +1496,12 @@ namespace Twilight.Module.Report.Documents
                         {
                             if (_appSetting.IsFlipYaxis)
                             {
-                                series.Add((i * tracedata.StepDistance / 1000) / 1.609, tracedataValues[i] * -1);
+                                AddPoint((i * tracedata.StepDistance / 1000) / 1.609, tracedataValues[i] * -1);
                             }
 
                             else
                             {
-                                series.Add((i * tracedata.StepDistance / 1000) / 1.609, tracedataValues[i]);
+                                AddPoint((i * tracedata.StepDistance / 1000) / 1.609, tracedataValues[i]);
                             }
                         }
                     }
@@ -1517,12 +1524,12 @@ namespace Twilight.Module.Report.Documents
                         {
                             if (_appSetting.IsFlipYaxis)
                             {
-                                series.Add(i * tracedata.StepDistance, tracedataValues[i] * -1);
+                                AddPoint(i * tracedata.StepDistance, tracedataValues[i] * -1);
                             }
 
                             else
                             {
-                                series.Add(i * tracedata.StepDistance, tracedataValues[i]);
+                                AddPoint(i * tracedata.StepDistance, tracedataValues[i]);
                             }
                         }
                     }
@@ -1535,12 +1542,12 @@ namespace Twilight.Module.Report.Documents
                         {
                             if (_appSetting.IsFlipYaxis)
                             {
-                                series.Add(i * tracedata.StepDistance * 3.281, tracedataValues[i] * -1);
+                                AddPoint(i * tracedata.StepDistance * 3.281, tracedataValues[i] * -1);
                             }
 
                             else
                             {
-                                series.Add(i * tracedata.StepDistance * 3.281, tracedataValues[i]);
+                                AddPoint(i * tracedata.StepDistance * 3.281, tracedataValues[i]);
                             }
                         }
                     }
@@ -1559,12 +1566,12 @@ namespace Twilight.Module.Report.Documents
             chart.YAxis.TickLabels.Format = "0";
             chart.YAxis.HasMajorGridlines = true;
             chart.YAxis.MajorGridlines.LineFormat.Color = Colors.LightGray;
-            chart.YAxis.MajorGridlines.LineFormat.DashStyle = MigraDoc.DocumentObjectModel.Shapes.DashStyle.Dash;
+            chart.YAxis.MajorGridlines.LineFormat.DashStyle = MigraDocCore.DocumentObjectModel.Shapes.DashStyle.Dash;
             chart.YAxis.Title.VerticalAlignment = VerticalAlignment.Center;
             chart.YAxis.Title.Orientation = 90;
 
             chart.XAxis.MajorGridlines.LineFormat.Color = Colors.LightGray;
-            chart.XAxis.MajorGridlines.LineFormat.DashStyle = MigraDoc.DocumentObjectModel.Shapes.DashStyle.Dash;
+            chart.XAxis.MajorGridlines.LineFormat.DashStyle = MigraDocCore.DocumentObjectModel.Shapes.DashStyle.Dash;
 
             chart.PlotArea.LineFormat.Color = Colors.DarkGray;
             chart.PlotArea.LineFormat.Width = 1;

@@ -1,5 +1,5 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -9,10 +9,10 @@ using Twilight.Module.Report.Models;
 using Twilight.Module.Report.Services;
 using Twilight.Infrastructure;
 using System.Reflection;
-using MigraDoc.Rendering;
-using PdfSharp.Pdf;
+using MigraDocCore.Rendering;
+using PdfSharpCore.Pdf;
 using System.IO;
-using MigraDoc.DocumentObjectModel.Shapes;
+using MigraDocCore.DocumentObjectModel.Shapes;
 using Twilight.Infrastructure.Services;
 using Twilight.Module.Core.Models.Copper;
 using static Twilight.Infrastructure.Globalization.Resources;
@@ -20,6 +20,7 @@ using Twilight.Infrastructure.Globalization;
 using Twilight.Module.Core.Models.NetworkTest;
 using Twilight.Infrastructure.Converters;
 using Twilight.Module.Core.Models.Fiber;
+using ImageSource = MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes.ImageSource;
 
 namespace Twilight.Module.Report.Documents
 {
@@ -136,11 +137,11 @@ namespace Twilight.Module.Report.Documents
                     row.VerticalAlignment = VerticalAlignment.Center;
                     // The list holds only AQ and MV results, so every added row gets filled by one
                     // of the two branches.
-                    if (testResult.TestType == TestType.AQ)
+                    if (testResult.TestType == TestType.NBaseT)
                     {
                         InsertAQTestResult(row, testResult);
                     }
-                    else if (testResult.TestType == TestType.MV)
+                    else if (testResult.TestType == TestType.BaseT)
                     {
                         InsertMVTestResult(row, testResult);
                     }
@@ -214,11 +215,11 @@ namespace Twilight.Module.Report.Documents
             _totalLength = 0;
             foreach(TestResult testResult in TestResults)
             {
-                if(testResult.TestType == TestType.AQ)
+                if(testResult.TestType == TestType.NBaseT)
                 {
                     _totalLength += testResult.AQTestResult.Length;
                     testResults.Add(testResult);
-                }else if(testResult.TestType == TestType.MV)
+                }else if(testResult.TestType == TestType.BaseT)
                 {
                     _totalLength += testResult.MVTestResult.Length;
                     testResults.Add(testResult);
@@ -235,7 +236,7 @@ namespace Twilight.Module.Report.Documents
             _totalLength = 0;
             foreach (TestResult testResult in TestResults)
             {
-                if (testResult.TestType == TestType.Fx)
+                if (testResult.TestType == TestType.FiberCertifier)
                 {
                     _totalLength += testResult.FxTestResult.Length;
                     testResults.Add(testResult);
@@ -252,7 +253,7 @@ namespace Twilight.Module.Report.Documents
             _totalLength = 0;
             foreach (TestResult testResult in TestResults)
             {
-                if (testResult.TestType == TestType.Cu)
+                if (testResult.TestType == TestType.CopperCertifier)
                 {
                     _totalLength += testResult.CuTestResult.LengthResult.OverallLength;
                     testResults.Add(testResult);
@@ -288,7 +289,7 @@ namespace Twilight.Module.Report.Documents
             // section never reads it.
             foreach (TestResult testResult in TestResults)
             {
-                if (testResult.TestType == TestType.NW)
+                if (testResult.TestType == TestType.NetworkTestCertifier)
                 {                   
                     testResults.Add(testResult);
                 }
@@ -614,7 +615,7 @@ namespace Twilight.Module.Report.Documents
                 foreach (var rfResult in testResult.CuTestResult.RFResults)
                 {
 
-                    if (rfResult.RFType == RFType.Return_Loss)
+                    if (rfResult.RFType == RFType.RL)
                     {
                         var par = row.Cells[idx].AddParagraph(rfResult.WorstMargin.ToString("0.0") + " dB");
                         if (rfResult.Result == ResultType.Fail || rfResult.Result == ResultType.MarginalFail) { par.Format.Font.Color = Colors.Red; }
@@ -630,7 +631,7 @@ namespace Twilight.Module.Report.Documents
                 foreach (var rfResult in testResult.CuTestResult.RFResults)
                 {
 
-                    if (rfResult.RFType == RFType.Next)
+                    if (rfResult.RFType == RFType.NEXT)
                     {
                         var par = row.Cells[idx].AddParagraph(rfResult.WorstMargin.ToString("0.0") + " dB");
                         if (rfResult.Result == ResultType.Fail || rfResult.Result == ResultType.MarginalFail) { par.Format.Font.Color = Colors.Red; }
@@ -771,7 +772,7 @@ namespace Twilight.Module.Report.Documents
             row1.Cells[1].AddParagraph(GetResultTypeString(testResult.FxTestResult.OverallResult)).Format.Font.Color = testResult.FxTestResult.OverallResult == ResultType.Fail || testResult.FxTestResult.OverallResult == ResultType.MarginalFail ? Colors.Red : Colors.Black;
             row1.Cells[2].AddParagraph(testResult.Version >= 240 ? testResult.FxTestResult.FiberLimit.Name : _fiberLimitTypeConverter.GetDescription(testResult.FxTestResult.FiberLimit.LimitType));
             row1.Cells[3].AddParagraph(string.Format("{0}", (_appSetting.IsLengthFeet ? Math.Round(testResult.FxTestResult.Length * GlobalConstants.M2FT_CONSTANT, 1) : Math.Round(testResult.FxTestResult.Length, 1))));
-            row1.Cells[4].AddParagraph(testResult.FxTestResult.GetWorstMargin(FiberWire.Red).ToString("0.0") + " dB");
+            row1.Cells[4].AddParagraph(testResult.FxTestResult.GetWorstMargin(FiberWire.Fiber1).ToString("0.0") + " dB");
             row1.Cells[5].AddParagraph(testResult.TestTime.ToString());
 
             Row row2 = table.AddRow();
@@ -780,7 +781,7 @@ namespace Twilight.Module.Report.Documents
             row2.Cells[1].AddParagraph(GetResultTypeString(testResult.FxTestResult.OverallResult)).Format.Font.Color = testResult.FxTestResult.OverallResult == ResultType.Fail || testResult.FxTestResult.OverallResult == ResultType.MarginalFail ? Colors.Red : Colors.Black;
             row2.Cells[2].AddParagraph(testResult.Version >= 240 ? testResult.FxTestResult.FiberLimit.Name : _fiberLimitTypeConverter.GetDescription(testResult.FxTestResult.FiberLimit.LimitType));
             row2.Cells[3].AddParagraph(string.Format("{0}", (_appSetting.IsLengthFeet ? Math.Round(testResult.FxTestResult.Length * GlobalConstants.M2FT_CONSTANT, 1) : Math.Round(testResult.FxTestResult.Length, 1))));
-            row2.Cells[4].AddParagraph(testResult.FxTestResult.GetWorstMargin(FiberWire.Blue).ToString("0.0") + " dB");
+            row2.Cells[4].AddParagraph(testResult.FxTestResult.GetWorstMargin(FiberWire.Fiber2).ToString("0.0") + " dB");
             row2.Cells[5].AddParagraph(testResult.TestTime.ToString());
         }
 
@@ -806,12 +807,12 @@ namespace Twilight.Module.Report.Documents
             {
                 switch(snrResult.ConnectionSpeed)
                 {
-                    case NetworkConnectionSpeed.speed10Mbps:
-                    case NetworkConnectionSpeed.speed100Mbps:
+                    case NetworkConnectionSpeed.Speed_10M:
+                    case NetworkConnectionSpeed.Speed_100M:
                         break;
-                    case NetworkConnectionSpeed.speed2_5Gbps:
-                    case NetworkConnectionSpeed.speed5Gbps:
-                    case NetworkConnectionSpeed.speed10Gbps:
+                    case NetworkConnectionSpeed.Speed_2_5G:
+                    case NetworkConnectionSpeed.Speed_5G:
+                    case NetworkConnectionSpeed.Speed_10G:
                         // AQ rows report margins for 2.5, 5 and 10 Gbps links only. 10 and 100
                         // Mbps margins belong to MV rows.
                         SNRs.Add(snrResult.WorstSNR - snrResult.Limit);
@@ -857,7 +858,7 @@ namespace Twilight.Module.Report.Documents
             foreach (SNRResult snrResult in testResult.MVTestResult.SNRResults)
             {
                 // MV rows take only the 10 and 100 Mbps margins, the counterpart of the AQ filter.
-                if (snrResult.ConnectionSpeed == NetworkConnectionSpeed.speed10Mbps || snrResult.ConnectionSpeed == NetworkConnectionSpeed.speed100Mbps )
+                if (snrResult.ConnectionSpeed == NetworkConnectionSpeed.Speed_10M || snrResult.ConnectionSpeed == NetworkConnectionSpeed.Speed_100M )
                     SNRs.Add(snrResult.WorstSNR - snrResult.Limit);
             }
 
@@ -937,13 +938,13 @@ namespace Twilight.Module.Report.Documents
             // exists.
             if (string.IsNullOrEmpty(_appSetting.CompanyLogo))
             {
-                row.Cells[0].AddParagraph().AddImage(_image.GetTempFileFromURI("pack://application:,,,/Twilight.Infrastructure;component/Resources/aemlogo.png"));
+                row.Cells[0].AddParagraph().AddImage(ImageSource.FromFile(_image.GetTempFileFromURI("pack://application:,,,/Twilight.Infrastructure;component/Resources/aemlogo.png")));
             }
             else
             {
                 if (File.Exists(_appSetting.CompanyLogo))
                 {
-                    Image img  = row.Cells[0].AddParagraph().AddImage(_appSetting.CompanyLogo);
+                    Image img  = row.Cells[0].AddParagraph().AddImage(ImageSource.FromFile(_appSetting.CompanyLogo));
                     // Only a custom logo is scaled, to 1.7 cm high with its aspect ratio kept. The
                     // packaged logo keeps its own size.
                     img.Height = Unit.FromCentimeter(1.7);
@@ -951,7 +952,7 @@ namespace Twilight.Module.Report.Documents
                 }
                 else
                 {
-                    row.Cells[0].AddParagraph().AddImage(_image.GetTempFileFromURI("pack://application:,,,/Twilight.Infrastructure;component/Resources/aemlogo.png"));
+                    row.Cells[0].AddParagraph().AddImage(ImageSource.FromFile(_image.GetTempFileFromURI("pack://application:,,,/Twilight.Infrastructure;component/Resources/aemlogo.png")));
                 }
                    
             }

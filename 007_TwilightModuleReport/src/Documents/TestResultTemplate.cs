@@ -1,5 +1,5 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.DocumentObjectModel.Tables;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.DocumentObjectModel.Tables;
 using System;
 using System.IO;
 using System.Linq;
@@ -8,6 +8,7 @@ using Twilight.Infrastructure.Globalization;
 using Twilight.Infrastructure.Services;
 using Twilight.Module.Core.Models;
 using Twilight.Module.Report.Services;
+using ImageSource = MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes.ImageSource;
 
 namespace Twilight.Module.Report.Documents
 {
@@ -16,7 +17,7 @@ namespace Twilight.Module.Report.Documents
     /// </summary>
     public class TestResultTemplate : IPDFPage
     {
-        private MigraDoc.DocumentObjectModel.Tables.Table _commonTable;
+        private MigraDocCore.DocumentObjectModel.Tables.Table _commonTable;
         protected readonly IImageConverter _image;
         private readonly IAppSettingService _appSetting;
 
@@ -97,7 +98,7 @@ namespace Twilight.Module.Report.Documents
                         imgIconPath = @"pack://application:,,,/Twilight.Infrastructure;component/Resources/pass.png";
                     }
                     break;
-                case ResultType.StarPass:
+                case ResultType.MarginalPass:
                     {
                         if (TestResult.Label.Split('_').Last() == Resources.Recertified)
                             resultString = Resources.StarPass + "-" + Resources.Recertified;
@@ -115,7 +116,7 @@ namespace Twilight.Module.Report.Documents
                         imgIconPath = @"pack://application:,,,/Twilight.Infrastructure;component/Resources/fail.png";
                     }
                     break;
-                case ResultType.StarFail:
+                case ResultType.MarginalFail:
                     {
                         if (TestResult.Label.Split('_').Last() == Resources.Recertified)
                             resultString = Resources.StarFail + "-" + Resources.Recertified;
@@ -146,19 +147,19 @@ namespace Twilight.Module.Report.Documents
             {
                 // MigraDoc images take a file name, so pack resources go through _image to get
                 // one.
-                row.Cells[0].AddParagraph().AddImage(_image.GetTempFileFromURI(@"pack://application:,,,/Twilight.Infrastructure;component/Resources/aemlogo.png"));
+                row.Cells[0].AddParagraph().AddImage(ImageSource.FromFile(_image.GetTempFileFromURI(@"pack://application:,,,/Twilight.Infrastructure;component/Resources/aemlogo.png")));
             }
             else
             {
                 if (File.Exists(_appSetting.CompanyLogo))
                 {
-                    var image = row.Cells[0].AddParagraph().AddImage(_appSetting.CompanyLogo);
+                    var image = row.Cells[0].AddParagraph().AddImage(ImageSource.FromFile(_appSetting.CompanyLogo));
                     image.Height = Unit.FromCentimeter(1.7);
                     image.LockAspectRatio = true;
                 }
                 else
                 {
-                    row.Cells[0].AddParagraph().AddImage(_image.GetTempFileFromURI(@"pack://application:,,,/Twilight.Infrastructure;component/Resources/aemlogo.png"));
+                    row.Cells[0].AddParagraph().AddImage(ImageSource.FromFile(_image.GetTempFileFromURI(@"pack://application:,,,/Twilight.Infrastructure;component/Resources/aemlogo.png")));
                 }
             }
             row.Cells[0].Style = "Normal";
@@ -166,7 +167,7 @@ namespace Twilight.Module.Report.Documents
             row.Cells[1].AddParagraph(TestResult.Label);
             row.Cells[1].Style = "Title";
 
-            row.Cells[3].AddParagraph().AddImage(_image.GetTempFileFromURI(imgIconPath));
+            row.Cells[3].AddParagraph().AddImage(ImageSource.FromFile(_image.GetTempFileFromURI(imgIconPath)));
             row.Cells[3].Style = "CenterNormal";
             row.Cells[3].AddParagraph(resultString);
             row.Cells[3].Style = "CenterBold";

@@ -1,12 +1,17 @@
-using MigraDoc.DocumentObjectModel;
-using MigraDoc.Rendering;
-using PdfSharp.Pdf;
+using MigraDocCore.DocumentObjectModel;
+using MigraDocCore.Rendering;
+using PdfSharpCore.Pdf;
 using System.Collections.Generic;
 using Twilight.Module.Report.Documents;
 using Twilight.Module.Report;
 using System.Windows;
-using MigraDoc.DocumentObjectModel.Shapes.Charts;
+using MigraDocCore.DocumentObjectModel.Shapes.Charts;
 using Twilight.Control;
+using MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes;
+using PdfSharpCore.Pdf.IO;
+using PdfSharpCore.Utils;
+using SixLabors.ImageSharp.PixelFormats;
+using Twilight.Infrastructure.Extensions;
 
 namespace Twilight.Module.Report.Services
 {
@@ -15,6 +20,12 @@ namespace Twilight.Module.Report.Services
     /// </summary>
     public class PDFReportService : IPDFReportService
     {
+        // MigraDocCore loads every image file (AddImage, new Image) through this source, set once.
+        static PDFReportService()
+        {
+            ImageSource.ImageSourceImpl = new ImageSharpImageSource<Rgba32>();
+        }
+
         public PDFReportService()
         {
         }
@@ -41,10 +52,10 @@ namespace Twilight.Module.Report.Services
 
             var contents = new Document();
             // Margins: 1 cm at the top, 0.5 cm on the other sides.
-            contents.DefaultPageSetup.TopMargin = MigraDoc.DocumentObjectModel.Unit.FromCentimeter(1);
-            contents.DefaultPageSetup.LeftMargin = MigraDoc.DocumentObjectModel.Unit.FromCentimeter(0.5);
-            contents.DefaultPageSetup.RightMargin = MigraDoc.DocumentObjectModel.Unit.FromCentimeter(0.5);
-            contents.DefaultPageSetup.BottomMargin = MigraDoc.DocumentObjectModel.Unit.FromCentimeter(0.5);
+            contents.DefaultPageSetup.TopMargin = MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(1);
+            contents.DefaultPageSetup.LeftMargin = MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(0.5);
+            contents.DefaultPageSetup.RightMargin = MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(0.5);
+            contents.DefaultPageSetup.BottomMargin = MigraDocCore.DocumentObjectModel.Unit.FromCentimeter(0.5);
 
             {
                 var normal = contents.Styles[StyleNames.Normal];
@@ -134,13 +145,39 @@ namespace Twilight.Module.Report.Services
             // append to the same document in insertion order.
             _reportContents.ForEach(x => x.CreateContent(contents));
 
-            var renderer = new PdfDocumentRenderer();
+            // Unicode, so that text such as the ohm sign is embedded as written.
+            var renderer = new PdfDocumentRenderer(true);
             renderer.Document = contents;
             renderer.RenderDocument();
             renderer.PdfDocument.Save(filename);
             // Exceptions from rendering or saving propagate. False is returned only for a missing
             // filename.
             return true;
+        }
+
+        /// <summary>
+        /// Renders the pages to a temporary file and appends its pages to outPdf.
+        /// </summary>
+        public bool GenerateAndSave(PdfDocument outPdf)
+        {
+            var filename = TempPath.GetTempFileName();
+            GenerateAndSave(filename);
+            var input = PdfReader.Open(filename, PdfDocumentOpenMode.Import);
+            for (int i = 0; i < input.PageCount; i++)
+            {
+                outPdf.AddPage(input.Pages[i]);
+            }
+            input.Close();
+            return true;
+        }
+
+        /// <summary>
+        /// True when the font of the Normal style is found among the installed fonts.
+        /// </summary>
+        public bool IsFontInstalled()
+        {
+            var fontName = new Document().Styles[StyleNames.Normal].Font.Name;
+            return new FontResolver { NullIfFontNotFound = true }.ResolveTypeface(fontName, false, false) != null;
         }
 
         public IPDFReportService InsertPage(IPDFPage content)

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using SQLite.Net.Attributes;
+using SQLite;
 using Twilight.TPDXParser.BlockUnit.Models;
 
 namespace Twilight.TPDXParser.HeaderUnit

@@ -48,7 +48,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.SOR.Serializers
         public void SetString(string value, int size)
         {
             var c = value.ToCharArray();
-            _writer.Write(c, 0, 2);
+            _writer.Write(c, 0, size);
         }
     }
 }

@@ -34,7 +34,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPDX.Serializers
                 case "IFxConnector":
                     return (IBlockSerializer<T>)(object)new FiberConnectorSerializer();
                 case "IOTDRLimit":
-                    return (IBlockSerializer<T>)(object)new OTDRTestLimit();
+                    return (IBlockSerializer<T>)(object)new OTDRTestLimitSerializer();
                 #endregion
                 #region Copper
                 case "ICuTestSettings":

@@ -66,7 +66,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPDX.Serializers
                 wr.SetInt((int)input.PairComboFlag);
                 wr.SetInt((int)input.PairComboACRFFlag);
 
-                wr.SetInt(input.TotalSweepPoints);
+                wr.SetUShort((ushort)input.TotalSweepPoints);
                 // SweepFreq must hold at least TotalSweepPoints entries.
                 for (int i = 0; i < input.TotalSweepPoints; ++i)
                     wr.SetInt(input.SweepFreq[i]);

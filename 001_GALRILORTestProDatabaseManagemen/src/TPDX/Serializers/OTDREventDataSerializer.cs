@@ -60,7 +60,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPDX.Serializers
             }
             // ToArray runs after the using block has closed the stream, and a MemoryStream still
             // returns its contents then.
-            block.SetBlockValue(blockID: 1, value: stream.ToArray());
+            block.SetBlockValue(version: 1, value: stream.ToArray());
             return TPDXError.NoError;
         }        
 

@@ -70,7 +70,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPDX.Serializers
                 serializer.SetUInt(input.LaunchCordLength);
             }
 
-            block.SetBlockValue(blockID: 1, value: stream.ToArray());
+            block.SetBlockValue(version: 1, value: stream.ToArray());
             return TPDXError.NoError;
         }           
     }

@@ -41,7 +41,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPDX.Serializers
                 serializer.SetString(input.SiteName);
             }
 
-            block.SetBlockValue(blockID: 1, value: stream.ToArray());
+            block.SetBlockValue(version: 1, value: stream.ToArray());
             return TPDXError.NoError;
         }
     }

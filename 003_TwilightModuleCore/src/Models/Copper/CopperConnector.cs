@@ -1,12 +1,8 @@
-using GALRILORDatabaseAccess;
 using System.Linq;
 using System.Xml.Serialization;
-using GALRILORDatabaseAccess.Encryption;
 using System.Reflection;
 using SQLite;
 using SQLiteNetExtensions.Attributes;
-using Twilight.Module.Core.Components;
-using Twilight.Module.Core.Extensions;
 using Twilight.Module.Core.Models.NetworkTest;
 
 namespace Twilight.Module.Core.Models.Copper

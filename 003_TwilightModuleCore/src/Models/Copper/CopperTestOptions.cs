@@ -39,5 +39,7 @@ namespace Twilight.Module.Core.Models.Copper
         /// Canadian market option that will include Single Ended Result
         /// </summary>
         SingleEnded                 = 0x40, // 100 0000
+        RemovePsAcrFValidation      = 0x80,
+        StandardTestOptMask         = 0x100,
     }
 }

@@ -1,14 +1,10 @@
-using GALRILORDatabaseAccess;
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;
-using GALRILORDatabaseAccess.Encryption;
 using System.Reflection;
 using SQLite;
 using SQLiteNetExtensions.Attributes;
-using Twilight.Module.Core.Components;
-using Twilight.Module.Core.Extensions;
 using Twilight.Infrastructure.Serializers;
 
 namespace Twilight.Module.Core.Models.Copper

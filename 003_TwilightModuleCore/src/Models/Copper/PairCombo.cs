@@ -39,6 +39,7 @@ namespace Twilight.Module.Core.Models.Copper
     [TypeConverter(typeof(EnumDescriptionTypeConverter<PairComboFlag>))] 
     public enum PairComboFlag
     {
+        None = 0x00,
         [Description("12-36")]
         PAIR_1236 = 0x01,
         [Description("12-45")]

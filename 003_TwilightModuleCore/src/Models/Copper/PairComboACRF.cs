@@ -50,6 +50,7 @@ namespace Twilight.Module.Core.Models.Copper
     [TypeConverter(typeof(EnumDescriptionTypeConverter<PairComboACRFFlag>))] 
     public enum PairComboACRFFlag
     {
+        None = 0x00,
         [Description("12-36")]
         PAIR_1236 = 0x01,
         [Description("12-45")]

@@ -32,6 +32,7 @@ namespace Twilight.Module.Core.Models.Copper
     [TypeConverter(typeof(EnumDescriptionTypeConverter<PairWiseFlag>))] 
     public enum PairWiseFlag
     { 
+        None = 0x00,
         [Description("12")]
         PAIR_12 = 0x01, 
         [Description("36")]

@@ -9,7 +9,7 @@ namespace Twilight.Module.Core.Models.Copper
     public enum RFType
     { 
         /// <summary>
-        /// These are used as keys in ILimitProvider.GetRFLimits. Implicit values run 0 to 13.
+        /// These are used as keys in ILimitProvider.GetRFLimits. Implicit values run 0 to 22.
         /// </summary>
         IL,
         RL,
@@ -25,5 +25,7 @@ namespace Twilight.Module.Core.Models.Copper
         RLLocator,
         Impedance,
         ShieldLocator,       // Shield Locator
+        RL_forward,
+        DelayMargin, ILRef, ILDev, IRLRef, DCLR, DCUBR, Delay, DelaySkew,   // named by the reports only
     }
 }

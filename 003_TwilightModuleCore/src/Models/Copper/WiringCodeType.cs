@@ -12,6 +12,7 @@ namespace Twilight.Module.Core.Models.Copper
         T568B,
         Crossover,
         Crossover_1000BASE_T,
-        Crossover_2Pairs
+        Crossover_2Pairs,
+        AS3089
     }
 }

@@ -29,12 +29,12 @@ namespace Twilight.Module.Core.Models.Fiber
         [OneToOne(CascadeOperations = CascadeOperation.All)]
         public FxTestResult FxTestResult { get; set; }
         /// <summary>
-        /// A Performance limit is built from length and component counts, so FxTestResult must be
+        /// A Certification limit is built from length and component counts, so FxTestResult must be
         /// loaded. Other limit types return the stored TotalLoss1. Example: 3.5 per km with Length
         /// 2000 gives 7.0, plus 2 connectors at 0.75 gives 8.5.
         /// </summary>
         [Ignore]
-        public double LossLimitW1 => LimitType == FiberLimitType.Performance ? 
+        public double LossLimitW1 => LimitType == FiberLimitType.Certification ? 
             LossPerKM1 * 0.001 * FxTestResult.Length + NoConnectors * ConnectorLoss + NoEndConnectors * EndConnectorLoss + NoSplices * SpliceLoss : //either or calculate
             TotalLoss1; //total loss
         /// <summary>
@@ -42,7 +42,7 @@ namespace Twilight.Module.Core.Models.Fiber
         /// and splice losses are shared by both.
         /// </summary>
         [Ignore]
-        public double LossLimitW2 => LimitType == FiberLimitType.Performance ?
+        public double LossLimitW2 => LimitType == FiberLimitType.Certification ?
             LossPerKM2 * 0.001 * FxTestResult.Length + NoConnectors * ConnectorLoss + NoEndConnectors * EndConnectorLoss + NoSplices * SpliceLoss : //either or calculate
             TotalLoss2; //total loss
     }

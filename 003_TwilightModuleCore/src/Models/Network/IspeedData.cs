@@ -3,7 +3,6 @@ using System.Linq;
 using SQLite;
 using SQLiteNetExtensions.Attributes;
 using Twilight.Module.Core.Models;
-using Twilight.Module.Core.Components;
 
 namespace Twilight.Module.Core.Models.Network
 {

@@ -1,7 +1,6 @@
 using System.Linq;
 using SQLite;
 using SQLiteNetExtensions.Attributes;
-using Twilight.Module.Core.Components;
 
 namespace Twilight.Module.Core.Models.Network
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using SQLite;
 using SQLiteNetExtensions.Attributes;
-using Twilight.Module.Core.Components;
 
 namespace Twilight.Module.Core.Models.Network
 {

@@ -1,4 +1,5 @@
 using SQLite;
+using Twilight.Infrastructure.Converters;
 
 namespace Twilight.Module.Core.Models.NetworkTest
 {

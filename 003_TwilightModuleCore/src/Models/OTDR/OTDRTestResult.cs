@@ -4,7 +4,6 @@ namespace Twilight.Module.Core.Models.OTDR
 {
     using SQLiteNetExtensions.Attributes;
     using SQLite;
-    using GALRILOR.TestPro.DatabaseManagement.Enums;
     using Twilight.Module.Core.Models.Fiber;
 
     public class OTDRTestResult

@@ -1,4 +1,4 @@
-using SQLite.Net.Attributes;
+using SQLite;
 using System;
 using System.ComponentModel;
 using Twilight.Infrastructure.Converters;
