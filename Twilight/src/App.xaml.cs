@@ -3,16 +3,18 @@ using Prism.Modularity;
 using Prism.Regions;
 using Prism.Unity;
 using System;
+using System.Globalization;
 using System.Reflection;
 using System.Windows;
+using Twilight.Infrastructure.Converters;
 using Twilight.Infrastructure.Events;
+using Globalization = Twilight.Infrastructure.Globalization;
 using Twilight.Infrastructure.Models;
 using Twilight.Infrastructure.Services;
 using Twilight.Module.Core;
 using Twilight.Module.Core.TestPro;
 using Twilight.Module.Database;
 using Twilight.Module.General;
-using Twilight.Module.General.RibbonBar;
 using Twilight.Module.Presentation;
 using Twilight.Module.Report;
 using Unity;
@@ -37,7 +39,7 @@ namespace Twilight
             container.RegisterSingleton<IDialogService, DialogService>();
 
             var settings = container.Resolve<IAppSettingService>();
-            APPLY_LANGUAGE
+            Globalization.Resources.Culture = new CultureInfo(new EnumDescriptionTypeConverter<Globalization.LanguageID>().GetDescription(settings.Language));
 
             // The Shell is the main window before the modules build their view models.
             MainWindow = new MainWindow();
@@ -73,14 +75,14 @@ namespace Twilight
                 if (latest > Assembly.GetEntryAssembly().GetName().Version)
                     events.GetEvent<ShowConfirmationDialogEvent>().Publish(new DialogContent
                     {
-                        Title = Twilight.Infrastructure.Globalization.Resources.SWVersion,
+                        Title = Globalization.Resources.SWVersion,
                         Message = latest.ToString(),
                         OkFunc = upgrade.DownloadSoftware,
                     });
             }
             catch (Exception ex)
             {
-                dialog.ShowErrorMessageBox(ex.Message);
+                dialog.ShowErrorMessageBox(Globalization.Resources.SWVersion, ex.Message);
             }
         }
     }

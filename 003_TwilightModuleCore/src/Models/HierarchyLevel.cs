@@ -12,6 +12,7 @@ namespace Twilight.Module.Core.Models
         Room = 4, 
         Rack = 5,
         Panel = 6,
-        Label = 7
+        Label = 7,
+        Devices = 8
     }
 }

@@ -57,9 +57,9 @@ namespace Twilight.Module.Database.DatabaseRibbon
             _usbResult = usbResult;
             this._event.GetEvent<CreateDatabaseEvent>().Subscribe(() => this.NewDatabaseCommand.Execute());
             this._event.GetEvent<OpenDatabaseEvent>().Subscribe(() => this.OpenDatabaseCommand.Execute());
-            // This uses the backing field, not the property. The field stays null until
-            // ImportFromFileCommand has been read at least once, for example by a ribbon binding.
-            this._event.GetEvent<ImportTestResultEvent>().Subscribe(() => _importFromFileCommand.Execute());
+            // The property creates the command on first use, so this works before any ribbon
+            // binding has read it.
+            this._event.GetEvent<ImportTestResultEvent>().Subscribe(() => ImportFromFileCommand.Execute());
             this._event.GetEvent<ImportArchivedResultsEvent>().Subscribe(() => this.ImportArchivedResultsCommand.Execute());
             // This handler runs on a background thread (ThreadOption.BackgroundThread). args must
             // hold at least one path, or args[0] throws. The file type is decided only from

@@ -2,13 +2,11 @@ using Prism.Commands;
 using Prism.Mvvm;
 using Prism.Regions;
 using System.Collections.ObjectModel;
-using Twilight.Infrastructure.EventAggregator;
 using Twilight.Infrastructure.Globalization;
 using Twilight.Infrastructure.Serializers;
 using Twilight.Module.Core.Models;
 using Twilight.Module.Core.Models.Copper;
 using Twilight.Module.Core.Recertification;
-using Twilight.Services;
 
 namespace Twilight.Module.Database.ProfileDialog
 {

@@ -107,13 +107,13 @@ namespace Twilight.Module.Database.ResultTree
                     case ResultType.Pass:
                         Pass += 1;
                         break;
-                    case ResultType.StarPass:
+                    case ResultType.MarginalPass:
                         StarPass += 1;
                         break;
                     case ResultType.Fail:
                         Fail += 1;
                         break;
-                    case ResultType.StarFail:
+                    case ResultType.MarginalFail:
                         StarFail += 1;
                         break;
                 }

@@ -4,9 +4,7 @@ using System.Linq;
 using System.Windows;
 using Microsoft.Win32;
 using Prism.Events;
-using Twilight.Infrastructure.Event;
 using Twilight.Infrastructure.Globalization;
-using Twilight.Module.Core.LogManager;
 using Twilight.Module.Core.Models;
 using Twilight.Module.Core.Models.Network;
 using System.Collections.ObjectModel;
@@ -222,5 +220,19 @@ namespace Twilight.Module.Presentation.NWResult
 
 
 
+    }
+}
+
+namespace Twilight.Module.Presentation.NWResult
+{
+    /// <summary>
+    /// The network test result page; its DataContext is an NwResultViewModel.
+    /// </summary>
+    public partial class NwResultView : System.Windows.Controls.UserControl
+    {
+        public NwResultView()
+        {
+            InitializeComponent();
+        }
     }
 }

@@ -1,4 +1,3 @@
-using SciChart.Charting.ChartModifiers;
 using System.Windows;
 using System.Windows.Controls;
 

@@ -2,14 +2,9 @@ using System.Windows;
 using System.Windows.Controls;
 using SciChart.Charting.Visuals.Axes;
 using SciChart.Charting.Model.DataSeries;
-using SciChart.Charting.Visuals.RenderableSeries;
 using System.Windows.Media.Effects;
 using SciChart.Data.Model;
-using SciChart.Charting.Visuals.PointMarkers;
-using SciChart.Core.Framework;
-using SciChart.Charting.ChartModifiers;
 using SciChart.Charting.Visuals;
-using SciChart.Core.Extensions;
 using SciChart.Charting.Visuals.Annotations;
 using System.Windows.Media.Animation;
 

@@ -125,6 +125,11 @@ namespace Prism.Events
             return InternalSubscribe(payload => action((TPayload)payload), threadOption);
         }
 
+        public SubscriptionToken Subscribe(Action<TPayload> action, bool keepSubscriberReferenceAlive)
+        {
+            return Subscribe(action, ThreadOption.PublisherThread, keepSubscriberReferenceAlive);
+        }
+
         public void Publish(TPayload payload) => InternalPublish(payload);
     }
 }
