@@ -317,5 +317,18 @@ namespace Twilight.Module.Database.ResultTable
                 Button_Click(null, null);
             }
         }
+
+        private void ResultDataGrid_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            (DataContext as ResultTableViewModel).SelectedSummaryTestResults = ResultDataGrid.SelectedItems.Cast<SummaryTestResult>().ToList();
+        }
+
+        /// <summary>
+        /// A double click on a row opens that result in its viewer.
+        /// </summary>
+        private void ResultDataGrid_MouseDoubleClick(object sender, MouseButtonEventArgs e)
+        {
+            (DataContext as ResultTableViewModel).OpenResultCommand.Execute();
+        }
     }
 }

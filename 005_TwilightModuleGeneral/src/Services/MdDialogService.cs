@@ -1,10 +1,7 @@
 using System.Windows;
 using MaterialDesignThemes.Wpf;
 using Prism.Commands;
-using Twilight.Infrastructure;
 using Twilight.Infrastructure.Events;
-using Twilight.Infrastructure.Models;
-using Twilight.Infrastructure.Services;
 using Twilight.Module.General.ConfirmationDialog;
 using Twilight.Module.General.CopyLogsDialog;
 using Twilight.Module.General.LoadingDialog;

@@ -7,7 +7,6 @@ namespace Twilight.Module.General.ToolsRibbon
     using Prism.Commands;
     using Prism.Events;
     using Prism.Mvvm;
-    using System;
     using System.Diagnostics;
     using System.Threading.Tasks;
     using Unity;

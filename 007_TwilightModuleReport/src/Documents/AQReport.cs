@@ -119,7 +119,7 @@ namespace Twilight.Module.Report.Documents
             }
 
             var bitmap = _wiremap.GetWiremapDrawing(wiremapData, false, false,
-                Models.DrawWireType.Copper4PairsNoShield, TestResult.AQTestResult.WiremapResult.Result != ResultType.Pass);
+                Models.DrawWireType.Copper4PairsNoShield, TestResult.AQTestResult.WiremapResult.Result != Core.Models.ResultType.Pass);
             section.AddParagraph(string.Empty, "CenterNormal").AddImage(ImageSource.FromFile(bitmap));
         }
 
@@ -264,31 +264,31 @@ namespace Twilight.Module.Report.Documents
             // grows with power. Class is compared by enum order. Example: 30 W with Class2 gives
             // "1,2,3,4", but 30 W with Class1 fails that tier and gives "1,2,3". At 3.84 W or less
             // the text is empty.
-            if (power > 71.3 && pDClass >= PDClass.Class_8)
+            if (power > 71.3 && pDClass >= PDClass.Class4)
             {
                 return Resources.POECompliant + "1,2,3,4,5,6,7,8";
             }
-            else if (power > 62 && pDClass >= PDClass.Class_8)
+            else if (power > 62 && pDClass >= PDClass.Class4)
             {
                 return Resources.POECompliant + "1,2,3,4,5,6,7";
             }
-            else if (power > 51 && pDClass >= PDClass.Class_6)
+            else if (power > 51 && pDClass >= PDClass.Class3)
             {
                 return Resources.POECompliant + "1,2,3,4,5,6";
             }
-            else if (power > 40 && pDClass >= PDClass.Class_6)
+            else if (power > 40 && pDClass >= PDClass.Class3)
             {
                 return Resources.POECompliant + "1,2,3,4,5";
             }
-            else if (power > 25.5 && pDClass >= PDClass.Class_4)
+            else if (power > 25.5 && pDClass >= PDClass.Class2)
             {
                 return Resources.POECompliant + "1,2,3,4";
             }
-            else if (power > 13 && pDClass >= PDClass.Class_3)
+            else if (power > 13 && pDClass >= PDClass.Class1)
             {
                 return Resources.POECompliant + "1,2,3";
             }
-            else if (power > 6.49 && pDClass >= PDClass.Class_3)
+            else if (power > 6.49 && pDClass >= PDClass.Class1)
             {
                 return Resources.POECompliant + "1,2";
             }

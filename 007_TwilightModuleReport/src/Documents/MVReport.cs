@@ -110,7 +110,7 @@ namespace Twilight.Module.Report.Documents
             // The last flag is set for any wiremap result other than Pass.
             section.AddParagraph(string.Empty, "CenterNormal").AddImage(ImageSource.FromFile(_wiremap.GetWiremapDrawing(wiremapData,
                 false, false, DrawWireType.Copper4PairsNoShield,
-                TestResult.MVTestResult.WiremapResult.Result != ResultType.Pass)));
+                TestResult.MVTestResult.WiremapResult.Result != Core.Models.ResultType.Pass)));
         }
 
         private void ParseSNRResults()

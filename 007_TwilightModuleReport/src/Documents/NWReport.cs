@@ -11,8 +11,9 @@ using Twilight.Module.Core.Models.Network;
 using Twilight.Module.Report.Services;
 using System.Windows.Forms.DataVisualization.Charting;
 using Twilight.Infrastructure.Globalization;
+using Globalization = Twilight.Infrastructure.Globalization;
 using System.Windows.Media;
-using Twilight.Infrastructure.PDFCreator;
+using PdfSharpCore.Drawing;
 
 using Twilight.Infrastructure.Services;
 using ImageSource = MigraDocCore.DocumentObjectModel.MigraDoc.DocumentObjectModel.Shapes.ImageSource;
@@ -67,7 +68,7 @@ namespace Twilight.Module.Report.Documents
             // The measurer is static and is read by TooWide, so it must be created before
             // SetMainTable, which fits text through AdjustIfTooWideToFitIn. Every instance shares
             // it, and the last CreateContent call sets its font.
-            tm = new TextMeasurement(document.Styles["Normal"].Font.Clone());
+            tm = new TextMeasurement(XGraphics.CreateMeasureContext(new XSize(2000, 2000), XGraphicsUnit.Point, XPageDirection.Downwards), document.Styles["Normal"].Font.Clone());
             SetMainTable(section);
       
             return this;

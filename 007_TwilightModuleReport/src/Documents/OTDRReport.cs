@@ -71,7 +71,7 @@ namespace Twilight.Module.Report.Documents
             SetCommonTable(document);
             // Each adapter type fixes the wavelength pair. Wavelength 1 is the shorter wavelength
             // of the pair, and wavelength 2 is the longer one.
-            if (TestResult.LocalProbeInfo.AdapterID==GALRILOR.TestPro.DatabaseManagement.Enums.AdapterID.OTDR_850_1300)
+            if (TestResult.LocalProbeInfo.AdapterID==GALRILOR.TestPro.DatabaseManagement.Enums.AdapterID.PROBE_OTDR_MM)
             {
                 otdrMode = Resources.MultiMode;
 
@@ -96,7 +96,7 @@ namespace Twilight.Module.Report.Documents
                 }
 
             }
-            else if (TestResult.LocalProbeInfo.AdapterID == GALRILOR.TestPro.DatabaseManagement.Enums.AdapterID.OTDR_1310_1550)
+            else if (TestResult.LocalProbeInfo.AdapterID == GALRILOR.TestPro.DatabaseManagement.Enums.AdapterID.PROBE_OTDR_SM)
             {
                 otdrMode = Resources.SingleMode;
                 if (TestResult.OTDRTestResult.Wavelength1EventDatas.Count > 0 && TestResult.OTDRTestResult.Wavelength2EventDatas.Count > 0)
@@ -243,7 +243,7 @@ namespace Twilight.Module.Report.Documents
 
             // The titles follow the adapter's wavelength pair. Any other adapter gets empty
             // titles.
-            if (TestResult.LocalProbeInfo.AdapterID == GALRILOR.TestPro.DatabaseManagement.Enums.AdapterID.OTDR_1310_1550)
+            if (TestResult.LocalProbeInfo.AdapterID == GALRILOR.TestPro.DatabaseManagement.Enums.AdapterID.PROBE_OTDR_SM)
             {
                 otdr_title_EventWave1 = Resources.Trace + " - 1310 nm";
                 otdr_title_SummaryWave1 = Resources.EventTable + " - 1310 nm";
@@ -253,7 +253,7 @@ namespace Twilight.Module.Report.Documents
                 otdr_title_AVGWave2 = Resources.Summary + " - 1550 nm";
             }
 
-            else if (TestResult.LocalProbeInfo.AdapterID == GALRILOR.TestPro.DatabaseManagement.Enums.AdapterID.OTDR_850_1300)
+            else if (TestResult.LocalProbeInfo.AdapterID == GALRILOR.TestPro.DatabaseManagement.Enums.AdapterID.PROBE_OTDR_MM)
             {
                 otdr_title_EventWave1 = Resources.Trace + " - 850 nm";
                 otdr_title_SummaryWave1 = Resources.EventTable + " - 850 nm";
