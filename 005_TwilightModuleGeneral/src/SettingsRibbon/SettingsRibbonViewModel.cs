@@ -69,6 +69,10 @@ namespace Twilight.Module.General.SettingsRibbon
                 IsFullReport = _appSetting.IsFullReport;
                 IsDualFiber = _appSetting.IsDualFiber;
                 IsNetworkTestLength = _appSetting.IsNetworkTestLength;
+                EditProjectName = _appSetting.EditProjectName;
+                ShowShield = _appSetting.ShowShield;
+                FlipYAxis = _appSetting.IsFlipYaxis;
+                IsAppendAB = _appSetting.IsAppendAB;
             };
         }
 
