@@ -15,7 +15,7 @@ ROOT="${1:-$TESTPRO_ROOT}"
 ADDR="${2:-${TESTPRO_ADDR:-127.0.0.2}}"
 PORT="${3:-${TESTPRO_PORT:-22}}"
 [ -n "$ROOT" ] || { echo "usage: $0 ROOTDIR [ADDR] [PORT]" >&2; exit 2; }
-HERE="$(cd "$(dirname "$0")" && pwd)"
+HERE="$(cd "$(dirname "$0")" && pwd -P)"
 STATE="${TMPDIR:-/tmp}/testpro-standin-$ADDR-$PORT"
 if [ -z "$TESTPRO_PASSWORD" ]; then
   TESTPRO_PASSWORD="$(grep -o 'PasswordAuthenticationMethod("root", "[^"]*")' \
