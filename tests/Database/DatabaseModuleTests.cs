@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using GALRILOR.TestPro.DatabaseManagement.SOR;
 using GALRILOR.TestPro.DatabaseManagement.TPDX;
 using Prism.Events;
+using Prism.Regions;
 using Prism.Unity;
 using Twilight.Infrastructure.Models;
 using Twilight.Module.Core;
@@ -17,6 +18,7 @@ using Twilight.Module.Database;
 using Twilight.Module.Database.Events;
 using Twilight.Module.Database.Recertification;
 using Twilight.Module.Database.ResultTable;
+using Twilight.Module.Report;
 using Twilight.Tests.Core;
 using Unity;
 using Xunit;
@@ -104,6 +106,27 @@ namespace Twilight.Tests.Database
             AssertPrinted<PrintSelectedPlotCSVEvent, SavePlotCSVReportEvent>(_dir, selected);
             AssertPrinted<PrintSelectedDetailCSVEvent, SaveDetailCSVReportEvent>(_dir, selected);
             AssertPrinted<PrintSelectedSummaryCSVEvent, SaveSummaryCSVReportEvent>(Path.Combine(_dir, "summary.csv"), selected);
+        }
+
+        [Fact]
+        public void PrintSelectedSummaryCSVWritesTheReport()
+        {
+            _c.RegisterSingleton<IRegionManager, RegionManager>();
+            var report = _c.Resolve<ReportModule>();
+            report.RegisterTypes(new UnityContainerExtension(_c));
+            report.OnInitialized(new UnityContainerExtension(_c));
+            ImportCopper("CU1", "CU2");
+            Select("CU2");
+            var csv = Path.Combine(_dir, "summary.csv");
+
+            _events.GetEvent<PrintSelectedSummaryCSVEvent>().Publish(csv);
+
+            // The report runs off the publisher's thread; on Mono its closing Process.Start fails after the file is written.
+            for (int i = 0; i < 100 && !(File.Exists(csv) && File.ReadAllText(csv).Contains("CU2")); i++)
+                System.Threading.Thread.Sleep(100);
+            var text = File.ReadAllText(csv);
+            Assert.Contains("CU2", text);
+            Assert.DoesNotContain("CU1", text);
         }
 
         [Fact]
