@@ -1,6 +1,6 @@
 // Stand-in for SciChart.Charting.Model.ChartSeries (IRenderableSeriesViewModel and the line and
 // column series view models) of the SciChart library: how a SciChartSurface bound to a collection
-// of these draws each data series.
+// of these shows each data series.
 using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Windows.Media;

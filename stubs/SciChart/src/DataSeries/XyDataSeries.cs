@@ -1,5 +1,5 @@
 // Stand-in for SciChart.Charting.Model.DataSeries (IDataSeries, XyDataSeries) of the SciChart
-// library: a named list of X/Y points that a renderable series draws. Free of WPF types.
+// library: a named list of X/Y points that a renderable series shows. Free of WPF types.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -18,11 +18,6 @@ namespace SciChart.Charting.Model.DataSeries
 
         /// <summary>False (the default) refuses an X smaller than the last one appended.</summary>
         bool AcceptsUnsortedData { get; set; }
-
-        /// <summary>Raised (on the appending thread) whenever points are appended or cleared.</summary>
-        event EventHandler DataSeriesChanged;
-
-        void Clear();
     }
 
     public class XyDataSeries<TX, TY> : IDataSeries
@@ -31,8 +26,6 @@ namespace SciChart.Charting.Model.DataSeries
     {
         private readonly List<TX> _xValues = new List<TX>();
         private readonly List<TY> _yValues = new List<TY>();
-
-        public event EventHandler DataSeriesChanged;
 
         public string SeriesName { get; set; }
 
@@ -57,14 +50,6 @@ namespace SciChart.Charting.Model.DataSeries
             }
             _xValues.Add(x);
             _yValues.Add(y);
-            DataSeriesChanged?.Invoke(this, EventArgs.Empty);
-        }
-
-        public void Clear()
-        {
-            _xValues.Clear();
-            _yValues.Clear();
-            DataSeriesChanged?.Invoke(this, EventArgs.Empty);
         }
     }
 
