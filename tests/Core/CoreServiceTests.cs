@@ -213,10 +213,11 @@ namespace Twilight.Tests.Core
         }
 
         [Fact]
-        public void RecertificationFailsLowNext()
+        public void RecertificationFailsNextWorstPointBelowNewLimit()
         {
             var db = NewProject();
-            db.InsertTestResults(new[] { TpdFile.Copper("CU1", "P", next: 20f).Save(Path.Combine(_dir, "cu1.tpd")) }, out _);
+            // NEXT stays at 80 dB but for its worst point, 63.6 dB at 1 MHz: 1.4 dB below the channel limit (65 dB).
+            db.InsertTestResults(new[] { TpdFile.Copper("CU1", "P", nextWorst: 63.6f).Save(Path.Combine(_dir, "cu1.tpd")) }, out _);
             var result = db.Database.Table<TestResult>().Single();
             db.FetchFullTestResult(result);
             var service = _c.Resolve<IRecertificationService>();

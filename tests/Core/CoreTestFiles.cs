@@ -48,10 +48,13 @@ namespace Twilight.Tests.Core
             return path;
         }
 
-        /// <summary>A version 4.1 copper certification: all pairs wired, 1027 sweep points from
-        /// 1 MHz, flat RF traces (NEXT at <paramref name="next"/> dB), 100 ns delay.</summary>
-        public static TpdFile Copper(string label, string project, float next = 80f, float ub12 = 0f)
+        /// <summary>A version 4.1 copper certification: all pairs wired, <paramref name="points"/>
+        /// sweep points from 1 MHz, flat RF traces (NEXT at <paramref name="next"/> dB), 100 ns
+        /// delay. A <paramref name="nextWorst"/> below 99999 is the local NEXT of the first pair at
+        /// 1 MHz, stored as that pair's worst point against a stored 0 dB NEXT limit.</summary>
+        public static TpdFile Copper(string label, string project, float next = 80f, float ub12 = 0f, float nextWorst = 99999, int points = Points)
         {
+            var hb = new HBCompression();
             var t = new TpdFile(410, TestType.CopperCertifier, label, project);
             t.Z(36 + 16 + 12 + 1 + 4 + 4);                 // cable, connector, limit, T568A, options, wiring code
             t.Z(4).I(0).I(0).I(1).I(0).H(15).H(15).H(0x3F).H(0xFFF); // misc, dual ended, pairs valid
@@ -59,22 +62,23 @@ namespace Twilight.Tests.Core
             t.I(0).I(1).F(0).F(0).Z(40);                    // wiremap pass, shield, lengths
             t.Z(4 + 32 + 16 + 16 + 16).F(ub12).Z(12 + 24 + 24); // DC resistance
             t.Z(40).F(100).F(100).F(100).F(100).Z(16);      // delays
-            for (int rf = 0; rf < 10; rf++)                  // worst margins: no point marked (99999)
+            for (int rf = 0; rf < 10; rf++)                  // worst margins: 99999 marks no point
             {
                 t.Z(24);
-                for (int end = 0; end < 2; end++) { for (int i = 0; i < 12; i++) t.F(99999); t.Z(48); }
+                for (int end = 0; end < 2; end++) { for (int i = 0; i < 12; i++) t.F(rf == 2 && end + i == 0 ? nextWorst : 99999); t.Z(48); }
             }
-            t.I(Points).Z(84 + 16);                          // sweep points, limits
-            t.I(1000).I(487).I(1000 + (Points - 1) * 487);  // sweep 1 MHz, step 487 kHz
-            t.Z(96 + 1);                                     // plot limits, ELTCTL flag
+            t.I(points).Z(84 + 16);                          // sweep points, limits
+            t.I(1000).I(487).I(1000 + (points - 1) * 487);  // sweep 1 MHz, step 487 kHz
+            var limit = nextWorst < 99999 ? hb.Encode(new float[points]).ToArray() : new byte[0];
+            t.Z(16).I(limit.Length > 0 ? points : 0).I(limit.Length); t._w.Write(limit);
+            t.Z(56 + 16 + 1);                                // other plot limits, ELTCTL flag
             int[] pairs = { 4, 4, 4, 4, 4, 4, 4, 6, 6, 12, 4 };
             float[] values = { 1, 40, 80, 80, 80, 80, 80, next, 80, 80, 100 };
-            var hb = new HBCompression();
             for (int end = 0; end < 2; end++)
                 for (int k = 0; k < pairs.Length; k++)
                     for (int p = 0; p < pairs[k]; p++)
                     {
-                        var bytes = hb.Encode(Enumerable.Repeat(values[k], Points).ToArray());
+                        var bytes = hb.Encode(Enumerable.Repeat(values[k], points).ToArray());
                         t._w.Write((uint)bytes.Count); t._w.Write(bytes.ToArray());
                     }
             return t.Z(16 + 13 * 4);                         // locator

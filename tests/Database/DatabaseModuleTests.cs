@@ -166,16 +166,16 @@ namespace Twilight.Tests.Database
         public void RecertifySavesNewLimitNvpAndLabel()
         {
             ImportCopper("CU1");
-            _db.InsertTestResults(new[] { TpdFile.Plain(_dir, "AQ1", TestType.NBaseT, "P") }, out _);
-            Select("CU1", "AQ1");
+            // CU2 has fewer sweep points than the limit needs, and is left as it is.
+            _db.InsertTestResults(new[] { TpdFile.Plain(_dir, "AQ1", TestType.NBaseT, "P"), TpdFile.Copper("CU2", "P", points: 801).Save(Path.Combine(_dir, "CU2.tpd")) }, out _);
+            Select("CU1", "AQ1", "CU2");
 
             _events.GetEvent<RecertifyTestResultsEvent>().Publish(new RecertificationViewModel { IsLimit = true, SelectedLimit = new CAT6ACHLimitProvider(), IsNVP = true, NVP = 70 });
 
             var stored = _db.Database.Table<TestResult>().ToList();
-            Assert.Equal("AQ1", stored.Single(r => r.TestType == TestType.NBaseT).Label);
-            var cu = stored.Single(r => r.TestType == TestType.CopperCertifier);
+            Assert.Equal(new[] { "AQ1", "CU1_Recertified", "CU2" }, stored.Select(r => r.Label).OrderBy(l => l));
+            var cu = stored.Single(r => r.Label == "CU1_Recertified");
             _db.FetchFullTestResult(cu);
-            Assert.Equal("CU1_Recertified", cu.Label);
             Assert.Equal("TIA - CAT 6A Channel", cu.CuTestResult.CopperLimit.Name);
             Assert.Equal(70, cu.CuTestResult.CopperCable.NVP);
             Assert.Equal(100 * 70 * 0.01 * 0.29979, cu.CuTestResult.LengthResult.Data12, 3);

@@ -190,22 +190,23 @@ namespace Twilight.Module.Core.Recertification
 
         void ProcessRFLimit(RFResult rFResult, List<double> list)
         {
+            // The measured data is read before the new limit is set: LocalData and RemoteData
+            // rebuild each trace's worst point from its stored margin and the current limit.
+            var localData = rFResult.LocalData.SplitList(rFResult.CuTestResult.TotalSweepFreqPts);
+            var remoteData = rFResult.RemoteData.SplitList(rFResult.CuTestResult.TotalSweepFreqPts);
             var compress = new HBCompression();
             rFResult.LimitDataCompressed = compress.Encode(list.ConvertAll(data => (float)data).ToArray());
             rFResult.LimitTotalPts = list.Count;
             // IL is inverted: the highest value is the worst point and margin is limit minus
             // measured; for other types the lowest value is worst.
-            ProcessWorstValue(rFResult, (rFResult.RFType == RFType.IL));
-            rFResult.Result = ProcessWorstMargin(rFResult, (rFResult.RFType == RFType.IL));
+            ProcessWorstValue(rFResult, localData, remoteData, (rFResult.RFType == RFType.IL));
+            rFResult.Result = ProcessWorstMargin(rFResult, localData, remoteData, (rFResult.RFType == RFType.IL));
             // Types listed as Info limits still get graded but never affect the overall result.
             if (!Limit.GetInfoLimits.Contains(rFResult.RFType)) { rFResult.CuTestResult.OverallResult |= rFResult.Result; }
         }
 
-        void ProcessWorstValue(RFResult result, bool isInverted = false)
+        void ProcessWorstValue(RFResult result, List<List<float>> localData, List<List<float>> remoteData, bool isInverted = false)
         {
-            var localData = result.LocalData.SplitList(result.CuTestResult.TotalSweepFreqPts);
-            var remoteData = result.RemoteData.SplitList(result.CuTestResult.TotalSweepFreqPts);
-
             // Lists are pre-sized so each parallel iteration writes only its own slot and needs no
             // locking; the remote lists assume remote data splits into as many traces as local
             // data.
@@ -243,10 +244,8 @@ namespace Twilight.Module.Core.Recertification
             result.RemoteValueFreq = remoteValueFreq;
         }
 
-        ResultType ProcessWorstMargin(RFResult result, bool isInverted = false)
+        ResultType ProcessWorstMargin(RFResult result, List<List<float>> localData, List<List<float>> remoteData, bool isInverted = false)
         {
-            var localData = result.LocalData.SplitList(result.CuTestResult.TotalSweepFreqPts);
-            var remoteData = result.RemoteData.SplitList(result.CuTestResult.TotalSweepFreqPts);
             var limitData = result.LimitData;
 
             //Safe Guard

@@ -85,10 +85,11 @@ namespace Twilight.Module.Database.ResultTable
                     if (recertification.IsLimit)
                     {
                         _recertification.Limit = recertification.SelectedLimit;
-                        _recertification.Limit.InitLimit(testResult.CuTestResult.SweepFreq.ToArray());
                         // A result with too few sweep points is left as it is.
-                        if (!_recertification.RecertifyTestResult(testResult))
+                        if (testResult.CuTestResult.TotalSweepFreqPts < _recertification.Limit.NoPoints)
                             continue;
+                        _recertification.Limit.InitLimit(testResult.CuTestResult.SweepFreq.ToArray());
+                        _recertification.RecertifyTestResult(testResult);
                     }
                     if (recertification.IsNVP)
                         _recertification.RecertifyNVP(recertification.NVP, testResult);
