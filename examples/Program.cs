@@ -24,7 +24,13 @@ namespace Twilight.Example
             string file = args[0];
             if (Path.GetExtension(file) == ".sor")
             {
-                var sor = new SORTestResult(file);
+                var sor = new SORTestResult();
+                SORError sorError = sor.Load(file);
+                if (sorError != SORError.NoError)
+                {
+                    Console.Error.WriteLine("Not parsed: {0}", sorError);
+                    return 1;
+                }
                 Console.WriteLine("Test type: OTDR trace, {0} nm", sor.GeneralParametersBlock.NominalWavelength);
                 Console.WriteLine("Label:     {0}", sor.GeneralParametersBlock.CableID);
                 Console.WriteLine("Time:      {0:yyyy-MM-dd HH:mm:ss}", new DateTime(1970, 1, 1).AddSeconds(sor.FixedParametersBlock.Timestamp));

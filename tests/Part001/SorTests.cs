@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using GALRILOR.TestPro.DatabaseManagement.SOR;
 using GALRILOR.TestPro.DatabaseManagement.SOR.Models;
 using GALRILOR.TestPro.DatabaseManagement.SOR.Serializers;
@@ -28,6 +29,7 @@ namespace Twilight.Tests.Part001
             Assert.Equal("mt", sor.FixedParametersBlock.UnitsOfDistance);
             Assert.Equal(3, sor.DataPointsBlock.NumberOfDataPoints);
             Assert.Equal(3, sor.DataPointsBlock.ScaleFactors[0].Data.Count);
+            Assert.Equal(new FileInfo(path).Length, sor.MapBlock.BlockSize + sor.MapBlock.Blocks.Sum(b => b.Size));
         }
 
         [Fact]

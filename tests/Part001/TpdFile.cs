@@ -73,7 +73,7 @@ namespace Twilight.Tests.Part001
         public static void CopperCable(BinaryWriter w) => w.W("Cat6", "Maker", 1, 2, 0, 0.69, 100.0, "RJ45", "Maker", 1, 2);
 
         /// <summary>A copper certifier result with 2 sweep points; local RF curves start at 1.0,
-        /// remote ones at 2.0. Lengths are 10, 11, 12, 13 (average 11.5).</summary>
+        /// remote ones at 2.0. Lengths are 10, 11, 12, 13 (average 11.5), loop resistances 5 to 8.</summary>
         public static void Copper(BinaryWriter w)
         {
             var hb = new GALRILOR.TestPro.DatabaseManagement.HBCompression();
@@ -83,7 +83,7 @@ namespace Twilight.Tests.Part001
             w.W((ushort)0, (ushort)1, (ushort)2, (ushort)3);
             w.Repeat(9, 0).W((int)ResultType.PASS, 1, 0.5f, 0.5f); // wiremap
             w.W(0).Repeat(4, 0).W(10f, 11f, 12f, 13f, 11.5f);         // length
-            w.W(0).Repeat(8, 0f).Repeat(4, 0).Repeat(4, 5f);          // loop resistance
+            w.W(0).Repeat(8, 0f).Repeat(4, 0).W(5f, 6f, 7f, 8f);      // loop resistance
             w.Repeat(4, 0).Repeat(4, 0.1f);                           // unbalanced
             w.Repeat(6, 0).Repeat(6, 0.2f);                           // unbalanced P2P
             w.W(0, 0).Repeat(8, 0).W(50f, 51f, 52f, 53f, 1f, 2f, 3f, 4f); // delay, skew

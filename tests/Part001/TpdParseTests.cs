@@ -119,7 +119,7 @@ namespace Twilight.Tests.Part001
                 w.W(0).Repeat(12, "x");
                 w.W(0, true, "www.google.com").Repeat(8, "1");
                 w.W(0, true, "bing.com").Repeat(8, "1");
-                w.W(0, 1, 0, 0, 0, "srv1;srv2", "m1", "eth", "up", "1", "eth0");
+                w.W(0, 1, 0, 1, 1, "srv1;srv2", "sw1", "tp1;tp2", "m1", "", "", "eth", "up", "1", "eth0");
                 w.W((int)ResultType.FAIL, "1000M");
                 w.W(0, false, 0).W(0, false, 0).W(0, false, 0, false, 0).W(0, false);
                 w.W(0, 10u, 4u, 4u, 10u, 10u, 0, true, true, false, false);
@@ -128,6 +128,8 @@ namespace Twilight.Tests.Part001
             Assert.Equal(Host.Google, nw.IPingInformations[0].Host);
             Assert.Equal(Host.Bing, nw.IPingInformations[1].Host);
             Assert.Equal("", nw.INetworkDiscInformation.IServers[1].MacName);
+            Assert.Equal(new[] { "sw1" }, nw.INetworkDiscInformation.ISwitchRouters.Select(d => d.Name));
+            Assert.Equal(new[] { "tp1", "tp2" }, nw.INetworkDiscInformation.ITestpros.Select(d => d.Name));
             Assert.Equal(10u, nw.INetworkTestLimit.NetworkDiscTime);
         }
 

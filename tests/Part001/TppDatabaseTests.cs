@@ -42,6 +42,8 @@ namespace Twilight.Tests.Part001
                 Assert.Equal(2, all.Count);
                 var copper = all.Single(s => s.Label == "Label 1");
                 Assert.Equal(13, copper.Length);
+                Assert.Equal(ResultType.FAIL, copper.ResultType);
+                Assert.Equal(new[] { 12.0, 447.0, 41.0 }, new[] { copper.WorstMarginResistance, copper.WorstMarginDelay, copper.WorstMarginDelaySkew });
                 Assert.Equal(TPPError.NoError, db.MoveTestResultToHierarchy(copper.Id, floor.Id));
                 Assert.Equal(TPPError.NoError, db.RenameLabel(copper.Id, "Renamed"));
                 Assert.Equal(TPPError.NoError, db.RenameOperator(copper.Id, "Someone"));

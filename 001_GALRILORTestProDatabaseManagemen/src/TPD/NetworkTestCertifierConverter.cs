@@ -178,7 +178,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
                 var networkHostsMacList = networkHostsMac.Split(';').ToList();
                 for (int i = 0; i < networkHostsList.Count; i++)
                 {
-                    networkDiscInformation.IDevices.Add(new NetworkDevice
+                    networkDiscInformation.ISwitchRouters.Add(new NetworkDevice
                     {
                         Name = networkHostsList[i],
                         MacName = ItemAt(networkHostsMacList, i)
@@ -192,7 +192,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
                 var networkNovelMacList = networkNovellMac.Split(';').ToList();
                 for (int i = 0; i < networkNovelList.Count; i++)
                 {
-                    networkDiscInformation.IDevices.Add(new NetworkDevice
+                    networkDiscInformation.ITestpros.Add(new NetworkDevice
                     {
                         Name = networkNovelList[i],
                         MacName = ItemAt(networkNovelMacList, i)

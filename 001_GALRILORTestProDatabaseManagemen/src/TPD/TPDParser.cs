@@ -79,6 +79,8 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
                 // A new set of converters for each file: CopperCertifierConverter keeps the objects
                 // it hands out in fields, so reusing it would change earlier results.
                 new TPDParser()._converters[testResult.TestType].Deserialize(version, serializer, ref testResult, onlySummary);
+                // The verdict the converter read; BASE-T and NBASE-T results hold none.
+                testResult.ResultType = testResult.ICuTestResult?.OverallResult ?? testResult.IFxTestResult?.OverallResult ?? testResult.INwTestResult?.Result ?? testResult.ResultType;
             }
 
             return TPDError.NoError;

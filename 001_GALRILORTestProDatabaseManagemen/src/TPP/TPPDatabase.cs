@@ -150,9 +150,9 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPP
                     testResultSummary.WorstMargin1 = il.WorstMargin;
                     testResultSummary.WorstMargin2 = rl.WorstMargin;
                     testResultSummary.WorstMargin3 = nx.WorstMargin;
-                    testResultSummary.WorstMarginResistance = copper_loop_res.Margin.Max();
-                    testResultSummary.WorstMarginDelay = copper_delay.Margin.Max();
-                    testResultSummary.WorstMarginDelaySkew = copper_delay_skew.Margin.Max();
+                    testResultSummary.WorstMarginResistance = copper_loop_res.Margin.Min();
+                    testResultSummary.WorstMarginDelay = copper_delay.Margin.Min();
+                    testResultSummary.WorstMarginDelaySkew = copper_delay_skew.Margin.Min();
                     break;
                 case TestType.FiberCertifier:
                     testResultSummary.LimitName = testResult.IFxTestResult.IFiberLimit.Name;

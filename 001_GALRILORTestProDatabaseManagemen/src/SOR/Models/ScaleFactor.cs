@@ -21,7 +21,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.SOR.Models
 
         public int GetSize()
         {
-            return 4 + (2 * Data.Count);
+            return 6 + (2 * Data.Count);
         }
 
         public SORError Load(ISORDataReader reader)
