@@ -3,7 +3,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Text;
+using System.Text.RegularExpressions;
 using GALRILOR.TestPro.DatabaseManagement.SOR;
+using PdfSharpCore.Pdf.IO;
 using Prism.Events;
 using Prism.Regions;
 using Prism.Unity;
@@ -16,6 +19,7 @@ using Twilight.Module.Core.Models.Copper;
 using Twilight.Module.Core.Models.Fiber;
 using Twilight.Module.Core.Database;
 using Twilight.Module.Report;
+using Twilight.Module.Report.Services;
 using Twilight.Tests.Core;
 using OtdrResult = Twilight.Tests.Part001.OtdrResult;
 using Unity;
@@ -25,8 +29,8 @@ using TestResult = Twilight.Module.Core.Models.TestResult;
 namespace Twilight.Tests.Report
 {
     /// <summary>
-    /// The CSV report jobs, each run by publishing its event with ReportModule joined as the
-    /// program's start joins it.
+    /// The CSV and summary PDF report jobs, each run by publishing its event with ReportModule
+    /// joined as the program's start joins it.
     /// </summary>
     public class ReportJobTests
     {
@@ -82,6 +86,26 @@ namespace Twilight.Tests.Report
         private ReportSaveArgs Args(string destination, params TestResult[] results) =>
             new ReportSaveArgs { Destination = destination, Content = results.ToList() };
 
+        /// <summary>The text of each page, its runs joined by spaces. MigraDoc writes each run as
+        /// glyph ids of its font, which the font's ToUnicode map turns back into characters.</summary>
+        private static string[] PdfText(string file) => PdfReader.Open(file, PdfDocumentOpenMode.ReadOnly).Pages.Cast<PdfSharpCore.Pdf.PdfPage>().Select(page =>
+        {
+            var fonts = page.Resources.Elements.GetDictionary("/Font");
+            var maps = fonts.Elements.Keys.ToDictionary(name => name, name => Regex.Matches(
+                    Encoding.ASCII.GetString(fonts.Elements.GetDictionary(name).Elements.GetDictionary("/ToUnicode").Stream.UnfilteredValue), @"<(\w+)><\w+><(\w+)>")
+                .Cast<Match>().ToDictionary(m => m.Groups[1].Value, m => (char)Convert.ToInt32(m.Groups[2].Value, 16)));
+            string font = null;
+            var runs = new List<string>();
+            foreach (Match m in Regex.Matches(Encoding.ASCII.GetString(page.Contents.CreateSingleContent().Stream.UnfilteredValue), @"(/\w+) [\d.]+ Tf|<(\w*)> Tj"))
+            {
+                if (m.Groups[1].Success)
+                    font = m.Groups[1].Value;
+                else
+                    runs.Add(string.Concat(Enumerable.Range(0, m.Groups[2].Length / 4).Select(i => maps[font][m.Groups[2].Value.Substring(i * 4, 4)])));
+            }
+            return string.Join(" ", runs);
+        }).ToArray();
+
         [Fact]
         public void PlotCsvWritesOneSweepTablePerCopperResult()
         {
@@ -99,10 +123,21 @@ namespace Twilight.Tests.Report
         [Fact]
         public void DetailCsvWritesTheSummaryThenTheSweepTable()
         {
-            Publish<SaveDetailCSVReportEvent, ReportSaveArgs>(Args(_dir, Copper("CU2")));
+            var copper = Copper("CU2");
+            // Margins 4 and 2.5 dB on two results with a limit; the others, locators and
+            // impedance among them, have no limit and keep margin 0.
+            foreach (var (type, margin) in new[] { (RFType.IL, 4.0), (RFType.NEXT, 2.5) })
+            {
+                var rf = copper[0].CuTestResult.RFResults.Single(r => r.RFType == type);
+                rf.LimitTotalPts = TpdFile.Points;
+                rf.LimitDataCompressed = new HBCompression().Encode(new float[TpdFile.Points]);
+                rf.WorstMargin = margin;
+            }
+            Publish<SaveDetailCSVReportEvent, ReportSaveArgs>(Args(_dir, copper));
 
             var lines = File.ReadAllLines(Path.Combine(_dir, "CU2.csv"));
             Assert.Equal("Cable ID,CU2", lines[0]);
+            Assert.Equal("Worst Margin,2.5dB", lines[2]);
             Assert.Contains("Length,0,,0,0,0,0", lines);
             Assert.Contains("Delay,100,,100,100,100,100", lines);
             var plotHeader = Array.FindIndex(lines, l => l.StartsWith("Frequency(MHz),"));
@@ -138,6 +173,32 @@ namespace Twilight.Tests.Report
             // Fiber 1/2 at both wavelengths, direction 1 then direction 2.
             Assert.Equal($"FX1,{new DateTime(2024, 5, 6)},12.5,2,3,3,2,1,2,3,4,5,6,7,8", lines[6]);
             Assert.Equal(7, lines.Length);
+        }
+
+        [Fact]
+        public void SummaryPdfWritesARowForEachResultUnderItsKind()
+        {
+            // ImageConverter's members carry WPF's BitmapImage, so Mono cannot load it; with a
+            // company logo set, the summary page never calls it.
+            _c.RegisterInstance<IImageConverter>(null);
+            var settings = _c.Resolve<IAppSettingService>();
+            settings.CompanyLogo = Path.Combine(_dir, "logo.png");
+            using (var logo = new System.Drawing.Bitmap(4, 4)) logo.Save(settings.CompanyLogo, System.Drawing.Imaging.ImageFormat.Png);
+            var copper = Copper("CU5")[0];
+            var db = _c.Resolve<IDatabaseService>();
+            db.InsertTestResults(new[] { TpdFile.Plain(_dir, "AQ5", TestType.NBaseT, "P") }, out _);
+            var aq = db.Database.Table<TestResult>().Single(r => r.TestType == TestType.NBaseT);
+            db.FetchFullTestResult(aq);
+            var file = Path.Combine(_dir, "summary.pdf");
+
+            Publish<SaveSummaryPDFReportEvent, ReportSaveArgs>(Args(file, copper, Fiber(), aq));
+
+            // A page per kind; copper shows the two margin columns of the default settings.
+            var pages = PdfText(file);
+            Assert.Equal(3, pages.Length);
+            Assert.Contains($"Cable Certification Cable ID Result Limit Length(m) Margin (RL) Margin (NEXT) Date/Time CU5 Pass 0 0.0 dB 0.0 dB {copper.TestTime} Total Records", pages[0]);
+            Assert.Contains($"Fiber Certification Cable ID Result Limit Length(m) Margin Date/Time FX1 Pass Loss Budget 12.5 2.0 dB {new DateTime(2024, 5, 6)} Total Records", pages[1]);
+            Assert.Contains($"Validation Cable ID Result Limit Margin Date/Time AQ5 Pass IEEE 802.3 {aq.TestTime} Total Records", pages[2]);
         }
 
         [Fact]

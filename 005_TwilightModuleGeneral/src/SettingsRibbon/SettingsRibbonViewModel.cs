@@ -307,9 +307,8 @@ namespace Twilight.Module.General.SettingsRibbon
 
                         if (result)
                         {
-                            // Assigning through the properties updates both the ribbon bindings
-                            // and the stored settings. The single Save after them persists all
-                            // six.
+                            // Assigning through the properties updates the stored settings. The
+                            // single Save after them persists all six.
                             IsRL = vm.IsRL;
                             IsNext = vm.IsNext;
                             IsIL = vm.IsIL;

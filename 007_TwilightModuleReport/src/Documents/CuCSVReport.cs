@@ -63,7 +63,7 @@ namespace Twilight.Module.Report.Documents
 			// or project adds a cell and shifts the rest of that row.
 			_summaryData.Add(Resources.CableID + "," + CuTestResult.TestResult.Label);
 			_summaryData.Add(Resources.OverallResult + "," + resultTypeConverter.GetDescription(CuTestResult.TestResult.ResultType));
-			// With no RF results this prints double.MaxValue followed by "dB".
+			// With no RF result that counts this prints double.MaxValue followed by "dB".
 			_summaryData.Add(Resources.WorstMargin + "," + GetTotalWorstMargin().ToString() + "dB");
 
 			// Fields with no value here are still written as a label plus an empty cell, so the
@@ -388,9 +388,9 @@ namespace Twilight.Module.Report.Documents
 			var lWorstMargin = double.MaxValue;
 			foreach (var item in CuTestResult.RFResults)
 			{
-				// Returns double.MaxValue when every result is one of the excluded types or there
-				// are none.
-				if (item.RFType != RFType.DCLR && item.RFType != RFType.DCUBR && item.RFType != RFType.Delay && item.RFType != RFType.DelaySkew && lWorstMargin > item.WorstMargin)
+				// Only results with a limit count, locators and impedance left out, as in the copper
+				// viewer. Returns double.MaxValue when no result counts.
+				if (item.LimitTotalPts != 0 && item.RFType != RFType.RLLocator && item.RFType != RFType.NEXTLocator && item.RFType != RFType.ShieldLocator && item.RFType != RFType.Impedance && lWorstMargin > item.WorstMargin)
 					lWorstMargin = item.WorstMargin;
 			}
 			return lWorstMargin;

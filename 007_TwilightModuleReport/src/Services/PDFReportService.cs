@@ -141,9 +141,9 @@ namespace Twilight.Module.Report.Services
                 centerread.ParagraphFormat.Alignment = ParagraphAlignment.Center;
             }
 
-            // The styles must exist before this step, because pages refer to them by name. Pages
-            // append to the same document in insertion order.
-            _reportContents.ForEach(x => x.CreateContent(contents));
+            // The styles must exist before this step, because pages refer to them by name. Each
+            // page writes into the document's last section, so each gets its own, in insertion order.
+            _reportContents.ForEach(x => { contents.AddSection(); x.CreateContent(contents); });
 
             // Unicode, so that text such as the ohm sign is embedded as written.
             var renderer = new PdfDocumentRenderer(true);

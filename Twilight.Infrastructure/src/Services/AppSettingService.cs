@@ -47,10 +47,10 @@ namespace Twilight.Infrastructure.Services
 
         public bool IsRLPdf { get => Get(nameof(IsRLPdf), true); set => Set(nameof(IsRLPdf), value); }
         public bool IsNextPdf { get => Get(nameof(IsNextPdf), true); set => Set(nameof(IsNextPdf), value); }
-        public bool IsILPdf { get => Get(nameof(IsILPdf), true); set => Set(nameof(IsILPdf), value); }
-        public bool IsDelayPdf { get => Get(nameof(IsDelayPdf), true); set => Set(nameof(IsDelayPdf), value); }
-        public bool IsDelaySkewPdf { get => Get(nameof(IsDelaySkewPdf), true); set => Set(nameof(IsDelaySkewPdf), value); }
-        public bool IsResistancePdf { get => Get(nameof(IsResistancePdf), true); set => Set(nameof(IsResistancePdf), value); }
+        public bool IsILPdf { get => Get(nameof(IsILPdf), false); set => Set(nameof(IsILPdf), value); }
+        public bool IsDelayPdf { get => Get(nameof(IsDelayPdf), false); set => Set(nameof(IsDelayPdf), value); }
+        public bool IsDelaySkewPdf { get => Get(nameof(IsDelaySkewPdf), false); set => Set(nameof(IsDelaySkewPdf), value); }
+        public bool IsResistancePdf { get => Get(nameof(IsResistancePdf), false); set => Set(nameof(IsResistancePdf), value); }
 
         public bool ShowPSNEXT { get => Get(nameof(ShowPSNEXT), true); set => Set(nameof(ShowPSNEXT), value); }
         public bool ShowPSACRF { get => Get(nameof(ShowPSACRF), true); set => Set(nameof(ShowPSACRF), value); }
