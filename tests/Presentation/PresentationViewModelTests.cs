@@ -113,15 +113,17 @@ namespace Twilight.Tests.Presentation
         {
             var otdr = new OTDRTestResult
             {
-                Wavelength1TraceData = new TraceData1 { Wavelength = 1310, StepDistance = 2, TraceDataValues = new List<float> { 10, 9, 8 } },
-                Wavelength2TraceData = new TraceData2 { Wavelength = 1550, StepDistance = 2, TraceDataValues = new List<float> { 7, 6, 5 } },
+                Wavelength1TraceData = new TraceData1 { StepDistance = 2, TraceDataValues = new List<float> { 10, 9, 8 } },
+                Wavelength2TraceData = new TraceData2 { StepDistance = 2, TraceDataValues = new List<float> { 7, 6, 5 } },
                 Wavelength1EventDatas = new List<EventData1> { new EventData1 { Distance = 4, Loss = 0.3 } },
                 Wavelength2EventDatas = new List<EventData2>(),
             };
             var vm = new OTDRResultViewModel();
-            vm.SetOTDRTestResult(new TestResult { TestType = TestType.OTDR, Label = "F1", OTDRTestResult = otdr });
+            // The import leaves the traces' wavelengths unset; the probe names them.
+            var probe = new ProbeInfo { AdapterID = GALRILOR.TestPro.DatabaseManagement.Enums.AdapterID.PROBE_OTDR_MM };
+            vm.SetOTDRTestResult(new TestResult { TestType = TestType.OTDR, Label = "F1", OTDRTestResult = otdr, LocalProbeInfo = probe });
 
-            Assert.Equal(new[] { "1310 nm", "1550 nm" }, vm.Traces.Select(t => t.Name));
+            Assert.Equal(new[] { "850 nm", "1300 nm" }, vm.Traces.Select(t => t.Name));
             Assert.Single(vm.Traces[0].Events);
             vm.OffSet = 5;
             Assert.Equal(new[] { 10.0, 9.0, 8.0 }, vm.RenderableSeries[0].DataSeries.YValues.Cast<double>());

@@ -31,7 +31,7 @@ namespace Twilight.Module.Presentation.OTDRResult
             for (int wavelengthNumber = 1; wavelengthNumber <= 2; wavelengthNumber++)
             {
                 var trace = new OTDRTraceViewModel();
-                trace.SetOTDRTrace(testResult.OTDRTestResult, wavelengthNumber);
+                trace.SetOTDRTrace(testResult, wavelengthNumber);
                 if (trace.TraceValues.Count > 0)
                 {
                     traces.Add(trace);

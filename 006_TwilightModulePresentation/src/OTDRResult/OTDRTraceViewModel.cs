@@ -1,11 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using GALRILOR.TestPro.DatabaseManagement.Enums;
 using Prism.Mvvm;
 using SciChart.Charting.Model.ChartSeries;
 using SciChart.Charting.Model.DataSeries;
 using Twilight.Infrastructure.Globalization;
-using Twilight.Module.Core.Models.OTDR;
+using Twilight.Module.Core.Models;
 
 namespace Twilight.Module.Presentation.OTDRResult
 {
@@ -24,19 +25,24 @@ namespace Twilight.Module.Presentation.OTDRResult
 
         /// <summary>
         /// Shows wavelength 1 or 2 of the result; a wavelength without trace data shows an empty
-        /// plot.
+        /// plot. The import leaves TraceData.Wavelength unset, so the wavelength comes from the
+        /// probe, as in the PDF report: single-mode 1310/1550 nm, multi-mode 850/1300 nm.
         /// </summary>
-        public void SetOTDRTrace(OTDRTestResult otdrTestResult, int wavelengthNumber)
+        public void SetOTDRTrace(TestResult testResult, int wavelengthNumber)
         {
+            var otdrTestResult = testResult.OTDRTestResult;
+            var adapter = testResult.LocalProbeInfo?.AdapterID;
+            var wavelength = adapter == AdapterID.PROBE_OTDR_SM ? (wavelengthNumber == 1 ? 1310 : 1550)
+                : adapter == AdapterID.PROBE_OTDR_MM ? (wavelengthNumber == 1 ? 850 : 1300) : 0;
             if (wavelengthNumber == 1)
             {
                 var trace = otdrTestResult.Wavelength1TraceData;
-                SetTrace(trace?.Wavelength ?? 0, trace?.StepDistance ?? 0, trace?.TraceDataBlobbed != null ? trace.TraceDataValues : null, otdrTestResult.Wavelength1EventDatas);
+                SetTrace(wavelength, trace?.StepDistance ?? 0, trace?.TraceDataBlobbed != null ? trace.TraceDataValues : null, otdrTestResult.Wavelength1EventDatas);
             }
             else
             {
                 var trace = otdrTestResult.Wavelength2TraceData;
-                SetTrace(trace?.Wavelength ?? 0, trace?.StepDistance ?? 0, trace?.TraceDataBlobbed != null ? trace.TraceDataValues : null, otdrTestResult.Wavelength2EventDatas);
+                SetTrace(wavelength, trace?.StepDistance ?? 0, trace?.TraceDataBlobbed != null ? trace.TraceDataValues : null, otdrTestResult.Wavelength2EventDatas);
             }
         }
 
