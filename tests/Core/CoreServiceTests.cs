@@ -83,6 +83,17 @@ namespace Twilight.Tests.Core
         }
 
         [Fact]
+        public void ClosingAChangedProjectLeavesNothingModified()
+        {
+            var db = NewProject();
+            db.Database.Insert(new Hierarchy { Name = "X", Level = HierarchyLevel.Project });
+            db.CloseDatabase();
+            Assert.False(db.IsModified);
+            Assert.True(db.CreateNew(Path.Combine(_dir, "next.tpp")));
+            db.CloseDatabase();
+        }
+
+        [Fact]
         public void ImportsTpdFilesUnderTheirProjectNodes()
         {
             var db = NewProject();

@@ -587,6 +587,7 @@ namespace Twilight.Module.Core.Database
 		{
 			_db.Close();
 			_db = null;
+			_isModified = false;
 			DatabaseClosed?.Invoke(this, EventArgs.Empty);
 		}
 
