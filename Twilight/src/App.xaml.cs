@@ -42,7 +42,7 @@ namespace Twilight
             Globalization.Resources.Culture = new CultureInfo(new EnumDescriptionTypeConverter<Globalization.LanguageID>().GetDescription(settings.Language));
 
             // The Shell is the main window before the modules build their view models.
-            MainWindow = new MainWindow();
+            MainWindow = container.Resolve<MainWindow>();
             MainWindow.Show();
 
             IModule[] modules =
@@ -61,7 +61,8 @@ namespace Twilight
             var events = container.Resolve<IEventAggregator>();
             var upgrade = container.Resolve<ISoftwareUpgradeService>();
             events.GetEvent<CheckForUpdateEvent>().Subscribe(() => CheckForUpdate(events, upgrade, container.Resolve<IDialogService>()));
-            events.GetEvent<AppArgsEvent>().Publish(e.Args);
+            if (e.Args.Length > 0)
+                events.GetEvent<AppArgsEvent>().Publish(e.Args);
         }
 
         /// <summary>

@@ -61,9 +61,9 @@ namespace Twilight.Module.Database.DatabaseRibbon
             // binding has read it.
             this._event.GetEvent<ImportTestResultEvent>().Subscribe(() => ImportFromFileCommand.Execute());
             this._event.GetEvent<ImportArchivedResultsEvent>().Subscribe(() => this.ImportArchivedResultsCommand.Execute());
-            // This handler runs on a background thread (ThreadOption.BackgroundThread). args must
-            // hold at least one path, or args[0] throws. The file type is decided only from
-            // args[0].
+            // This handler runs on a background thread (ThreadOption.BackgroundThread). App
+            // publishes it only when args holds at least one path. The file type is decided only
+            // from args[0].
             this._event.GetEvent<AppArgsEvent>().Subscribe((args) =>
             {
                 _event.GetEvent<ShowLoadingDialogEvent>().Publish(Resources.LoadingMsg);
