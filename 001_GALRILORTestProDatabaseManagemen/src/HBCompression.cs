@@ -47,10 +47,10 @@ namespace GALRILOR.TestPro.DatabaseManagement
 				for (int i = 2; i < io.Length; i++)
 				{
 					datas.Add((float)Math.Round((datas.Last() + _compTable[(encoded[i] & 15)]),4));
-					// With size null this comparison is false, so only low nibbles are decoded. A
+					// With size null every high nibble is decoded. A
 					// size keeps the padding nibble of an even-length curve from being read as a
 					// sample.
-					if (datas.Count < size){
+					if (size == null || datas.Count < size){
 						datas.Add((float)Math.Round((datas.Last() + _compTable[(encoded[i] >> 4)]),4));
 					}
 				}
