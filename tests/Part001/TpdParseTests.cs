@@ -121,7 +121,7 @@ namespace Twilight.Tests.Part001
                 w.W(0, true, "bing.com").Repeat(8, "1");
                 w.W(0, 1, 0, 1, 1, "srv1;srv2", "sw1", "tp1;tp2", "m1", "", "", "eth", "up", "1", "eth0");
                 w.W((int)ResultType.FAIL, "1000M");
-                w.W(0, false, 0).W(0, false, 0).W(0, false, 0, false, 0).W(0, false);
+                w.W(0, false, 0).W(0, false, 0).W(0, false, 0).W(0, false);
                 w.W(0, 10u, 4u, 4u, 10u, 10u, 0, true, true, false, false);
             }).INwTestResult;
             Assert.Equal(ResultType.FAIL, nw.Result);

@@ -287,8 +287,6 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
                 Result = (ResultType)serializer.GetInt(),
                 Enable = serializer.GetBool()
             };
-            speedData.Result = (ResultType)serializer.GetInt();
-            speedData.Enable = serializer.GetBool();
             // The count and the two ';'-joined strings follow the same zero-count rule as the
             // switch block.
             var parameterNameCount = serializer.GetInt();
