@@ -75,16 +75,16 @@ namespace GALRILOR.TestPro.DatabaseManagement
             _wiremapData = wiremapData;
             _rawDatas = rawDatas;
 
-            NUM_PAIRS = rawDatas.Length;
+            NUM_PAIRS = _arrWireBits.Length / 2;
 
             // Every Open mark is set before any short check, because the short checks ask whether
             // other pairs are open.
-            for (int i = 0; i < NUM_PAIRS; i++)
+            for (int i = 0; i < rawDatas.Length; i++)
 			{
 			    CheckOpenConnection(i, wiremapData.WireDatas[i], rawDatas[i]);
 			}
 
-			for (int i = 0; i < NUM_PAIRS; i++)
+			for (int i = 0; i < rawDatas.Length; i++)
 			{
 				CheckLSBShortConnection(i, wiremapData.WireDatas[i], rawDatas[i]);
 
@@ -260,7 +260,7 @@ namespace GALRILOR.TestPro.DatabaseManagement
         /// <summary>
         /// Handles each N bit set other than the pair's own. It adds L only when the matching pair
         /// is open and no pair lists the remote connection for idx. _arrWireBits[idx + NUM_PAIRS]
-        /// is the pair's own N bit only when there are 9 readings.
+        /// is the pair's own N bit.
         /// </summary>
         private void CheckMSBShortConnection(int idx, WireData wireData, int rawData)
         {
@@ -324,7 +324,7 @@ namespace GALRILOR.TestPro.DatabaseManagement
 		    // Searches every pair's list for Connection value 21 + idx. For example, idx 2 looks
 		    // for 23.
 		    Connection con = (Connection)(21 + idx);
-		    for (int i = 0; i < NUM_PAIRS; i++)
+		    for (int i = 0; i < _rawDatas.Length; i++)
 		    {
 		        if (_wiremapData.WireDatas[i].WireConnections.Contains(con))
 		        {
@@ -358,7 +358,7 @@ namespace GALRILOR.TestPro.DatabaseManagement
 		/// </summary>
 		private bool CheckColumnOpenConnection(int idx, int[] rawDatas)
 		{
-			for (int i = 0; i < NUM_PAIRS; i++)
+			for (int i = 0; i < rawDatas.Length; i++)
 			{
 				if (IsWireBitExist((WireBit)rawDatas[i], _arrWireBits[idx]))
 				{
