@@ -408,10 +408,10 @@ namespace Twilight.Control
                 var connection = wireData.WireConnections[connectionIdx];
                 if ((int) connection >= 21 && (int) connection <= 29)
                 {
-                    // The colour and the row are looked up through the inverse map, so the crossed
-                    // wire must be one of the displayed wires. Any other wire throws
-                    // KeyNotFoundException. This path never dashes the pen.
-                    var pen = new Pen(Strokes[_wiremappingInv[(int) connection - 21]], StrokeThickness);
+                    // The colour follows the WireDatas index. The row is looked up through the
+                    // inverse map, so the crossed wire must be one of the displayed wires. Any other
+                    // wire throws KeyNotFoundException. This path never dashes the pen.
+                    var pen = new Pen(Strokes[(int) connection - 21], StrokeThickness);
                     var currentA = GetWirePoint(idx, _noWire, WireCoordinates.EndInterconnection);
                     var remoteA = GetWirePoint(_wiremappingInv[(int) connection - 21], _noWire, WireCoordinates.StartInterconnection);
                     var currentB = GetWirePoint(idx, _noWire, WireCoordinates.End);
@@ -549,7 +549,7 @@ namespace Twilight.Control
                     // diameter per step, so links between different wires do not sit on top of
                     // each other. Both wires compute the same distance and the same x, so a link
                     // reported from both wires draws at the same spot.
-                    var x = idx < (int) connection - 1 ? idx : (int) connection - 1;
+                    var x = Math.Min(idx, (int) connection >= 11 ? (int) connection - 11 : (int) connection - 1);
 
                     if ((int) connection >= 1 && (int) connection <= 9)
                     {
@@ -586,9 +586,9 @@ namespace Twilight.Control
                 var connection = wireData.WireConnections[connectionIdx];
                 if ((int) connection < 21 && connection != WireData.Connection.OPEN && connection != WireData.Connection.NONE)
                 {
-                    // x is taken from the WireDatas index (code - 1), not from the display row, so
-                    // the outward shift follows the real wire numbers.
-                    var x = idx < (int) connection - 1 ? idx : (int) connection - 1;
+                    // x is taken from the display rows of both wires, so a link reported from both
+                    // wires gets the same outward shift.
+                    var x = Math.Min(idx, (int) connection >= 1 && (int) connection <= 9 ? _wiremappingInv[(int) connection - 1] : (int) connection >= 11 && (int) connection <= 19 ? _wiremappingInv[(int) connection - 11] : idx);
                     if ((int) connection >= 1 && (int) connection <= 9)
                     {
                         // The target wire is turned back into a display row through the inverse
