@@ -21,26 +21,28 @@ namespace Twilight.Module.Core.AutoHierarchy
         }
 
         /// <summary>
-        /// Each result is filed and updated on its own. Every result's Label must be long enough
-        /// for all segment offsets, or Substring throws.
+        /// Each result is filed and updated on its own. A result whose Label ends before the last
+        /// non-label segment does is skipped.
         /// </summary>
         public void AutoHierarchy(IEnumerable<LabelHierarchy> hierarchies, IEnumerable<TestResult> testResults)
         { 
             int totalLevel = 0;
             foreach (var hierarchy in hierarchies)
             {
-                totalLevel += hierarchy.Format.Length;
+                // Label-level segments are never read, so only the others must fit in the label.
+                if (hierarchy.Level != HierarchyLevel.Label)
+                    totalLevel = hierarchy.GetOffset() + hierarchy.Format.Length;
             }
 
             foreach (var testResult in testResults)
             {
-                if (totalLevel == testResult.Label.Length)
+                if (totalLevel <= testResult.Label.Length)
                 {
                     ImportToHierarchy(hierarchies, testResult);
                 }
                 else
                 {
-                    ImportToHierarchy(hierarchies, testResult);
+                    continue;
                 }
             }
         }
