@@ -34,10 +34,9 @@ namespace Twilight.Module.Core
                 for (int i = 2; i < stream.Length; i++)
                 {
                     decoded.Add((float)Math.Round(decoded.Last() + _compTable[encoded[i] & 0xF], 4));
-                    // When size is null this comparison is false, so only the low nibble of each
-                    // byte is decoded. The size limit also drops the unused high nibble when the
-                    // count is odd.
-                    if (decoded.Count < size)
+                    // When size is null both nibbles of each byte are decoded. The size limit also
+                    // drops the unused high nibble when the count is odd.
+                    if (size == null || decoded.Count < size)
                         decoded.Add((float)Math.Round(decoded.Last() + _compTable[encoded[i] >> 0x4], 4));
                 }
 
