@@ -21,7 +21,7 @@ namespace Twilight.Module.Core.Models.Copper
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }
 
-        [ForeignKey(typeof(AQTestResult))]
+        [ForeignKey(typeof(WiremapResult))]
         public int WiremapResultId { get; set; }
 
         /// <summary>
