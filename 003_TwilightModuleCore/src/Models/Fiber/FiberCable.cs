@@ -8,7 +8,7 @@ namespace Twilight.Module.Core.Models.Fiber
     {
         [PrimaryKey, AutoIncrement]
         public int Id { get; set; }
-        [ForeignKey(typeof(AQTestResult))]
+        [ForeignKey(typeof(FxTestResult))]
         public int FxTestResultId { get; set; }
         public string Name { get; set; }
         public string Manufacturer { get; set; }
