@@ -66,7 +66,7 @@ namespace Twilight.Module.Core.Recertification
                 ProcessUBResistanceLimit(testResult.CuTestResult.DCResistanceResult);
                 ProcessUBResistanceP2PLimit(testResult.CuTestResult.DCResistanceResult);
 
-                if (testResult.CuTestResult.WiremapResult.Result != ResultType.Pass && testResult.CuTestResult.OverallResult == ResultType.Pass)
+                if (testResult.CuTestResult.WiremapResult.Result != ResultType.Pass && testResult.CuTestResult.OverallResult != ResultType.Fail)
                 {
                     testResult.CuTestResult.OverallResult = ResultType.Fail;
                 }
