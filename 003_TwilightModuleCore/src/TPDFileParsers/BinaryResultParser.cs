@@ -29,9 +29,9 @@ namespace Twilight.Module.Core.TPDFileParsers
                 {
                     var result = new TestResult();
                     
-                    // UUID is the local clock at parse time, formatted in the current culture, and
+                    // UUID is the file name without its extension, as in QtResultParser, and
                     // is not read from the file.
-                    result.UUID = DateTime.Now.ToString();
+                    result.UUID = Path.GetFileNameWithoutExtension(filename);
                     _serializer.Reader = reader;
                     return result;
                 }
