@@ -108,6 +108,7 @@ namespace Twilight.Module.Core.TPDFileParsers
 			// The two values are read in DC+ then DC- order, matching the order of the labels
 			// added above.
 			_wiremapInterpreter.Interpret(wiremapData, new decimal[] { serializer.GetUInt(), serializer.GetUInt() });
+			_wiremapResult = new WiremapResult();
 			foreach (var item in wiremapData.WireDatas)
             {
 				var wireResult = new WireResult() { ConnectingWires = new System.Collections.Generic.List<int>(), Label = item.Label };
