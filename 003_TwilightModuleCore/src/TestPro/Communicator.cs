@@ -223,8 +223,9 @@ namespace Twilight.Module.Core.TestPro
         public void UploadFolder(DirectoryInfo source, string destination)
         {
             var files = source.EnumerateFileSystemInfos();
-            // The destination is shell-quoted because it goes through the interactive shell.
-            SendCommand("mkdir " + Renci.SshNet.RemotePathTransformation.ShellQuote.Transform(destination));
+            // The destination is shell-quoted because it goes through the remote shell.
+            string mkdirOutput;
+            ExecuteCommand("mkdir " + Renci.SshNet.RemotePathTransformation.ShellQuote.Transform(destination), out mkdirOutput);
             foreach (var file in files)
             {
                 if (file.Attributes.HasFlag(FileAttributes.Directory))
