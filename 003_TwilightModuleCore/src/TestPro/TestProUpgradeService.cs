@@ -94,7 +94,7 @@ namespace Twilight.Module.Core.TestPro
         {
             // Uses the same FAT32 filter as CreateUSBUpgrade, so every drive listed here will
             // accept the package.
-            return DriveInfo.GetDrives().Where(drive => drive.DriveType == DriveType.Removable && drive.DriveFormat == "FAT32").ToList();
+            return DriveInfo.GetDrives().Where(drive => drive.DriveType == DriveType.Removable && drive.IsReady && drive.DriveFormat == "FAT32").ToList();
         }
 
         public bool UpgradeTestPro(string upgradeFile)
