@@ -329,7 +329,12 @@ namespace Twilight.Module.Database.ResultTree
                     OkFunc = () =>
                     {
                         // Loads each result fully so the recursive delete also removes its related
-                        // rows. Only this node's own results are handled here.
+                        // rows. Descendant hierarchies and their results are removed first.
+                        foreach (var child in Hierarchy.Children)
+                        {
+                            DeleteSubtree(child);
+                        }
+
                         foreach (var testResult in Hierarchy.TestResults)
                         {
                             _database.FetchFullTestResult(testResult);
@@ -349,6 +354,24 @@ namespace Twilight.Module.Database.ResultTree
 
                 _event.GetEvent<ShowConfirmationDialogEvent>().Publish(content);
             }, () => Level != HierarchyLevel.Devices));
+
+        private void DeleteSubtree(Hierarchy hierarchy)
+        {
+            _database.Database.GetChildren(hierarchy);
+
+            foreach (var child in hierarchy.Children)
+            {
+                DeleteSubtree(child);
+            }
+
+            foreach (var testResult in hierarchy.TestResults)
+            {
+                _database.FetchFullTestResult(testResult);
+                _database.Database.Delete(testResult, true);
+            }
+
+            _database.Database.Delete(hierarchy);
+        }
 
         /// <summary>
         /// Walks upward until a node with no Parent is reached.
