@@ -61,7 +61,7 @@ namespace Twilight.Module.Database.ResultTree
             _event.GetEvent<PasteTestResultsEvent>().Subscribe((transData) =>
             {
                 // Pasting needs a selected node, because the results are inserted under it.
-                if (SelectedHierarchy != null)
+                if (SelectedHierarchy != null && Hierarchies.Count > 0)
                 {
                     _event.GetEvent<ShowLoadingDialogEvent>().Publish(Resources.LoadingMsg);
                     // Count is the number of rows the insert returned, and it is reported in the
