@@ -2,6 +2,7 @@ namespace Twilight.Module.General.ToolsRibbon
 {
     #region
 
+    using System;
     using Twilight.Module.Core;
     using Microsoft.Win32;
     using Prism.Commands;
@@ -138,10 +139,26 @@ namespace Twilight.Module.General.ToolsRibbon
                                                                               _event.GetEvent<ShowLoadingDialogEvent>().Publish(Resources.LoadingMsg);
                                                                               // CreateUSBUpgrade returns no status, so the
                                                                               // completion message is shown whenever it returns
-                                                                              // without throwing. A throw skips both the hide and
-                                                                              // the message, and the exception surfaces from the
-                                                                              // awaited task in the async command handler.
-                                                                              _upgrade.CreateUSBUpgrade(dialog.FileName, vm.SelectedDrive);
+                                                                              // without throwing. A throw hides the loading dialog
+                                                                              // and shows the exception message as a warning.
+                                                                              try
+                                                                              {
+                                                                                  _upgrade.CreateUSBUpgrade(dialog.FileName, vm.SelectedDrive);
+                                                                              }
+                                                                              catch (Exception ex)
+                                                                              {
+                                                                                  _event.GetEvent<HideLoadingDialogEvent>().Publish();
+                                                                                  _event.GetEvent<ShowMessageDialogEvent>().Publish(new DialogContent()
+                                                                                  {
+                                                                                      Title = Resources.Warning,
+                                                                                      Ischeckupdate = "Hidden",
+                                                                                      IsErrorMessage = "Hidden",
+                                                                                      Isok = "Hidden",
+                                                                                      IsOkBtn = "Visible",
+                                                                                      Message = ex.Message
+                                                                                  });
+                                                                                  return;
+                                                                              }
                                                                               _event.GetEvent<HideLoadingDialogEvent>().Publish();
                                                                               _event.GetEvent<ShowMessageDialogEvent>().Publish(new DialogContent()
                                                                               {
@@ -315,8 +332,25 @@ namespace Twilight.Module.General.ToolsRibbon
                                                                               _event.GetEvent<ShowLoadingDialogEvent>().Publish(Resources.LoadingMsg);
                                                                               // Like CreateUSBUpgrade, this call returns no
                                                                               // status, so the success message follows any return
-                                                                              // without an exception.
-                                                                              _customLabelService.CreateUSBCustomLabel(dialog.FileNames, vm.SelectedDrive);
+                                                                              // without an exception; a throw is shown as a warning.
+                                                                              try
+                                                                              {
+                                                                                  _customLabelService.CreateUSBCustomLabel(dialog.FileNames, vm.SelectedDrive);
+                                                                              }
+                                                                              catch (Exception ex)
+                                                                              {
+                                                                                  _event.GetEvent<HideLoadingDialogEvent>().Publish();
+                                                                                  _event.GetEvent<ShowMessageDialogEvent>().Publish(new DialogContent()
+                                                                                  {
+                                                                                      Title = Resources.Warning,
+                                                                                      Ischeckupdate = "Hidden",
+                                                                                      IsErrorMessage = "Hidden",
+                                                                                      Isok = "Hidden",
+                                                                                      IsOkBtn = "Visible",
+                                                                                      Message = ex.Message
+                                                                                  });
+                                                                                  return;
+                                                                              }
                                                                               _event.GetEvent<HideLoadingDialogEvent>().Publish();
                                                                               _event.GetEvent<ShowMessageDialogEvent>().Publish(new DialogContent()
                                                                               {
