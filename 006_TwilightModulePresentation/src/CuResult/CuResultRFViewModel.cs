@@ -590,10 +590,10 @@ namespace Twilight.Module.Presentation.CuResult
                         if (rfResult.CuTestResult.Enable3dBRule && rfResult.LimitTotalPts > 0)
                         {
                             // IL3dBFreq is used as an index into SweepFreq and is clamped when it
-                            // exceeds LimitTotalPts. For example, with 200 limit points and 250
+                            // reaches LimitTotalPts. For example, with 200 limit points and 200 or 250
                             // for IL3dBFreq, index 199 is used. The palette receives that sweep
                             // value scaled to MHz.
-                            var index = rfResult.CuTestResult.IL3dBFreq > rfResult.LimitTotalPts
+                            var index = rfResult.CuTestResult.IL3dBFreq >= rfResult.LimitTotalPts
                                 ? rfResult.LimitTotalPts - 1 : rfResult.CuTestResult.IL3dBFreq;
                             RenderableSeries.Add(AddSeries(Resources.Limit, rfResult.GetLimitData(),
                                 new GreenRedLimitStrokePalette(
@@ -616,7 +616,7 @@ namespace Twilight.Module.Presentation.CuResult
                         {
                             // Same clamp as the 3 dB rule, applied to IL4dBFreq. For example, with
                             // 200 limit points and 230 for IL4dBFreq, index 199 is used.
-                            var index = rfResult.CuTestResult.IL4dBFreq > rfResult.LimitTotalPts
+                            var index = rfResult.CuTestResult.IL4dBFreq >= rfResult.LimitTotalPts
                                 ? rfResult.LimitTotalPts - 1 : rfResult.CuTestResult.IL4dBFreq;
                             RenderableSeries.Add(AddSeries(Resources.Limit, rfResult.GetLimitData(),
                                 new GreenRedLimitStrokePalette(
@@ -811,7 +811,10 @@ namespace Twilight.Module.Presentation.CuResult
                 SetProperty(ref _selectedRFWorstMargin, value);
                 // Moves the cursor to the selected row's worst-margin frequency, formatted with
                 // the current culture. The row's Freq must have a value.
-                this.XCursor = _selectedRFWorstMargin.Freq.Value.ToString();
+                if (_selectedRFWorstMargin != null)
+                {
+                    this.XCursor = _selectedRFWorstMargin.Freq.Value.ToString();
+                }
             }
         }
 
