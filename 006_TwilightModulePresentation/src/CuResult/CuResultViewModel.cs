@@ -86,6 +86,7 @@ namespace Twilight.Module.Presentation.CuResult
             // bottom, with white stops at -0.5 and 1.5 and the colour at 0.5, so the full colour
             // appears only on the centre line. At offsets 0 and 1 the brush is an even mix of
             // white and the colour, halfway between neighbouring stops.
+            WiremapStrokes.Clear();
             if (testResult.CuTestResult.WiringCode == WiringCodeType.T568A)
             {
                 WiremapStrokes.Add(new LinearGradientBrush(new GradientStopCollection
