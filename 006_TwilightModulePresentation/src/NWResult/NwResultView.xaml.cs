@@ -81,10 +81,9 @@ namespace Twilight.Module.Presentation.NWResult
                 {
                     if (NwTestResult.VLanInfo.VLanIds[j].FrameName != "")
                     {
-                        // FrameName holds a frame count as text. Int16.Parse throws
-                        // OverflowException above 32767. Empty entries are skipped in both loops,
+                        // FrameName holds a frame count as text. Empty entries are skipped in both loops,
                         // so they add to neither the total nor the chart.
-                        tot = tot + Int16.Parse(NwTestResult.VLanInfo.VLanIds[j].FrameName);
+                        tot = tot + Int32.Parse(NwTestResult.VLanInfo.VLanIds[j].FrameName);
                     }
                 }
 
@@ -97,8 +96,8 @@ namespace Twilight.Module.Presentation.NWResult
                         vinfo.FrameName = NwTestResult.VLanInfo.VLanIds[i].FrameName;
                         // Integer division truncates. Counts 1 and 2 give tot 3, then 33 and 66,
                         // which sum to 99 rather than 100. If every nonempty count is "0", tot is
-                        // 0 and this throws DivideByZeroException.
-                        vinfo.Percentage = ((Int16.Parse(NwTestResult.VLanInfo.VLanIds[i].FrameName) * 100) / tot);                       
+                        // 0 and each percentage is 0.
+                        vinfo.Percentage = tot == 0 ? 0 : ((Int32.Parse(NwTestResult.VLanInfo.VLanIds[i].FrameName) * 100) / tot);                       
                         VLanInfo.Add(vinfo);
                     }
                 }
