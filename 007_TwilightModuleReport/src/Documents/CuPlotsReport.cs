@@ -9,6 +9,7 @@ namespace Twilight.Module.Report.Documents
     using Twilight.Module.Core.Models.Copper;
 
     using System.Collections.Generic;
+    using System.Globalization;
     using System.IO;
     using System.Linq;
     using System.Threading.Tasks;
@@ -91,11 +92,11 @@ namespace Twilight.Module.Report.Documents
             Parallel.For(0, this.CuTestResult.TotalSweepFreqPts, idx =>
             {
                 // Limit curves shorter than the sweep get "-" so the columns stay aligned.
-                this._plotData[idx + 1] += (idx < limit.Count ? limit[idx].Y.ToString() : "-") + ",";
+                this._plotData[idx + 1] += (idx < limit.Count ? limit[idx].Y.ToString(CultureInfo.InvariantCulture) : "-") + ",";
 
                 for (int iPair = 0; iPair < 4; ++iPair)
                 {
-                    this._plotData[idx + 1] += localPairsData[(PairWise)iPair][idx].Y.ToString() + ",";
+                    this._plotData[idx + 1] += localPairsData[(PairWise)iPair][idx].Y.ToString(CultureInfo.InvariantCulture) + ",";
                 }
             });
         }
@@ -131,17 +132,17 @@ namespace Twilight.Module.Report.Documents
 
             Parallel.For(0, this.CuTestResult.TotalSweepFreqPts, idx =>
             {
-                this._plotData[idx + 1] += (idx < limit.Count ? limit[idx].Y.ToString() : "-") + ",";
+                this._plotData[idx + 1] += (idx < limit.Count ? limit[idx].Y.ToString(CultureInfo.InvariantCulture) : "-") + ",";
 
 
                 for (int iPair = 0; iPair < maxData; ++iPair)
                 {
-                    this._plotData[idx + 1] += localPairsData[(T)(object)iPair][idx].Y.ToString() + ",";
+                    this._plotData[idx + 1] += localPairsData[(T)(object)iPair][idx].Y.ToString(CultureInfo.InvariantCulture) + ",";
                 }
 
                 for (int iPair = 0; iPair < maxData; ++iPair)
                 {
-                    this._plotData[idx + 1] += remotePairsData[(T)(object)iPair][idx].Y.ToString() + ",";
+                    this._plotData[idx + 1] += remotePairsData[(T)(object)iPair][idx].Y.ToString(CultureInfo.InvariantCulture) + ",";
                 }
             });
         }
@@ -153,7 +154,7 @@ namespace Twilight.Module.Report.Documents
             for (int index = 0; index < this.CuTestResult.TotalSweepFreqPts; ++index)
             {
                 // Scaled by 0.001 for the MHz column, so 250000 becomes 250.
-                this._plotData.Add(this.CuTestResult.SweepFreq[index] * 0.001 + ",");
+                this._plotData.Add((this.CuTestResult.SweepFreq[index] * 0.001).ToString(CultureInfo.InvariantCulture) + ",");
             }
         }
     }
