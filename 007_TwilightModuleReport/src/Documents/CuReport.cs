@@ -1036,10 +1036,10 @@ namespace Twilight.Module.Report.Documents
             Row dataTableRow = headingTable.AddRow();
 
             SetPairResultTable(dataTableRow.Cells[0].Elements.AddTable());
-            InsertPairResultTable("12", TestResult.CuTestResult.DCResistanceResult.UB12, TestResult.CuTestResult.DCResistanceResult.LimitLR12, GlobalConstants.OHM_SYMBOL);
-            InsertPairResultTable("36", TestResult.CuTestResult.DCResistanceResult.UB36, TestResult.CuTestResult.DCResistanceResult.LimitLR36, GlobalConstants.OHM_SYMBOL);
-            InsertPairResultTable("45", TestResult.CuTestResult.DCResistanceResult.UB45, TestResult.CuTestResult.DCResistanceResult.LimitLR45, GlobalConstants.OHM_SYMBOL);
-            InsertPairResultTable("78", TestResult.CuTestResult.DCResistanceResult.UB78, TestResult.CuTestResult.DCResistanceResult.LimitLR78, GlobalConstants.OHM_SYMBOL);
+            InsertPairResultTable("12", TestResult.CuTestResult.DCResistanceResult.UB12, TestResult.CuTestResult.DCResistanceResult.LimitUB12, GlobalConstants.OHM_SYMBOL);
+            InsertPairResultTable("36", TestResult.CuTestResult.DCResistanceResult.UB36, TestResult.CuTestResult.DCResistanceResult.LimitUB36, GlobalConstants.OHM_SYMBOL);
+            InsertPairResultTable("45", TestResult.CuTestResult.DCResistanceResult.UB45, TestResult.CuTestResult.DCResistanceResult.LimitUB45, GlobalConstants.OHM_SYMBOL);
+            InsertPairResultTable("78", TestResult.CuTestResult.DCResistanceResult.UB78, TestResult.CuTestResult.DCResistanceResult.LimitUB78, GlobalConstants.OHM_SYMBOL);
 
             SetPairResultTable(dataTableRow.Cells[2].Elements.AddTable());
             InsertPairResultTable("12-36", TestResult.CuTestResult.DCResistanceResult.UB1236, TestResult.CuTestResult.DCResistanceResult.LimitUBP2P, GlobalConstants.OHM_SYMBOL);
@@ -2413,10 +2413,6 @@ namespace Twilight.Module.Report.Documents
                         EnumDescriptionTypeConverter<PairComboACRF> encv = new EnumDescriptionTypeConverter<PairComboACRF>();
 
                         #region Validation if we show the pairs or not.
-                        var premarginlL = premarginsL.OrderBy(data => data.Value.Item4).FirstOrDefault();
-                        var premarginlR = premarginsR.OrderBy(data => data.Value.Item4).FirstOrDefault();
-                        var valuelL = valuesL.OrderBy(data => data.Value.Item2).FirstOrDefault();
-                        var valuelR = valuesR.OrderBy(data => data.Value.Item2).FirstOrDefault();
 
                         if ((((int)rfResult.CuTestResult.PairComboACRFValid) & 0x01) != 1) // use for PairComboACRFFlag 
                         {
@@ -2507,6 +2503,11 @@ namespace Twilight.Module.Report.Documents
                             valuesR.Remove(PairComboACRF.PAIR_7845);
                         }
                         #endregion
+
+                        var premarginlL = premarginsL.OrderBy(data => data.Value.Item4).FirstOrDefault();
+                        var premarginlR = premarginsR.OrderBy(data => data.Value.Item4).FirstOrDefault();
+                        var valuelL = valuesL.OrderBy(data => data.Value.Item2).FirstOrDefault();
+                        var valuelR = valuesR.OrderBy(data => data.Value.Item2).FirstOrDefault();
 
                         // With no valid combination left, the local cells keep their empty pair
                         // and null values and print as dashes.
