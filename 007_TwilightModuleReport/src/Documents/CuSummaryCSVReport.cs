@@ -119,7 +119,7 @@ namespace Twilight.Module.Report.Documents
         {
             // Each added value lines up with a title in WriteHeader, so insert or reorder both
             // together.
-            List<string> content = new List<string> { TestResult.Label };
+            List<string> content = new List<string> { EscapeCsv(TestResult.Label) };
 
             content.Add(TestResult.LocalProbeInfo.ProbeID.ToString());
             content.Add(TestResult.RemoteProbeInfo.ProbeID.ToString());
@@ -154,6 +154,15 @@ namespace Twilight.Module.Report.Documents
             WriteRFMargin(TestResult.CuTestResult.RFResults.Single(result => result.RFType == RFType.NEXT), content);
 
             document.WriteLine(String.Join(",", content));
+        }
+
+        private static string EscapeCsv(string value)
+        {
+            if (value == null || value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0)
+            {
+                return value;
+            }
+            return "\"" + value.Replace("\"", "\"\"") + "\"";
         }
 
         /// <summary>
