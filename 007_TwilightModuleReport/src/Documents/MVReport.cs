@@ -208,28 +208,28 @@ namespace Twilight.Module.Report.Documents
             // A null pair leaves its cell empty and unstyled.
             if (pairA != null)
             {
-                // A value of 26.0 dB or more prints as the fixed text "> 0.0" instead of a number.
+                // A value of 26.0 dB or more prints as the fixed text "> 26.0" instead of a number.
                 // The cell turns red only when the value is below the limit; with a null limit the
                 // comparison is false, so it stays plain.
-                row.Cells[3].AddParagraph(pairA < 26.0 ? string.Format("{0:0.0}", pairA) : "> 0.0");
+                row.Cells[3].AddParagraph(pairA < 26.0 ? string.Format("{0:0.0}", pairA) : "> 26.0");
                 row.Cells[3].Style = pairA - limit < 0.0 ? "RedRightNormal" : "RightNormal";
             }
 
             if (pairB != null)
             {
-                row.Cells[4].AddParagraph(pairB < 26.0 ? string.Format("{0:0.0}", pairB) : "> 0.0");
+                row.Cells[4].AddParagraph(pairB < 26.0 ? string.Format("{0:0.0}", pairB) : "> 26.0");
                 row.Cells[4].Style = pairB - limit < 0.0 ? "RedRightNormal" : "RightNormal";
             }
 
             if (pairC != null)
             {
-                row.Cells[5].AddParagraph(pairC < 26.0 ? string.Format("{0:0.0}", pairC) : "> 0.0");
+                row.Cells[5].AddParagraph(pairC < 26.0 ? string.Format("{0:0.0}", pairC) : "> 26.0");
                 row.Cells[5].Style = pairC - limit < 0.0 ? "RedRightNormal" : "RightNormal";
             }
 
             if (pairD != null)
             {
-                row.Cells[6].AddParagraph(pairD < 26.0 ? string.Format("{0:0.0}", pairD) : "> 0.0");
+                row.Cells[6].AddParagraph(pairD < 26.0 ? string.Format("{0:0.0}", pairD) : "> 26.0");
                 row.Cells[6].Style = pairD - limit < 0.0 ? "RedRightNormal" : "RightNormal";
             }
         }
