@@ -614,13 +614,13 @@ namespace Twilight.Module.Report.Documents
 
             var s1 = new Series() { ChartType = SeriesChartType.Column };
             var TotalvLanCount = 0;
-            // Empty frame entries are skipped in both loops. Counts are parsed as short but summed
-            // in an int. If every entry is empty, no point is added and no division happens.
+            // Empty frame entries are skipped in both loops. Counts are parsed and summed as int.
+            // If every entry is empty, no point is added and no division happens.
             for (int i = 0; i < NwTestresult.VLanInfo.VLanIds.Count; i++)
             {
                 if (NwTestresult.VLanInfo.VLanIds[i].FrameName != "")
                 {
-                    TotalvLanCount += short.Parse(NwTestresult.VLanInfo.VLanIds[i].FrameName);
+                    TotalvLanCount += int.Parse(NwTestresult.VLanInfo.VLanIds[i].FrameName);
                 }
             }
 
@@ -630,7 +630,7 @@ namespace Twilight.Module.Report.Documents
                 {
                     // Shares use integer division, so they are truncated. Counts 3 and 1 give 75
                     // and 25, while three counts of 1 give 33 each, totalling 99.
-                    s1.Points.AddY((short.Parse(NwTestresult.VLanInfo.VLanIds[i].FrameName) * 100)/TotalvLanCount);
+                    s1.Points.AddY(TotalvLanCount == 0 ? 0 : (int.Parse(NwTestresult.VLanInfo.VLanIds[i].FrameName) * 100)/TotalvLanCount);
 
                 }
             }
