@@ -42,7 +42,7 @@ namespace Twilight.Module.Report.Documents
                 // Level is the inverted raw sample divided by the scale factor: raw 60535 with
                 // scale 1000 gives (65535 - 60535) / 1000 = 5.0 dB, and raw 65535 gives 0.
                 float value = (float)((((float)point * -1d) + 65535d) / scaleNumpber);
-                wordList.Add((DataSpacing * i).ToString() + "," + value.ToString());
+                wordList.Add((DataSpacing * i).ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + value.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 i++;
             }
             // Rows are joined with "\n" and WriteLine ends the last one; with no points this
