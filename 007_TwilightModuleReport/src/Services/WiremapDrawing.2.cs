@@ -334,7 +334,7 @@ namespace Twilight.Module.Report.Services
                     // is the lower of the two wire indices. This gives shorts from different wires
                     // their own column instead of overlapping. With StrokeThickness 3, a short
                     // between wires 1 and 3 moves 6 px.
-                    int offset = idx < ((int)conn - 1) ? idx : ((int)conn - 1);
+                    int offset = Math.Min(idx, (int)conn >= 11 ? (int)conn - 11 : (int)conn - 1);
 
                     if ((int)conn >= 1 && (int)conn <= 9)
                     {
@@ -381,7 +381,7 @@ namespace Twilight.Module.Report.Services
                 WireData.Connection conn = wireData.WireConnections[x];
                 if ((int)conn < 21 && (int)conn != 10 && (int)conn != 0)
                 {
-                    int offset = idx < ((int)conn - 1) ? idx : ((int)conn - 1);
+                    int offset = Math.Min(idx, (int)conn >= 1 && (int)conn <= 9 ? _wiremappingInv[(int)conn - 1] : (int)conn >= 11 && (int)conn <= 19 ? _wiremappingInv[(int)conn - 11] : idx);
 
                     if ((int)conn >= 1 && (int)conn <= 9)
                     {
@@ -483,7 +483,7 @@ namespace Twilight.Module.Report.Services
                 // the inverse map and no dashes.
                 if ((int)conn >= 21 && (int)conn <= 29)
                 {
-                    Pen connSplitPen = new Pen(Strokes[_wiremappingInv[(int)(conn) - 21]], StrokeThickness);
+                    Pen connSplitPen = new Pen(Strokes[(int)(conn) - 21], StrokeThickness);
 
                     PointF start = GetWirePoint(idx, _noWire, WireCoordinates.EndInterconnection);
                     PointF mid = GetWirePoint(_wiremappingInv[(int)(conn) - 21], _noWire, WireCoordinates.StartInterconnection);
