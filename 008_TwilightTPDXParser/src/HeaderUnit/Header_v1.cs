@@ -19,7 +19,7 @@ namespace Twilight.TPDXParser.HeaderUnit
         public HeaderData Deserialize(string filename)
         {
             var header = new HeaderData();
-            using (var fs = File.Open(filename, FileMode.Open))
+            using (var fs = File.Open(filename, FileMode.Open, FileAccess.Read))
             {
                 var buffer = new byte[fs.Length];
                 fs.Read(buffer, 0, (int)fs.Length);
