@@ -52,20 +52,19 @@ namespace Twilight.Module.Core
             _wiremapData = wiremapData;
             _rawDatas = rawDatas;
 
-            // Overwrites the default of 9. The N-bit lookup idx + NUM_PAIRS only lands on the same
-            // pair's N bit when exactly nine readings are passed, one per pair in WirePair order.
-            // Empty input makes every pass a no-op.
-            NUM_PAIRS = rawDatas.Length;
+            // NUM_PAIRS stays 9, so idx + NUM_PAIRS is always the pair's own N bit. The passes run
+            // over the readings given, one per pair in WirePair order; empty input makes every pass
+            // a no-op.
 
             // check OpenConnection
-            for (int i = 0; i < NUM_PAIRS; ++i)
+            for (int i = 0; i < rawDatas.Length; ++i)
                 CheckOpenConnection(i, ((List<Twilight.Infrastructure.Models.WireData>)_wiremapData.WireDatas)[i], rawDatas[i]);
 
             // Must run after the open pass, because both short checks read the OpenConnection
             // entries of other pairs. LSB and MSB checks alternate per pair, so
             // HasRemoteConnection for pair i only sees Remote shorts added while handling pairs 0
             // to i.
-            for (int i = 0; i < NUM_PAIRS; ++i)
+            for (int i = 0; i < rawDatas.Length; ++i)
             {
                 // check ShortConnections
                 CheckLSBShortConnection(i, ((List<Twilight.Infrastructure.Models.WireData>)_wiremapData.WireDatas)[i], rawDatas[i]);
@@ -77,7 +76,7 @@ namespace Twilight.Module.Core
 
             // Split bits are read straight from each pair's own reading and depend on no other
             // pass.
-            for (int i = 0; i < NUM_PAIRS; ++i)
+            for (int i = 0; i < rawDatas.Length; ++i)
                 // check SplitConnections
                 CheckSplitConnection(i, ((List<Twilight.Infrastructure.Models.WireData>)_wiremapData.WireDatas)[i], rawDatas[i]);
 
@@ -231,7 +230,7 @@ namespace Twilight.Module.Core
             // must stay consecutive in pair order. For example, idx 2 gives ShortOfP1Remote + 2,
             // which must equal ShortOfP3Remote.
             var remote = (Twilight.Infrastructure.Models.WireData.Connection)((int)Twilight.Infrastructure.Models.WireData.Connection.ShortOfP1Remote + idx);
-            for (int i = 0; i < NUM_PAIRS; ++i)
+            for (int i = 0; i < _rawDatas.Length; ++i)
                 if (((List<Twilight.Infrastructure.Models.WireData>)_wiremapData.WireDatas)[i].WireConnections.Contains(remote))
                     return true;
 
@@ -261,7 +260,7 @@ namespace Twilight.Module.Core
         /// </summary>
         private bool CheckColumnOpenConnection(int idx, decimal[] rawDatas)
         {
-            for (int i = 0; i < NUM_PAIRS; ++i)
+            for (int i = 0; i < rawDatas.Length; ++i)
             {
                 if (IsWireBitExist((WireBit)rawDatas[i], _arrWireBits[idx]))
                     return false;
