@@ -34,7 +34,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
         public TPDError Parse(string filename, out ITestResult testResult, bool onlySummary)
         {
             testResult = new TestResult();
-            using (System.IO.FileStream fileStream = File.Open(filename, FileMode.Open))
+            using (System.IO.FileStream fileStream = File.Open(filename, FileMode.Open, FileAccess.Read))
             {
                 Byte[] rawData = new byte[fileStream.Length];
                 fileStream.Read(rawData, 0, (int)fileStream.Length);

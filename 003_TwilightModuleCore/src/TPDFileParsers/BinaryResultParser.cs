@@ -23,7 +23,7 @@ namespace Twilight.Module.Core.TPDFileParsers
         /// </summary>
         public TestResult ParseTestResult(string filename)
         {
-            using (var stream = File.Open(filename, FileMode.Open))
+            using (var stream = File.Open(filename, FileMode.Open, FileAccess.Read))
             {
                 using (var reader = new BinaryReader(stream))
                 {

@@ -67,7 +67,7 @@ namespace Twilight.Module.Core.TPDFileParsers
 		public TestResult ParseTestResult(string filename)
 		{
 
-			using (FileStream fstream = File.Open(filename, FileMode.Open))
+			using (FileStream fstream = File.Open(filename, FileMode.Open, FileAccess.Read))
 			{
 				byte[] arrayBin = new byte[fstream.Length];
 				fstream.Read(arrayBin, 0, (int) fstream.Length);
@@ -128,7 +128,7 @@ namespace Twilight.Module.Core.TPDFileParsers
         public TestResult ParseTestResult(string filename, IRawResultSerializer _serializer)
         {
 
-            using (FileStream fstream = File.Open(filename, FileMode.Open))
+            using (FileStream fstream = File.Open(filename, FileMode.Open, FileAccess.Read))
             {
                 byte[] arrayBin = new byte[fstream.Length];
                 fstream.Read(arrayBin, 0, (int) fstream.Length);
@@ -1687,7 +1687,7 @@ namespace Twilight.Module.Core.TPDFileParsers
 
 		public ResultVersion GetResultVersion(string filename)
 		{
-			using (FileStream fstream = File.Open(filename, FileMode.Open))
+			using (FileStream fstream = File.Open(filename, FileMode.Open, FileAccess.Read))
 			{
 				byte[] arrayBin = new byte[fstream.Length];
 				fstream.Read(arrayBin, 0, (int)fstream.Length);
