@@ -223,20 +223,24 @@ namespace Twilight.Tests.Core
             Assert.Equal(70, link.CuTestResult.CopperCable.NVP);
         }
 
-        [Fact]
-        public void RecertificationFailsNextWorstPointBelowNewLimit()
+        // NEXT stays at 80 dB but for its worst point at 1 MHz: 63.6 dB is 1.4 dB below the channel
+        // limit (65 dB), 65.3 dB is a marginal pass that a failed wiremap turns into a fail.
+        [Theory]
+        [InlineData(63.6f, ResultType.Pass, ResultType.Fail)]
+        [InlineData(65.3f, ResultType.Fail, ResultType.MarginalPass)]
+        public void RecertificationFailsNextWorstPointBelowNewLimitOrAFailedWiremap(float nextWorst, ResultType wiremap, ResultType next)
         {
             var db = NewProject();
-            // NEXT stays at 80 dB but for its worst point, 63.6 dB at 1 MHz: 1.4 dB below the channel limit (65 dB).
-            db.InsertTestResults(new[] { TpdFile.Copper("CU1", "P", nextWorst: 63.6f).Save(Path.Combine(_dir, "cu1.tpd")) }, out _);
+            db.InsertTestResults(new[] { TpdFile.Copper("CU1", "P", nextWorst: nextWorst).Save(Path.Combine(_dir, "cu1.tpd")) }, out _);
             var result = db.Database.Table<TestResult>().Single();
             db.FetchFullTestResult(result);
+            result.CuTestResult.WiremapResult.Result = wiremap;
             var service = _c.Resolve<IRecertificationService>();
             service.Limit = new CAT6ACHLimitProvider();
             service.Limit.InitLimit(result.CuTestResult.SweepFreq.ToArray());
 
             Assert.True(service.RecertifyTestResult(result));
-            Assert.Equal(ResultType.Fail, result.CuTestResult.RFResults.Single(rf => rf.RFType == RFType.NEXT).Result);
+            Assert.Equal(next, result.CuTestResult.RFResults.Single(rf => rf.RFType == RFType.NEXT).Result);
             Assert.Equal(ResultType.Fail, result.ResultType);
         }
 
@@ -244,7 +248,7 @@ namespace Twilight.Tests.Core
         public void AutoHierarchyFilesResultsByLabelScheme()
         {
             var db = NewProject();
-            var files = new[] { "B1F1-01", "B1F2-02", "B2F1-03" }.Select(l => TpdFile.Plain(_dir, l, TestType.NBaseT, "P")).ToArray();
+            var files = new[] { "B3", "B1F1-01", "B1F2-02", "B2F1-03", "B1F1-1" }.Select(l => TpdFile.Plain(_dir, l, TestType.NBaseT, "P")).ToArray();
             db.InsertTestResults(files, out _);
             var building = new LabelHierarchy { Format = "BB", Level = HierarchyLevel.Building };
             var floor = new LabelHierarchy { Format = "FF", Level = HierarchyLevel.Floor, Parent = building };
@@ -254,7 +258,9 @@ namespace Twilight.Tests.Core
 
             var nodes = db.Database.Table<Hierarchy>().ToList();
             string Path(int id) { var h = nodes.Single(n => n.Id == id); return h.Level == HierarchyLevel.Root ? "" : Path(h.ParentId) + "/" + h.Name; }
-            Assert.Equal(new[] { "/P/B1/F1", "/P/B1/F2", "/P/B2/F1" }, db.Database.Table<TestResult>().ToList().OrderBy(r => r.Label).Select(r => Path(r.HierarchyId)));
+            // A label too short for the building and floor stays under its project; the label segment
+            // need not fit.
+            Assert.Equal(new[] { "/P/B1/F1", "/P/B1/F1", "/P/B1/F2", "/P/B2/F1", "/P" }, db.Database.Table<TestResult>().ToList().OrderBy(r => r.Label).Select(r => Path(r.HierarchyId)));
             Assert.Equal(2, nodes.Count(n => n.Level == HierarchyLevel.Building));
         }
 
@@ -313,6 +319,11 @@ namespace Twilight.Tests.Core
             Assert.Equal(new[] { Connection.ShortOfP3 }, wires[3].WireConnections.ToArray());
             Assert.Equal(new[] { Connection.Split6 }, wires[4].WireConnections.ToArray());
             Assert.Equal(new[] { Connection.Split5 }, wires[5].WireConnections.ToArray());
+
+            // A fiber result's wiremap holds only DC+ and DC-, read as pairs 1 and 2.
+            var fiber = new WiremapData { WireDatas = new WireDatas { new WireData { Label = "DC+" }, new WireData { Label = "DC-" } } };
+            _c.Resolve<IWiremapInterpreter>().Interpret(fiber, Pair(0), Pair(1));
+            Assert.All(fiber.WireDatas, wire => Assert.Empty(wire.WireConnections));
         }
     }
 }

@@ -8,8 +8,10 @@ using GALRILOR.TestPro.DatabaseManagement.TPDX;
 using Prism.Events;
 using Prism.Regions;
 using Prism.Unity;
+using Twilight.Infrastructure.Events;
 using Twilight.Infrastructure.Models;
 using Twilight.Module.Core;
+using Twilight.Module.Core.AutoHierarchy;
 using Twilight.Module.Core.Database;
 using Twilight.Module.Core.Events;
 using Twilight.Module.Core.Models;
@@ -18,6 +20,7 @@ using Twilight.Module.Database;
 using Twilight.Module.Database.Events;
 using Twilight.Module.Database.Recertification;
 using Twilight.Module.Database.ResultTable;
+using Twilight.Module.Database.ResultTree;
 using Twilight.Module.Report;
 using Twilight.Tests.Core;
 using Unity;
@@ -199,6 +202,24 @@ namespace Twilight.Tests.Database
             Assert.Equal("F2", NodeOf("B1F2-02"));
             Assert.Equal("P", NodeOf("B2F1-03"));
             Assert.Equal(2, reloaded.Count);
+        }
+
+        [Fact]
+        public void DeletingATreeNodeRemovesItsSubtreeAndTheirResults()
+        {
+            _db.InsertTestResults(new[] { "B1F1-01", "B2F1-03" }.Select(l => TpdFile.Plain(_dir, l, TestType.NBaseT, "P")).ToArray(), out _);
+            var building = new LabelHierarchy { Format = "BB", Level = HierarchyLevel.Building };
+            _c.Resolve<IAutoHierarchyService>().AutoHierarchy(new[] { building, new LabelHierarchy { Format = "FF", Level = HierarchyLevel.Floor, Parent = building } }, _db.Database.Table<TestResult>().ToList());
+            var root = _c.Resolve<HierarchyViewModel>();
+            root.Hierarchy = _db.Database.Get<Hierarchy>(h => h.Level == HierarchyLevel.Root);
+            DialogContent confirmation = null;
+            _events.GetEvent<ShowConfirmationDialogEvent>().Subscribe(content => confirmation = content);
+
+            root.Children.Single().DeleteCommand.Execute();
+            confirmation.OkFunc();
+
+            Assert.Empty(_db.Database.Table<TestResult>().ToList());
+            Assert.Equal(HierarchyLevel.Root, _db.Database.Table<Hierarchy>().Single().Level);
         }
 
         [Fact]

@@ -108,7 +108,7 @@ namespace Twilight.Tests.Part001
             w.W(0).W(0).Repeat(4, 0, 1.0, 1.0).W(0.5, 0.6, 0, Time);        // no network limits, reference
             w.W(0u, (int)ResultType.PASS, 1234, 56);
             w.Repeat(4, 0, 0.5f, 1.0f).W(0).Repeat(4, 1, 0.7f, 0.2f);
-            w.W(0).Repeat(100, 0).W(new byte[4000]).W(0, 0.25, 12.5, 0, 0);
+            w.W(0).Repeat(100, 0).W(new byte[4000]).W(0, 0.25, 12.5, 1 | 1 << 9, 2 | 1 << 10);  // DC+ and DC- intact
         }
     }
 }

@@ -109,6 +109,7 @@ namespace Twilight.Tests.Part001
             Assert.Equal(ResultType.FAIL, fx.ILossResults[7].Result);
             Assert.Equal(TpdFile.Time, fx.IFiberReference.Timestamp);
             Assert.Equal(12.5, fx.Resistance);
+            Assert.All(fx.IWiremapResult.IWireResults, wire => Assert.Empty(wire.ConnectingWires));
         }
 
         [Fact]
