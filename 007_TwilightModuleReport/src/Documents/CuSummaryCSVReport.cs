@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Twilight.Infrastructure.Converters;
@@ -124,26 +125,26 @@ namespace Twilight.Module.Report.Documents
             content.Add(TestResult.LocalProbeInfo.ProbeID.ToString());
             content.Add(TestResult.RemoteProbeInfo.ProbeID.ToString());
             content.Add(TestResult.LocalDeviceInfo.InstrumentType);
-            content.Add(TestResult.CuTestResult.LengthResult.Data12.ToString());
-            content.Add(TestResult.CuTestResult.LengthResult.Data36.ToString());
-            content.Add(TestResult.CuTestResult.LengthResult.Data45.ToString());
-            content.Add(TestResult.CuTestResult.LengthResult.Data78.ToString());
-            content.Add(TestResult.CuTestResult.DelayResult.Data12.ToString());
-            content.Add(TestResult.CuTestResult.DelayResult.Data36.ToString());
-            content.Add(TestResult.CuTestResult.DelayResult.Data45.ToString());
-            content.Add(TestResult.CuTestResult.DelayResult.Data78.ToString());
-            content.Add(TestResult.CuTestResult.DelayResult.DelaySkew12.ToString());
-            content.Add(TestResult.CuTestResult.DelayResult.DelaySkew36.ToString());
-            content.Add(TestResult.CuTestResult.DelayResult.DelaySkew45.ToString());
-            content.Add(TestResult.CuTestResult.DelayResult.DelaySkew78.ToString());
-            content.Add(TestResult.CuTestResult.DCResistanceResult.LR12.ToString());
-            content.Add(TestResult.CuTestResult.DCResistanceResult.LR36.ToString());
-            content.Add(TestResult.CuTestResult.DCResistanceResult.LR45.ToString());
-            content.Add(TestResult.CuTestResult.DCResistanceResult.LR78.ToString());
-            content.Add(TestResult.CuTestResult.DCResistanceResult.UB12.ToString());
-            content.Add(TestResult.CuTestResult.DCResistanceResult.UB36.ToString());
-            content.Add(TestResult.CuTestResult.DCResistanceResult.UB45.ToString());
-            content.Add(TestResult.CuTestResult.DCResistanceResult.UB78.ToString());
+            content.Add(TestResult.CuTestResult.LengthResult.Data12.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.LengthResult.Data36.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.LengthResult.Data45.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.LengthResult.Data78.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DelayResult.Data12.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DelayResult.Data36.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DelayResult.Data45.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DelayResult.Data78.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DelayResult.DelaySkew12.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DelayResult.DelaySkew36.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DelayResult.DelaySkew45.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DelayResult.DelaySkew78.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DCResistanceResult.LR12.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DCResistanceResult.LR36.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DCResistanceResult.LR45.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DCResistanceResult.LR78.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DCResistanceResult.UB12.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DCResistanceResult.UB36.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DCResistanceResult.UB45.ToString(CultureInfo.InvariantCulture));
+            content.Add(TestResult.CuTestResult.DCResistanceResult.UB78.ToString(CultureInfo.InvariantCulture));
 
             // Single throws InvalidOperationException unless exactly one IL, IRL and NEXT result
             // exists. A missing or duplicated RF type aborts the row before anything is written.
@@ -156,7 +157,7 @@ namespace Twilight.Module.Report.Documents
             document.WriteLine(String.Join(",", content));
         }
 
-        private static string EscapeCsv(string value)
+        internal static string EscapeCsv(string value)
         {
             if (value == null || value.IndexOfAny(new[] { ',', '"', '\r', '\n' }) < 0)
             {
@@ -182,7 +183,7 @@ namespace Twilight.Module.Report.Documents
 
                     foreach (var pair in worstMargin.Keys)
                     {
-                        content.Add($"{worstMargin[pair].Item4.ToString()}");
+                        content.Add($"{worstMargin[pair].Item4.ToString(CultureInfo.InvariantCulture)}");
                     }
 
                     break;
@@ -197,10 +198,10 @@ namespace Twilight.Module.Report.Documents
 
                     foreach (var pair in worstMarginMain.Keys)
                     {
-                        content.Add($"{worstMarginMain[pair].Item4.ToString()}");
+                        content.Add($"{worstMarginMain[pair].Item4.ToString(CultureInfo.InvariantCulture)}");
                         // The remote set is indexed by the main set's keys, so a key missing from
                         // it throws KeyNotFoundException.
-                        content.Add($"{worstMarginRemote[pair].Item4.ToString()}");
+                        content.Add($"{worstMarginRemote[pair].Item4.ToString(CultureInfo.InvariantCulture)}");
                     }
 
                     break;
@@ -216,8 +217,8 @@ namespace Twilight.Module.Report.Documents
 
                     foreach (PairCombo pairCombo in worstMarginMain.Keys)
                     {
-                        content.Add($"{worstMarginMain[pairCombo].Item4.ToString()}");
-                        content.Add($"{worstMarginRemote[pairCombo].Item4.ToString()}");
+                        content.Add($"{worstMarginMain[pairCombo].Item4.ToString(CultureInfo.InvariantCulture)}");
+                        content.Add($"{worstMarginRemote[pairCombo].Item4.ToString(CultureInfo.InvariantCulture)}");
                     }
 					#endregion
 
