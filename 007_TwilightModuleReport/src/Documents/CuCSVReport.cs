@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Twilight.Infrastructure;
 using Twilight.Infrastructure.Converters;
@@ -59,12 +60,12 @@ namespace Twilight.Module.Report.Documents
 		{
 			//headline
 			_summaryData = new List<string>();
-			// Values are joined with bare commas and no quoting, so a comma inside a label, name
-			// or project adds a cell and shifts the rest of that row.
-			_summaryData.Add(Resources.CableID + "," + CuTestResult.TestResult.Label);
+			// Values other than the label are joined with bare commas and no quoting, so a comma
+			// inside a name or project adds a cell and shifts the rest of that row.
+			_summaryData.Add(Resources.CableID + "," + CuSummaryCSVReport.EscapeCsv(CuTestResult.TestResult.Label));
 			_summaryData.Add(Resources.OverallResult + "," + resultTypeConverter.GetDescription(CuTestResult.TestResult.ResultType));
 			// With no RF result that counts this prints double.MaxValue followed by "dB".
-			_summaryData.Add(Resources.WorstMargin + "," + GetTotalWorstMargin().ToString() + "dB");
+			_summaryData.Add(Resources.WorstMargin + "," + GetTotalWorstMargin().ToString(CultureInfo.InvariantCulture) + "dB");
 
 			// Fields with no value here are still written as a label plus an empty cell, so the
 			// row order stays fixed.
@@ -72,7 +73,7 @@ namespace Twilight.Module.Report.Documents
 			_summaryData.Add(Resources.DateTime + "," + CuTestResult.TestResult.TestTime.ToString());
 			_summaryData.Add(Resources.Operator + "," + CuTestResult.TestResult.Operator);
 			_summaryData.Add(Resources.TestStandard + "," + CuTestResult.CopperLimit.Name);
-			_summaryData.Add(Resources.CableType + "/" + Resources.Manufacturer + "/" + Resources.Name + "/" + Resources.NVP + "," + CuTestResult.CopperCable.CableType.ToString() + "," + CuTestResult.CopperCable.Manufacturer + "," + CuTestResult.CopperCable.Name + "," + CuTestResult.CopperCable.NVP.ToString());
+			_summaryData.Add(Resources.CableType + "/" + Resources.Manufacturer + "/" + Resources.Name + "/" + Resources.NVP + "," + CuTestResult.CopperCable.CableType.ToString() + "," + CuTestResult.CopperCable.Manufacturer + "," + CuTestResult.CopperCable.Name + "," + CuTestResult.CopperCable.NVP.ToString(CultureInfo.InvariantCulture));
 			_summaryData.Add(Resources.Connector + "/" + Resources.Manufacturer + "/" + Resources.Name + "," + CuTestResult.CopperConnector.ConnectorType.ToString() + "," + CuTestResult.CopperConnector.Manufacturer + "," + CuTestResult.CopperConnector.Name);
 			_summaryData.Add(Resources.SWVersion + "," + CuTestResult.TestResult.LocalDeviceInfo.SWVersion);
 			_summaryData.Add(Resources.Tester + "," + CuTestResult.TestResult.LocalDeviceInfo.InstrumentType);
@@ -98,30 +99,30 @@ namespace Twilight.Module.Report.Documents
 				// Each length is converted from metres separately. The ",," leaves an empty cell
 				// between the overall value and the four pair values, the same layout as the
 				// delay, skew and loop resistance rows.
-				_summaryData.Add(Resources.Length + "," + (CuTestResult.LengthResult.OverallLength * GlobalConstants.M2FT_CONSTANT).ToString() + ",," + (CuTestResult.LengthResult.Data12 * GlobalConstants.M2FT_CONSTANT).ToString() + "," + (CuTestResult.LengthResult.Data36 * GlobalConstants.M2FT_CONSTANT).ToString() + "," + (CuTestResult.LengthResult.Data45 * GlobalConstants.M2FT_CONSTANT).ToString() + "," + (CuTestResult.LengthResult.Data78 * GlobalConstants.M2FT_CONSTANT).ToString());
+				_summaryData.Add(Resources.Length + "," + (CuTestResult.LengthResult.OverallLength * GlobalConstants.M2FT_CONSTANT).ToString(CultureInfo.InvariantCulture) + ",," + (CuTestResult.LengthResult.Data12 * GlobalConstants.M2FT_CONSTANT).ToString(CultureInfo.InvariantCulture) + "," + (CuTestResult.LengthResult.Data36 * GlobalConstants.M2FT_CONSTANT).ToString(CultureInfo.InvariantCulture) + "," + (CuTestResult.LengthResult.Data45 * GlobalConstants.M2FT_CONSTANT).ToString(CultureInfo.InvariantCulture) + "," + (CuTestResult.LengthResult.Data78 * GlobalConstants.M2FT_CONSTANT).ToString(CultureInfo.InvariantCulture));
 				_summaryData.Add(Resources.Units + "," + Resources.Feet + "(ft)");
 			}
 			else
 			{
-				_summaryData.Add(Resources.Length + "," + CuTestResult.LengthResult.OverallLength.ToString() + ",," + CuTestResult.LengthResult.Data12.ToString() + "," + CuTestResult.LengthResult.Data36.ToString() + "," + CuTestResult.LengthResult.Data45.ToString() + "," + CuTestResult.LengthResult.Data78.ToString());
+				_summaryData.Add(Resources.Length + "," + CuTestResult.LengthResult.OverallLength.ToString(CultureInfo.InvariantCulture) + ",," + CuTestResult.LengthResult.Data12.ToString(CultureInfo.InvariantCulture) + "," + CuTestResult.LengthResult.Data36.ToString(CultureInfo.InvariantCulture) + "," + CuTestResult.LengthResult.Data45.ToString(CultureInfo.InvariantCulture) + "," + CuTestResult.LengthResult.Data78.ToString(CultureInfo.InvariantCulture));
 				_summaryData.Add(Resources.Units + "," + Resources.Meter + "(m)");
 			}
 
 			// The overall delay is the plain mean of the four pairs. For example, 10, 12, 11 and
 			// 13 give (46) * 0.25 = 11.5.
 			_summaryData.Add(Resources.Delay + "," +
-				((CuTestResult.DelayResult.Data12 + CuTestResult.DelayResult.Data36 + CuTestResult.DelayResult.Data45 + CuTestResult.DelayResult.Data78) * 0.25).ToString() + ",," +
-				(CuTestResult.DelayResult.Data12).ToString() + "," +
-				(CuTestResult.DelayResult.Data36).ToString() + "," +
-				(CuTestResult.DelayResult.Data45).ToString() + "," +
-				(CuTestResult.DelayResult.Data78).ToString());
+				((CuTestResult.DelayResult.Data12 + CuTestResult.DelayResult.Data36 + CuTestResult.DelayResult.Data45 + CuTestResult.DelayResult.Data78) * 0.25).ToString(CultureInfo.InvariantCulture) + ",," +
+				(CuTestResult.DelayResult.Data12).ToString(CultureInfo.InvariantCulture) + "," +
+				(CuTestResult.DelayResult.Data36).ToString(CultureInfo.InvariantCulture) + "," +
+				(CuTestResult.DelayResult.Data45).ToString(CultureInfo.InvariantCulture) + "," +
+				(CuTestResult.DelayResult.Data78).ToString(CultureInfo.InvariantCulture));
 
 			_summaryData.Add(Resources.DelaySkew + "," +
-				((CuTestResult.DelayResult.DelaySkew12 + CuTestResult.DelayResult.DelaySkew36 + CuTestResult.DelayResult.DelaySkew45 + CuTestResult.DelayResult.DelaySkew78) * 0.25).ToString() + ",," +
-				(CuTestResult.DelayResult.DelaySkew12).ToString() + "," +
-				(CuTestResult.DelayResult.DelaySkew36).ToString() + "," +
-				(CuTestResult.DelayResult.DelaySkew45).ToString() + "," +
-				(CuTestResult.DelayResult.DelaySkew78).ToString());
+				((CuTestResult.DelayResult.DelaySkew12 + CuTestResult.DelayResult.DelaySkew36 + CuTestResult.DelayResult.DelaySkew45 + CuTestResult.DelayResult.DelaySkew78) * 0.25).ToString(CultureInfo.InvariantCulture) + ",," +
+				(CuTestResult.DelayResult.DelaySkew12).ToString(CultureInfo.InvariantCulture) + "," +
+				(CuTestResult.DelayResult.DelaySkew36).ToString(CultureInfo.InvariantCulture) + "," +
+				(CuTestResult.DelayResult.DelaySkew45).ToString(CultureInfo.InvariantCulture) + "," +
+				(CuTestResult.DelayResult.DelaySkew78).ToString(CultureInfo.InvariantCulture));
 			//rf data
 			bool ischeckVHF = !CuTestResult.TestOptions.HasFlag(CopperTestOptions.StandardTestOptMask);
 			// One worst margin per measurement type.
@@ -294,61 +295,61 @@ namespace Twilight.Module.Report.Documents
 			// Every margin row is written even when its measurement is absent, so the row count
 			// and order do not depend on the test.
 			if (rfarLateNoise.ContainsKey(RFType.IL))
-				_summaryData.Add(Resources.IL + Resources.Margin + "," + rfarLateNoise[RFType.IL].Margin.ToString() + "," + rfarLateNoise[RFType.IL].Freq.ToString() + "MHz");
+				_summaryData.Add(Resources.IL + Resources.Margin + "," + rfarLateNoise[RFType.IL].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.IL].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.IL + Resources.Margin + ",");
 			if (rfarLateNoise.ContainsKey(RFType.NEXT))
-				_summaryData.Add(Resources.NEXT + " " + Resources.Margin + "," + rfarLateNoise[RFType.NEXT].Margin.ToString() + "," + rfarLateNoise[RFType.NEXT].Freq.ToString() + "MHz");
+				_summaryData.Add(Resources.NEXT + " " + Resources.Margin + "," + rfarLateNoise[RFType.NEXT].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.NEXT].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.NEXT + " " + Resources.Margin + ",");
 
 			if (rfarLateNoise.ContainsKey(RFType.RL))
-				_summaryData.Add(Resources.RL + " " + Resources.Margin + "," + rfarLateNoise[RFType.RL].Margin.ToString() + "," + rfarLateNoise[RFType.RL].Freq.ToString() + "MHz");
+				_summaryData.Add(Resources.RL + " " + Resources.Margin + "," + rfarLateNoise[RFType.RL].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.RL].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.RL + " " + Resources.Margin + ",");
 			if (rfarLateNoise.ContainsKey(RFType.ACRN))
-				_summaryData.Add(Resources.ACRN + " " + Resources.Margin + "," + rfarLateNoise[RFType.ACRN].Margin.ToString() + "," + rfarLateNoise[RFType.ACRN].Freq.ToString() + "MHz");
+				_summaryData.Add(Resources.ACRN + " " + Resources.Margin + "," + rfarLateNoise[RFType.ACRN].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.ACRN].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.ACRN + " " + Resources.Margin + ",");
 			if (rfarLateNoise.ContainsKey(RFType.ACRF))
-				_summaryData.Add(Resources.ACRF + " " + Resources.Margin + "," + rfarLateNoise[RFType.ACRF].Margin.ToString() + "," + rfarLateNoise[RFType.ACRF].Freq.ToString() + "MHz");
+				_summaryData.Add(Resources.ACRF + " " + Resources.Margin + "," + rfarLateNoise[RFType.ACRF].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.ACRF].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.ACRF + " " + Resources.Margin + ",");
 
 			if (rfarLateNoise.ContainsKey(RFType.PSNEXT))
-				_summaryData.Add(Resources.PSNEXT + " " + Resources.Margin + "," + rfarLateNoise[RFType.PSNEXT].Margin.ToString() + "," + rfarLateNoise[RFType.PSNEXT].Freq.ToString() + "MHz");
+				_summaryData.Add(Resources.PSNEXT + " " + Resources.Margin + "," + rfarLateNoise[RFType.PSNEXT].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.PSNEXT].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.PSNEXT + " " + Resources.Margin + ",");
 			if (rfarLateNoise.ContainsKey(RFType.PSACRN))
-				_summaryData.Add(Resources.PSACRN + " " + Resources.Margin + "," + rfarLateNoise[RFType.PSACRN].Margin.ToString() + "," + rfarLateNoise[RFType.PSACRN].Freq.ToString() + "MHz");
+				_summaryData.Add(Resources.PSACRN + " " + Resources.Margin + "," + rfarLateNoise[RFType.PSACRN].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.PSACRN].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.PSACRN + " " + Resources.Margin + ",");
 			if (rfarLateNoise.ContainsKey(RFType.PSACRF))
-				_summaryData.Add(Resources.PSACRF + " " + Resources.Margin + "," + rfarLateNoise[RFType.PSACRF].Margin.ToString() + "," + rfarLateNoise[RFType.PSACRF].Freq.ToString() + "MHz");
+				_summaryData.Add(Resources.PSACRF + " " + Resources.Margin + "," + rfarLateNoise[RFType.PSACRF].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.PSACRF].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.PSACRF + " " + Resources.Margin + ",");
 			//Resistance info
 			_summaryData.Add(Resources.DCLoopResistance + "," +
-				((CuTestResult.DCResistanceResult.LR12 + CuTestResult.DCResistanceResult.LR36 + CuTestResult.DCResistanceResult.LR45 + CuTestResult.DCResistanceResult.LR78) * 0.25).ToString() + ",," +
-				(CuTestResult.DCResistanceResult.LR12).ToString() + "," +
-				(CuTestResult.DCResistanceResult.LR36).ToString() + "," +
-				(CuTestResult.DCResistanceResult.LR45).ToString() + "," +
-				(CuTestResult.DCResistanceResult.LR78).ToString());
+				((CuTestResult.DCResistanceResult.LR12 + CuTestResult.DCResistanceResult.LR36 + CuTestResult.DCResistanceResult.LR45 + CuTestResult.DCResistanceResult.LR78) * 0.25).ToString(CultureInfo.InvariantCulture) + ",," +
+				(CuTestResult.DCResistanceResult.LR12).ToString(CultureInfo.InvariantCulture) + "," +
+				(CuTestResult.DCResistanceResult.LR36).ToString(CultureInfo.InvariantCulture) + "," +
+				(CuTestResult.DCResistanceResult.LR45).ToString(CultureInfo.InvariantCulture) + "," +
+				(CuTestResult.DCResistanceResult.LR78).ToString(CultureInfo.InvariantCulture));
 
 			// The first value is the mean of the four in-pair imbalances. The second approximates
 			// the mean of the six between-pair ones with 0.167 rather than 1/6. For example, six
 			// values of 0.6 give 3.6 * 0.167 = 0.6012.
 			_summaryData.Add(Resources.DCUnbalancedResistanceInOrBetweenPair + "," +
-				((CuTestResult.DCResistanceResult.UB12 + CuTestResult.DCResistanceResult.UB36 + CuTestResult.DCResistanceResult.UB45 + CuTestResult.DCResistanceResult.UB78) * 0.25).ToString() + "," +
-				((CuTestResult.DCResistanceResult.UB1236 + CuTestResult.DCResistanceResult.UB1245 + CuTestResult.DCResistanceResult.UB1278 + CuTestResult.DCResistanceResult.UB3645 + CuTestResult.DCResistanceResult.UB3678 + CuTestResult.DCResistanceResult.UB4578) * 0.167).ToString()
+				((CuTestResult.DCResistanceResult.UB12 + CuTestResult.DCResistanceResult.UB36 + CuTestResult.DCResistanceResult.UB45 + CuTestResult.DCResistanceResult.UB78) * 0.25).ToString(CultureInfo.InvariantCulture) + "," +
+				((CuTestResult.DCResistanceResult.UB1236 + CuTestResult.DCResistanceResult.UB1245 + CuTestResult.DCResistanceResult.UB1278 + CuTestResult.DCResistanceResult.UB3645 + CuTestResult.DCResistanceResult.UB3678 + CuTestResult.DCResistanceResult.UB4578) * 0.167).ToString(CultureInfo.InvariantCulture)
 				);
 
 			if (rfarLateNoise.ContainsKey(RFType.TCL))
-				_summaryData.Add(Resources.TCL + "," + rfarLateNoise[RFType.TCL].Margin.ToString() + "," + rfarLateNoise[RFType.TCL].Freq.ToString() + "MHz");
+				_summaryData.Add(Resources.TCL + "," + rfarLateNoise[RFType.TCL].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.TCL].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.TCL + ",");
 			if (rfarLateNoise.ContainsKey(RFType.ELTCTL))
-				_summaryData.Add(Resources.ELTCTL + "," + rfarLateNoise[RFType.ELTCTL].Margin.ToString() + "," + rfarLateNoise[RFType.ELTCTL].Freq.ToString() + "MHz");
+				_summaryData.Add(Resources.ELTCTL + "," + rfarLateNoise[RFType.ELTCTL].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.ELTCTL].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.ELTCTL + ",");
 			// Column titles for the curve data. The empty cells after each title set how many
