@@ -6,6 +6,7 @@ namespace Twilight.Module.Report.Documents
     using Twilight.Module.Core.Models;
     using Twilight.Module.Core.Models.Fiber;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.IO;
     using System.Linq;
 
@@ -53,21 +54,21 @@ namespace Twilight.Module.Report.Documents
         private void WriteTestResult(StreamWriter document)
         {
             var resultList = new List<string>()
-            { TestResult.Label,
+            { CuSummaryCSVReport.EscapeCsv(TestResult.Label),
               TestResult.TestTime.ToString(),
-              TestResult.FxTestResult.Length.ToString(),
-              TestResult.FxTestResult.FiberLimit.LossLimitW1.ToString(),
-              TestResult.FxTestResult.FiberLimit.LossLimitW2.ToString(),
-              TestResult.FxTestResult.GetWorstMargin(Wavelength.LowerLambda).ToString(),
-              TestResult.FxTestResult.GetWorstMargin(Wavelength.HigherLambda).ToString(),
-              this.GetLoss(FiberDirection.Direction1,Wavelength.LowerLambda, FiberWire.Fiber1).ToString(),
-              this.GetLoss(FiberDirection.Direction1,Wavelength.HigherLambda, FiberWire.Fiber1).ToString(),
-              this.GetLoss(FiberDirection.Direction1,Wavelength.LowerLambda, FiberWire.Fiber2).ToString(),
-              this.GetLoss(FiberDirection.Direction1,Wavelength.HigherLambda, FiberWire.Fiber2).ToString(),
-              this.GetLoss(FiberDirection.Direction2,Wavelength.LowerLambda, FiberWire.Fiber1).ToString(),
-              this.GetLoss(FiberDirection.Direction2,Wavelength.HigherLambda, FiberWire.Fiber1).ToString(),
-              this.GetLoss(FiberDirection.Direction2,Wavelength.LowerLambda, FiberWire.Fiber2).ToString(),
-              this.GetLoss(FiberDirection.Direction2,Wavelength.HigherLambda, FiberWire.Fiber2).ToString()
+              TestResult.FxTestResult.Length.ToString(CultureInfo.InvariantCulture),
+              TestResult.FxTestResult.FiberLimit.LossLimitW1.ToString(CultureInfo.InvariantCulture),
+              TestResult.FxTestResult.FiberLimit.LossLimitW2.ToString(CultureInfo.InvariantCulture),
+              TestResult.FxTestResult.GetWorstMargin(Wavelength.LowerLambda).ToString(CultureInfo.InvariantCulture),
+              TestResult.FxTestResult.GetWorstMargin(Wavelength.HigherLambda).ToString(CultureInfo.InvariantCulture),
+              this.GetLoss(FiberDirection.Direction1,Wavelength.LowerLambda, FiberWire.Fiber1).ToString(CultureInfo.InvariantCulture),
+              this.GetLoss(FiberDirection.Direction1,Wavelength.HigherLambda, FiberWire.Fiber1).ToString(CultureInfo.InvariantCulture),
+              this.GetLoss(FiberDirection.Direction1,Wavelength.LowerLambda, FiberWire.Fiber2).ToString(CultureInfo.InvariantCulture),
+              this.GetLoss(FiberDirection.Direction1,Wavelength.HigherLambda, FiberWire.Fiber2).ToString(CultureInfo.InvariantCulture),
+              this.GetLoss(FiberDirection.Direction2,Wavelength.LowerLambda, FiberWire.Fiber1).ToString(CultureInfo.InvariantCulture),
+              this.GetLoss(FiberDirection.Direction2,Wavelength.HigherLambda, FiberWire.Fiber1).ToString(CultureInfo.InvariantCulture),
+              this.GetLoss(FiberDirection.Direction2,Wavelength.LowerLambda, FiberWire.Fiber2).ToString(CultureInfo.InvariantCulture),
+              this.GetLoss(FiberDirection.Direction2,Wavelength.HigherLambda, FiberWire.Fiber2).ToString(CultureInfo.InvariantCulture)
             };
             document.WriteLine(string.Join(",", resultList));
         }
