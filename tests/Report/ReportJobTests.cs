@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -32,6 +33,7 @@ namespace Twilight.Tests.Report
     /// The CSV and summary PDF report jobs, each run by publishing its event with ReportModule
     /// joined as the program's start joins it.
     /// </summary>
+    [Collection(nameof(ReportJobTests))]
     public class ReportJobTests
     {
         private readonly IUnityContainer _c = CoreHost.Create();
@@ -83,6 +85,20 @@ namespace Twilight.Tests.Report
             };
         }
 
+        /// <summary>Runs the action in de-DE, whose decimal separator is a comma, also on pool threads
+        /// (Parallel.For builds the plot rows). Its collection runs alone, as the pool's default is
+        /// process-wide.</summary>
+        private static void InGerman(Action action)
+        {
+            var (current, pool) = (CultureInfo.CurrentCulture, CultureInfo.DefaultThreadCurrentCulture);
+            CultureInfo.CurrentCulture = CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("de-DE");
+            try { action(); }
+            finally { CultureInfo.CurrentCulture = current; CultureInfo.DefaultThreadCurrentCulture = pool; }
+        }
+
+        /// <summary>Fields of a CSV row, a quoted field counting once.</summary>
+        private static int Fields(string line) => Regex.Replace(line, "\"([^\"]|\"\")*\"", "").Split(',').Length;
+
         private ReportSaveArgs Args(string destination, params TestResult[] results) =>
             new ReportSaveArgs { Destination = destination, Content = results.ToList() };
 
@@ -121,6 +137,18 @@ namespace Twilight.Tests.Report
         }
 
         [Fact]
+        public void PlotCsvWritesInvariantNumbersInACommaDecimalCulture()
+        {
+            var copper = Copper("CU1");
+            InGerman(() => Publish<SavePlotCSVReportEvent, ReportSaveArgs>(Args(_dir, copper)));
+
+            var lines = File.ReadAllLines(Path.Combine(_dir, "CU1.csv"));
+            // The second sweep point, 1 MHz + 487 kHz.
+            Assert.StartsWith("1.487,", lines[2]);
+            Assert.Equal(lines[0].Split(',').Length, lines[2].Split(',').Length);
+        }
+
+        [Fact]
         public void DetailCsvWritesTheSummaryThenTheSweepTable()
         {
             var copper = Copper("CU2");
@@ -133,7 +161,7 @@ namespace Twilight.Tests.Report
                 rf.LimitDataCompressed = new HBCompression().Encode(new float[TpdFile.Points]);
                 rf.WorstMargin = margin;
             }
-            Publish<SaveDetailCSVReportEvent, ReportSaveArgs>(Args(_dir, copper));
+            InGerman(() => Publish<SaveDetailCSVReportEvent, ReportSaveArgs>(Args(_dir, copper)));
 
             var lines = File.ReadAllLines(Path.Combine(_dir, "CU2.csv"));
             Assert.Equal("Cable ID,CU2", lines[0]);
@@ -176,6 +204,31 @@ namespace Twilight.Tests.Report
         }
 
         [Fact]
+        public void SummaryCsvQuotesALabelHoldingACommaOrAQuote()
+        {
+            var file = Path.Combine(_dir, "summary.csv");
+            var fiber = Fiber();
+            fiber.Label = "FX,\"1\"";
+            var copper = Copper("CU,\"3\"");
+            // Every worst margin marked, so the row fills all columns; in de-DE these 0.5 dB
+            // margins and the fiber length 12.5 would also split their cells.
+            foreach (var (type, pairs) in new[] { (RFType.IL, 4), (RFType.RL, 4), (RFType.NEXT, 6) })
+            {
+                var rf = copper[0].CuTestResult.RFResults.Single(r => r.RFType == type);
+                rf.LocalMarginDetail = rf.RemoteMarginDetail = Enumerable.Repeat(0.5f, pairs).ToList();
+                rf.LocalMarginFreq = rf.RemoteMarginFreq = new int[pairs].ToList();
+            }
+            var results = copper.Append(fiber).ToArray();
+            InGerman(() => Publish<SaveSummaryCSVReportEvent, ReportSaveArgs>(Args(file, results)));
+
+            var lines = File.ReadAllLines(file);
+            Assert.StartsWith("\"CU,\"\"3\"\"\",", lines[2]);
+            Assert.Equal(Fields(lines[1]), Fields(lines[2]));
+            Assert.StartsWith("\"FX,\"\"1\"\"\",", lines[5]);
+            Assert.Equal(Fields(lines[4]), Fields(lines[5]));
+        }
+
+        [Fact]
         public void SummaryPdfWritesARowForEachResultUnderItsKind()
         {
             // ImageConverter's members carry WPF's BitmapImage, so Mono cannot load it; with a
@@ -208,10 +261,13 @@ namespace Twilight.Tests.Report
             Assert.Equal(SORError.NoError, SORTestResult.ExportToSOR(sor, OtdrResult.Create(), true));
             var file = Path.Combine(_dir, "trace.csv");
 
-            Publish<SaveSORCSVReportEvent, SaveArgs<SORTestResult>>(new SaveArgs<SORTestResult> { Destination = file, Content = new SORTestResult(sor) });
+            InGerman(() => Publish<SaveSORCSVReportEvent, SaveArgs<SORTestResult>>(new SaveArgs<SORTestResult> { Destination = file, Content = new SORTestResult(sor) }));
 
             // Samples -10, -10.5 and -11.25 dB, 0.5 m apart, as levels above the lowest one.
             Assert.Equal(new[] { "Distance (m),Trace (dB)", "0,1.25", "0.5,0.75", "1,0" }, File.ReadAllLines(file));
         }
     }
+
+    [CollectionDefinition(nameof(ReportJobTests), DisableParallelization = true)]
+    public class ReportJobCollection { }
 }
