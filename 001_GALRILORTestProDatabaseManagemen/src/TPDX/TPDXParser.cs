@@ -75,7 +75,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPDX
 					tpdx.GetBlock(TPDXTag.PSACRFResultTag, out ICuRFResult copperRFPSACRFResult);
 					tpdx.GetBlock(TPDXTag.PSACRNResultTag, out ICuRFResult copperRFPSACRNResult);
 					tpdx.GetBlock(TPDXTag.TCLResultTag, out ICuRFResult copperRFTCLResult);
-					tpdx.GetBlock(TPDXTag.ELTCTLResultTag, out ICuRFResult copperRFTCLTResult);
+					tpdx.GetBlock(TPDXTag.ELTCTLResultTag, out ICuRFResult copperRFELTCTLResult);
 					tpdx.GetBlock(TPDXTag.ImpedanceResultTag, out ICuRFResult copperRFImpedanceResult);
 
 					tpdx.GetBlock(TPDXTag.ReturnLossLocatorTag, out ICuLocatorResult copperLocatorRLResult);
@@ -114,7 +114,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPDX
 					copperRFPSACRFResult.RFType = RFType.PSACRF;
 					copperRFPSACRNResult.RFType = RFType.PSACRN;
 					copperRFTCLResult.RFType = RFType.TCL;
-					copperRFTCLTResult.RFType = RFType.ELTCTL;
+					copperRFELTCTLResult.RFType = RFType.ELTCTL;
 					copperRFImpedanceResult.RFType = RFType.Impedance;
 
 					copperTestRetsult.IRFResults = new System.Collections.Generic.List<ICuRFResult>
@@ -128,7 +128,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPDX
 						copperRFPSACRFResult,
 						copperRFPSACRNResult,
 						copperRFTCLResult,
-						copperRFTCLTResult,
+						copperRFELTCTLResult,
 						copperRFImpedanceResult
 					};
 
