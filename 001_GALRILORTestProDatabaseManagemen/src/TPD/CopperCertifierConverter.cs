@@ -811,15 +811,15 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
             //Update all wiremapData
             _wiremapInterpreter.Interpret(wiremapALL, wiremapStatus);
 
-            foreach (var wiremapAll in wiremapALL.WireDatas)
+            foreach (var wireData in wiremapALL.WireDatas)
             {
                 var result = new WireResult
                 {
                     ConnectingWires = new List<Connection>(),
-                    Label = wiremapAll.Label
+                    Label = wireData.Label
                 };
 
-                result.ConnectingWires = wiremapAll.WireConnections;
+                result.ConnectingWires = wireData.WireConnections;
                 wiremap.IWireResults.Add(result);
             }
 
