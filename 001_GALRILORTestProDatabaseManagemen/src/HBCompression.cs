@@ -69,7 +69,7 @@ namespace GALRILOR.TestPro.DatabaseManagement
 			// bytes 0A 00 41.
 			float iter = data[0];
 			// The start value is truncated to whole tenths. Empty data throws here.
-			datas.AddRange(BitConverter.GetBytes((short) (data[0] * (float)10)));
+			datas.AddRange(BitConverter.GetBytes((short) (data[0] * 10)));
 
 			for (int i = 1; i < data.Length; i+=2) {
 				byte encoded;

@@ -55,7 +55,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD.Serializers
             var hours = (int)(ms / 3600000L);
             var minutes = (int)((ms - hours * 3600000) / 60000L);
             var seconds = (int)((ms - hours * 3600000 - minutes * 60000) / 1000L);
-            var milliseconds = (int)(ms - hours * 3600000 - minutes * 60000 - seconds * 1000);
+            var milliseconds = ms - hours * 3600000 - minutes * 60000 - seconds * 1000;
 
             // There is no range check here. A day number that maps before year 1, or a millisecond
             // count of a full day or more, makes the DateTime constructor throw

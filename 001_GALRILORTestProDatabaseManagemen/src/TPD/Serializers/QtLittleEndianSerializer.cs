@@ -51,7 +51,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD.Serializers
             var hours = (int)(ms / 3600000L);
             var minutes = (int)((ms - hours * 3600000) / 60000L);
             var seconds = (int)((ms - hours * 3600000 - minutes * 60000) / 1000L);
-            var milliseconds = (int)(ms - hours * 3600000 - minutes * 60000 - seconds * 1000);
+            var milliseconds = ms - hours * 3600000 - minutes * 60000 - seconds * 1000;
             // A day number of zero or below returns default(DateTime), 0001-01-01 00:00, and the
             // time part is dropped. A positive day number with a millisecond count of a full day
             // or more still throws.

@@ -74,7 +74,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPDX.Serializers
 
             if (julian_day > 0)
             {
-                return new DateTime((int)year, (int)month, (int)day, hours, minutes, seconds, milliseconds);
+                return new DateTime(year, month, day, hours, minutes, seconds, milliseconds);
             }
             else
             {
@@ -118,7 +118,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPDX.Serializers
             // still runs first, but its result is discarded.
             if (julian_lo > 0 && julian_lo < int.MaxValue / 10.0)
             {
-                return new DateTime((int)year, (int)month, (int)day);
+                return new DateTime(year, month, day);
             }
             else
             {
