@@ -33,14 +33,14 @@ namespace Twilight.TPDXParser
             // Converts the Julian day number to a Gregorian date. Example: 2451545 gives
             // 2000-01-01.
             j = (int)((JulianDate + 0.5) + 32044);
-            a = (long)(j / 146097);
+            a = j / 146097;
             b = j % 146097;
-            c = ((long)((b / 36524) + 1) * 3) / 4;
+            c = (((b / 36524) + 1) * 3) / 4;
             d = b - c * 36524;
             e = (int)(d / 1461);
             f = d % 1461;
-            g = ((long)((f / 365) + 1) * 3) / 4;
-            h = f - ((long)g * 365);
+            g = (((f / 365) + 1) * 3) / 4;
+            h = f - (g * 365);
             year = a * 400 + c * 100 + e * 4 + g;
             var m = ((h * 5 + 308) / 153) - 2;
             year = year - 4800 + (m + 2) / 12;
@@ -49,7 +49,7 @@ namespace Twilight.TPDXParser
 
             long hr, min, sec, ms;
             // Example: 45296789 ms is 12:34:56.789.
-            hr = (int)(Time / 3600000);
+            hr = Time / 3600000;
             min = (int)((Time - hr * 3600000) / 60000);
             sec = (int)((Time - hr * 3600000 - min * 60000) / 1000);
             ms = (Time - hr * 3600000 - min * 60000 - sec * 1000);
@@ -61,21 +61,21 @@ namespace Twilight.TPDXParser
         public DateTime GetDate() //yyyy/mm/dd 
         {
             var now = DateTime.Now;
-            var JulianDate = (int)GetInt(); //4 bytes Int
+            var JulianDate = GetInt(); //4 bytes Int
 
             //Calculate DateTime
             long j, a, b, c, d, e, f, g, h;
             long day, month, year;
 
             j = (int)((JulianDate + 0.5) + 32044D);
-            a = (long)(j / 146097);
+            a = j / 146097;
             b = j % 146097;
-            c = ((long)((b / 36524) + 1) * 3) / 4;
+            c = (((b / 36524) + 1) * 3) / 4;
             d = b - c * 36524;
             e = (int)(d / 1461);
             f = d % 1461;
-            g = ((long)((f / 365) + 1) * 3) / 4;
-            h = f - ((long)g * 365);
+            g = (((f / 365) + 1) * 3) / 4;
+            h = f - (g * 365);
             year = a * 400 + c * 100 + e * 4 + g;
             var m = ((h * 5 + 308) / 153) - 2;
             year = year - 4800 + (m + 2) / 12;
@@ -150,7 +150,7 @@ namespace Twilight.TPDXParser
 
         public byte GetByte()
         {
-            return (byte)Reader.ReadByte();
+            return Reader.ReadByte();
         }
 
 

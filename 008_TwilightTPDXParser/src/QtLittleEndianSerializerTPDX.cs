@@ -28,14 +28,14 @@ namespace Twilight.TPDXParser
             long day, month, year;
 
             j = (int)((JulianDate + 0.5) + 32044);
-            a = (long)(j / 146097);
+            a = j / 146097;
             b = j % 146097;
-            c = (long)((b / 36524) + 1) * 3 / 4;
+            c = ((b / 36524) + 1) * 3 / 4;
             d = b - c * 36524;
             e = (int)(d / 1461);
             f = d % 1461;
-            g = (((long)((f / 365) + 1)) * 3) / 4;
-            h = f - (long)g * 365;
+            g = (((f / 365) + 1) * 3) / 4;
+            h = f - g * 365;
             year = a * 400 + c * 100 + e * 4 + g;
             var m = ((h * 5 + 308) / 153) - 2;
             year = year - 4800 + (m + 2) / 12;
@@ -43,7 +43,7 @@ namespace Twilight.TPDXParser
             day = h - ((m + 4) * 153 / 5) + 122 + 1;
 
             long hr, min, sec, ms;
-            hr = (int)(Time / 3600000);
+            hr = Time / 3600000;
             min = (int)((Time - hr * 3600000) / 60000);
             sec = (int)((Time - hr * 3600000 - min * 60000) / 1000);
             ms = Time - hr * 3600000 - min * 60000 - sec * 1000;
@@ -61,14 +61,14 @@ namespace Twilight.TPDXParser
             long day, month, year;
 
             j = (int)((JulianDate + 0.5) + 32044);
-            a = (long)(j / 146097);
+            a = j / 146097;
             b = j % 146097;
-            c = (long)((b / 36524) + 1) * 3 / 4;
+            c = ((b / 36524) + 1) * 3 / 4;
             d = b - c * 36524;
             e = (int)(d / 1461);
             f = d % 1461;
-            g = (((long)((f / 365) + 1)) * 3) / 4;
-            h = f - (long)g * 365;
+            g = (((f / 365) + 1) * 3) / 4;
+            h = f - g * 365;
             year = a * 400 + c * 100 + e * 4 + g;
             var m = ((h * 5 + 308) / 153) - 2;
             year = year - 4800 + (m + 2) / 12;
@@ -153,7 +153,7 @@ namespace Twilight.TPDXParser
 
         public byte GetByte()
         {
-            return (byte)Reader.ReadByte();
+            return Reader.ReadByte();
         }
 
     }
