@@ -25,7 +25,6 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD.Serializers
         /// </summary>
         public DateTime GetDateTime()
         {
-            var now = DateTime.Now;
             var dt = GetInt();
             var ms = GetInt();
             var tm = _reader.ReadByte();
@@ -68,7 +67,6 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD.Serializers
         /// </summary>
         public DateTime GetDate()
         {
-            var now = DateTime.Now;
             var dt = (int)(GetInt() + 0.5 + 32044.0);
             var g = dt / 146097L;
             var h = dt % 146097L;
