@@ -20,7 +20,6 @@ namespace Twilight.TPDXParser
         /// </summary>
         public DateTime GetDateTime() //yyyy/mm/dd T hh:mm:ss
         {
-            var now = DateTime.Now;
             var JulianDate = GetInt(); //4 bytes Int
             var Time = GetInt();   //4 Bytes Int
             // Read only to keep the stream positioned on the next field.
@@ -60,7 +59,6 @@ namespace Twilight.TPDXParser
         /// </summary>
         public DateTime GetDate() //yyyy/mm/dd 
         {
-            var now = DateTime.Now;
             var JulianDate = GetInt(); //4 bytes Int
 
             //Calculate DateTime
