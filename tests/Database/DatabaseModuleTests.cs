@@ -28,7 +28,7 @@ using Xunit;
 using Dto = GALRILOR.TestPro.DatabaseManagement.DTOs;
 using TestResult = Twilight.Module.Core.Models.TestResult;
 using TpdFile = Twilight.Tests.Core.TpdFile;
-using OtdrResult = Twilight.Tests.Part001.OtdrResult;
+using OtdrResult = Twilight.Tests.DatabaseManagement.OtdrResult;
 
 namespace Twilight.Tests.Database
 {

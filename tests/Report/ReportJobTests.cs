@@ -22,7 +22,7 @@ using Twilight.Module.Core.Database;
 using Twilight.Module.Report;
 using Twilight.Module.Report.Services;
 using Twilight.Tests.Core;
-using OtdrResult = Twilight.Tests.Part001.OtdrResult;
+using OtdrResult = Twilight.Tests.DatabaseManagement.OtdrResult;
 using Unity;
 using Xunit;
 using TestResult = Twilight.Module.Core.Models.TestResult;

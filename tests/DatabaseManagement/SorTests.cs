@@ -8,7 +8,7 @@ using GALRILOR.TestPro.DatabaseManagement.SOR.Serializers;
 using GALRILOR.TestPro.SharedKernel;
 using Xunit;
 
-namespace Twilight.Tests.Part001
+namespace Twilight.Tests.DatabaseManagement
 {
     public class SorTests
     {

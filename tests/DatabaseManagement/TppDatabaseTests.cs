@@ -9,7 +9,7 @@ using GALRILOR.TestPro.DatabaseManagement.TPP;
 using GALRILOR.TestPro.DatabaseManagement.TPP.Models;
 using Xunit;
 
-namespace Twilight.Tests.Part001
+namespace Twilight.Tests.DatabaseManagement
 {
     public class TppDatabaseTests
     {

@@ -5,7 +5,7 @@ using GALRILOR.TestPro.DatabaseManagement.Interfaces;
 using GALRILOR.TestPro.DatabaseManagement.Interfaces.OTDR;
 using GALRILOR.TestPro.DatabaseManagement.TPDX;
 
-namespace Twilight.Tests.Part001
+namespace Twilight.Tests.DatabaseManagement
 {
     /// <summary>An OTDR result as the device would store it in a .tpdx.</summary>
     internal static class OtdrResult

@@ -8,7 +8,7 @@ using GALRILOR.TestPro.DatabaseManagement.TPD;
 using GALRILOR.TestPro.DatabaseManagement.TPDX;
 using Xunit;
 
-namespace Twilight.Tests.Part001
+namespace Twilight.Tests.DatabaseManagement
 {
     public class TpdxTests
     {

@@ -6,7 +6,7 @@ using GALRILOR.TestPro.DatabaseManagement.Interfaces;
 using GALRILOR.TestPro.DatabaseManagement.TPD;
 using Xunit;
 
-namespace Twilight.Tests.Part001
+namespace Twilight.Tests.DatabaseManagement
 {
     public class TpdParseTests
     {

@@ -8,7 +8,7 @@ using Twilight.TPDXParser.BlockUnit.Models;
 using Twilight.TPDXParser.HeaderUnit;
 using Xunit;
 
-namespace Twilight.Tests.Part008
+namespace Twilight.Tests.TPDXParser
 {
     public class TpdxHeaderTests
     {

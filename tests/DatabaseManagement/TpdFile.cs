@@ -4,7 +4,7 @@ using System.Text;
 using GALRILOR.TestPro.DatabaseManagement.Enums;
 using GALRILOR.TestPro.SharedKernel;
 
-namespace Twilight.Tests.Part001
+namespace Twilight.Tests.DatabaseManagement
 {
     /// <summary>
     /// Builds .tpd bytes the way TPDParser reads them: a qCompress wrapper (4-byte length, 2-byte
