@@ -437,7 +437,6 @@ namespace Twilight.Module.Core.Database
 						testResult.MVTestResult.TestResult = null;
 						testResult.MVTestResult.TestResultId = 0;
 					}
-					//Change for ticket #17134
 					if (_appSetting.EditProjectName)
 						testResult.Project = hierarchy.Name;
 					// The source database's hierarchy link is dropped. The result is attached to
