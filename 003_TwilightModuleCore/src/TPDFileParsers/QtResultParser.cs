@@ -371,17 +371,17 @@ namespace Twilight.Module.Core.TPDFileParsers
 
         void DeserializeRFData(IRawResultSerializer serializer)
         {
-            var ill = new List<byte>();
-            var rll = new List<byte>();
-            var psneart = new List<byte>();
-            var psacrff = new List<byte>();
-            var psacrnn = new List<byte>();
-            var tclt = new List<byte>();
-            var eltctll = new List<byte>();
-            var nextt = new List<byte>();
-            var acrnn = new List<byte>();
-            var acrff = new List<byte>();
-            var imp = new List<byte>();
+            var ilLocalData = new List<byte>();
+            var rlLocalData = new List<byte>();
+            var psnextLocalData = new List<byte>();
+            var psacrfLocalData = new List<byte>();
+            var psacrnLocalData = new List<byte>();
+            var tclLocalData = new List<byte>();
+            var eltctlLocalData = new List<byte>();
+            var nextLocalData = new List<byte>();
+            var acrnLocalData = new List<byte>();
+            var acrfLocalData = new List<byte>();
+            var impedanceLocalData = new List<byte>();
             var ilRemoteData = new List<byte>();
             var rlRemoteData = new List<byte>();
             var psnextRemoteData = new List<byte>();
@@ -394,17 +394,17 @@ namespace Twilight.Module.Core.TPDFileParsers
             var acrfRemoteData = new List<byte>();
             var impedanceRemoteData = new List<byte>();
 
-            DeserializeRFResult(ill, 4, serializer);
-            DeserializeRFResult(rll, 4, serializer);
-            DeserializeRFResult(psneart, 4, serializer);
-            DeserializeRFResult(psacrff, 4, serializer);
-            DeserializeRFResult(psacrnn, 4, serializer);
-            DeserializeRFResult(tclt, 4, serializer);
-            DeserializeRFResult(eltctll, 4, serializer);
-            DeserializeRFResult(nextt, 6, serializer);
-            DeserializeRFResult(acrnn, 6, serializer);
-            DeserializeRFResult(acrff, NUM_MAX_PLOTS, serializer);
-            DeserializeRFResult(imp, 4, serializer);
+            DeserializeRFResult(ilLocalData, 4, serializer);
+            DeserializeRFResult(rlLocalData, 4, serializer);
+            DeserializeRFResult(psnextLocalData, 4, serializer);
+            DeserializeRFResult(psacrfLocalData, 4, serializer);
+            DeserializeRFResult(psacrnLocalData, 4, serializer);
+            DeserializeRFResult(tclLocalData, 4, serializer);
+            DeserializeRFResult(eltctlLocalData, 4, serializer);
+            DeserializeRFResult(nextLocalData, 6, serializer);
+            DeserializeRFResult(acrnLocalData, 6, serializer);
+            DeserializeRFResult(acrfLocalData, NUM_MAX_PLOTS, serializer);
+            DeserializeRFResult(impedanceLocalData, 4, serializer);
 
             DeserializeRFResult(ilRemoteData, 4, serializer);
             DeserializeRFResult(rlRemoteData, 4, serializer);
@@ -418,17 +418,17 @@ namespace Twilight.Module.Core.TPDFileParsers
             DeserializeRFResult(acrfRemoteData, NUM_MAX_PLOTS, serializer);
             DeserializeRFResult(impedanceRemoteData, 4, serializer);
 
-            _il.LocalDataCompressed = ill;
-            _rl.LocalDataCompressed = rll;
-            _psnext.LocalDataCompressed = psneart;
-            _psacrf.LocalDataCompressed = psacrff;
-            _psacrn.LocalDataCompressed = psacrnn;
-            _tcl.LocalDataCompressed = tclt;
-            _eltctl.LocalDataCompressed = eltctll;
-            _next.LocalDataCompressed = nextt;
-            _acrn.LocalDataCompressed = acrnn;
-            _acrf.LocalDataCompressed = acrff;
-            _impedance.LocalDataCompressed = imp;
+            _il.LocalDataCompressed = ilLocalData;
+            _rl.LocalDataCompressed = rlLocalData;
+            _psnext.LocalDataCompressed = psnextLocalData;
+            _psacrf.LocalDataCompressed = psacrfLocalData;
+            _psacrn.LocalDataCompressed = psacrnLocalData;
+            _tcl.LocalDataCompressed = tclLocalData;
+            _eltctl.LocalDataCompressed = eltctlLocalData;
+            _next.LocalDataCompressed = nextLocalData;
+            _acrn.LocalDataCompressed = acrnLocalData;
+            _acrf.LocalDataCompressed = acrfLocalData;
+            _impedance.LocalDataCompressed = impedanceLocalData;
 
             _il.RemoteDataCompressed = ilRemoteData;
             _rl.RemoteDataCompressed = rlRemoteData;
