@@ -1114,31 +1114,31 @@ namespace Twilight.Module.Core.TPDFileParsers
                 List<Aps> tmpAps = new List<Aps>();
                 List<ApChannels> tmpApChannels = new List<ApChannels>();
                 List<ApDBMs> tmpApDbms = new List<ApDBMs>();
-                string tmpNames = "";
-                string tmpDbms = "";
+                string apChannelNames = "";
+                string apDBMNames = "";
 
                 if (nwTestResult.Wifi.ApCount > 0)
                 {
-                    string tmpData = serializer.GetString();
-                    tmpNames = serializer.GetString();
-                    tmpDbms = serializer.GetString();
+                    string apNames = serializer.GetString();
+                    apChannelNames = serializer.GetString();
+                    apDBMNames = serializer.GetString();
 
-                    List<string> tmpNsd = tmpData.Split(';').ToList();
-                    List<string> tmpNds = tmpNames.Split(';').ToList();
-                    List<string> tmpDs = tmpDbms.Split(';').ToList();
-                    for (int i = 0; i < Math.Min(nwTestResult.Wifi.ApCount, Math.Min(tmpNsd.Count, Math.Min(tmpNds.Count, tmpDs.Count))); i++)
+                    List<string> apNamesSplit = apNames.Split(';').ToList();
+                    List<string> apChannelNamesSplit = apChannelNames.Split(';').ToList();
+                    List<string> apDBMNamesSplit = apDBMNames.Split(';').ToList();
+                    for (int i = 0; i < Math.Min(nwTestResult.Wifi.ApCount, Math.Min(apNamesSplit.Count, Math.Min(apChannelNamesSplit.Count, apDBMNamesSplit.Count))); i++)
                     {
-                        Aps tmpSwitchDataParam = new Aps();
-                        ApChannels tmpVs = new ApChannels();
-                        ApDBMs tmpApDBMs = new ApDBMs();
+                        Aps ap = new Aps();
+                        ApChannels apChannel = new ApChannels();
+                        ApDBMs apDBM = new ApDBMs();
 
-                        tmpSwitchDataParam.ApName = tmpNsd[i];
-                        tmpVs.ApChannelName = tmpNds[i];
-                        tmpApDBMs.ApDBMName = tmpDs[i];
+                        ap.ApName = apNamesSplit[i];
+                        apChannel.ApChannelName = apChannelNamesSplit[i];
+                        apDBM.ApDBMName = apDBMNamesSplit[i];
 
-                        tmpAps.Add(tmpSwitchDataParam);
-                        tmpApChannels.Add(tmpVs);
-                        tmpApDbms.Add(tmpApDBMs);
+                        tmpAps.Add(ap);
+                        tmpApChannels.Add(apChannel);
+                        tmpApDbms.Add(apDBM);
                     }
                     nwTestResult.Wifi.Aps = tmpAps;
                     nwTestResult.Wifi.ApChannels = tmpApChannels;
