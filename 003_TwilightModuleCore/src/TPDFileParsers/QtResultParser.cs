@@ -1090,10 +1090,10 @@ namespace Twilight.Module.Core.TPDFileParsers
                 List<string> tmpVs = tmpValues.Split(';').ToList();
                 for (int i = 0; i < Math.Min(nwTestResult.IspeedData.IspeedDataCount, Math.Min(tmpPs.Count, tmpVs.Count)); i++)
                 {
-                    InternetSpeedDataParam tmpSwitchDataParam = new InternetSpeedDataParam();
-                    tmpSwitchDataParam.InternetSpeedDataParamName = tmpPs[i];
-                    tmpSwitchDataParam.InternetSpeedDataValueName = tmpVs[i];
-                    tmpParams.Add(tmpSwitchDataParam);
+                    InternetSpeedDataParam tmpInternetSpeedDataParam = new InternetSpeedDataParam();
+                    tmpInternetSpeedDataParam.InternetSpeedDataParamName = tmpPs[i];
+                    tmpInternetSpeedDataParam.InternetSpeedDataValueName = tmpVs[i];
+                    tmpParams.Add(tmpInternetSpeedDataParam);
                 }
                 nwTestResult.IspeedData.InternetSpeedDataParams = tmpParams;
             }
