@@ -274,8 +274,8 @@ namespace Twilight.Module.Core.Recertification
             {
                 // If startFreq is at or past LimitTotalPts no point is checked, the margin stays
                 // float.MaxValue with frequency 0, and the trace grades as Pass.
-                float localData_localMargin = float.MaxValue;
-                float remoteData_localMargin = float.MaxValue;
+                float worstLocalMargin = float.MaxValue;
+                float worstRemoteMargin = float.MaxValue;
 
                 for (int freq = startFreq; freq < result.LimitTotalPts; freq++)
                 {
@@ -292,19 +292,19 @@ namespace Twilight.Module.Core.Recertification
                         remoteMargin = remoteData[idx][freq] - limitData[freq];
                     }
 
-                    if (localMargin < localData_localMargin)
+                    if (localMargin < worstLocalMargin)
                     {
-                        localData_localMargin = localMargin;
+                        worstLocalMargin = localMargin;
                         localMarginFreq[idx] = freq;
                     }
-                    if (remoteMargin < remoteData_localMargin)
+                    if (remoteMargin < worstRemoteMargin)
                     {
-                        remoteData_localMargin = remoteMargin;
+                        worstRemoteMargin = remoteMargin;
                         remoteMarginFreq[idx] = freq;
                     }
                 }
-                localMarginDetail[idx] = localData_localMargin;
-                remoteMarginDetail[idx] = remoteData_localMargin;
+                localMarginDetail[idx] = worstLocalMargin;
+                remoteMarginDetail[idx] = worstRemoteMargin;
             });
 
             result.LocalMarginDetail = localMarginDetail;
