@@ -49,10 +49,10 @@ namespace Twilight.Module.Core.TPDFileParsers
             long D = d + 1;
 
             // Example: 45296789 ms splits into 12 h, 34 min, 56 s and 789 ms.
-            int h = (int)milliSecond / 3600000;
-            int min = (int)(milliSecond - h * 3600000) / 60000;
-            int s = (int)(milliSecond - h * 3600000 - min * 60000) / 1000;
-            int ms = (int)(milliSecond - h * 3600000 - min * 60000 - s * 1000);
+            int h = milliSecond / 3600000;
+            int min = (milliSecond - h * 3600000) / 60000;
+            int s = (milliSecond - h * 3600000 - min * 60000) / 1000;
+            int ms = milliSecond - h * 3600000 - min * 60000 - s * 1000;
 
             // A day number of zero or less returns default(DateTime) instead of a computed date.
             if (julianDay > 0)

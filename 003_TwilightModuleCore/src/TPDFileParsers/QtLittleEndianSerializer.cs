@@ -46,10 +46,10 @@ namespace Twilight.Module.Core.TPDFileParsers
             long M = ((m + 2) % 12) + 1;
             long D = d + 1;
 
-            int h = (int)milliSecond / 3600000;
-            int min = (int)(milliSecond - h * 3600000) / 60000;
-            int s = (int)(milliSecond - h * 3600000 - min * 60000) / 1000;
-            int ms = (int)(milliSecond - h * 3600000 - min * 60000 - s * 1000);
+            int h = milliSecond / 3600000;
+            int min = (milliSecond - h * 3600000) / 60000;
+            int s = (milliSecond - h * 3600000 - min * 60000) / 1000;
+            int ms = milliSecond - h * 3600000 - min * 60000 - s * 1000;
 
             // A day number of zero or less returns default(DateTime).
             if (julianDay > 0)
