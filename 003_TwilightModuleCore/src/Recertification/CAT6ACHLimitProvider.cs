@@ -59,7 +59,7 @@ namespace Twilight.Module.Core.Recertification
             List<double> listValues = new List<double>();
             for (int i = 0; i < NoPoints; i++)
             {
-                double FreqinMhz = (double)_sweepFreq[i] * 0.001;
+                double FreqinMhz = _sweepFreq[i] * 0.001;
                 // Example at 100 MHz: 1.05 × (18.2 + 0.91 + 0.025) + 0.8 ≈ 20.89 dB. At 1 MHz the
                 // formula gives about 2.26 dB, which is raised to the 3 dB floor.
                 double limitValue = 1.05 * ((1.82 * Math.Sqrt(FreqinMhz)) + (0.0091 * FreqinMhz) + (0.25 / Math.Sqrt(FreqinMhz))) + 0.08 * Math.Sqrt(FreqinMhz);
@@ -77,7 +77,7 @@ namespace Twilight.Module.Core.Recertification
             List<double> listValues = new List<double>();
             for (int i = 0; i < NoPoints; i++)
             {
-                double FreqinMhz = (double)_sweepFreq[i] * 0.001;
+                double FreqinMhz = _sweepFreq[i] * 0.001;
                 double limitValue;
                 // The pieces join almost continuously. At 10 MHz both sides give 19 dB, and at
                 // 398.1 MHz the last slope reaches 32 − 26.0 = 6 dB, the floor above it.
@@ -101,7 +101,7 @@ namespace Twilight.Module.Core.Recertification
             List<double> listValues = new List<double>();
             for (int i = 0; i < NoPoints; i++)
             {
-                double FreqinMhz = (double)_sweepFreq[i] * 0.001;
+                double FreqinMhz = _sweepFreq[i] * 0.001;
                 double limitValue;
                 if (FreqinMhz < 330)
                 {
@@ -130,7 +130,7 @@ namespace Twilight.Module.Core.Recertification
             List<double> listValues = new List<double>();
             for (int i = 0; i < NoPoints; i++)
             {
-                double FreqinMhz = (double)_sweepFreq[i] * 0.001;
+                double FreqinMhz = _sweepFreq[i] * 0.001;
                 double limitValue;
                 if (FreqinMhz < 330)
                 {
@@ -155,7 +155,7 @@ namespace Twilight.Module.Core.Recertification
             List<double> listValues = new List<double>();
             for (int i = 0; i < NoPoints; i++)
             {
-                double FreqinMhz = (double)_sweepFreq[i] * 0.001;
+                double FreqinMhz = _sweepFreq[i] * 0.001;
                 // Example at 100 MHz: −20·log10(10^(−27.8/20) + 4·10^(−43.1/20)) ≈ 23.3 dB. The
                 // value rises 20 dB per decade as frequency falls, hence the 65 dB ceiling.
                 double limitValue = -20.0 * Math.Log10(Math.Pow(10.0, (27.8 - 20 * Math.Log10(FreqinMhz / 100)) / (-20.0)) + (4.0 * Math.Pow(10.0, (43.1 - 20.0 * Math.Log10(FreqinMhz / 100)) / (-20.0))));
@@ -174,7 +174,7 @@ namespace Twilight.Module.Core.Recertification
             List<double> listValues = new List<double>();
             for (int i = 0; i < NoPoints; i++)
             {
-                double FreqinMhz = (double)_sweepFreq[i] * 0.001;
+                double FreqinMhz = _sweepFreq[i] * 0.001;
                 double limitValue = -20.0 * Math.Log10(Math.Pow(10.0, (24.8 - 20 * Math.Log10(FreqinMhz / 100)) / (-20.0)) + (4.0 * Math.Pow(10.0, (40.1 - 20.0 * Math.Log10(FreqinMhz / 100)) / (-20.0))));
                 if (limitValue >= 62.0)
                 { limitValue = 62.0; }
@@ -191,7 +191,7 @@ namespace Twilight.Module.Core.Recertification
             List<double> listValues = new List<double>();
             for (int i = 0; i < NoPoints; i++)
             {
-                double FreqinMhz = (double)_sweepFreq[i] * 0.001;
+                double FreqinMhz = _sweepFreq[i] * 0.001;
                 // This reaches the 40 dB ceiling below about 4.64 MHz. At 10 MHz it gives 35 dB.
                 double limitValue = 50.0 - 15 * Math.Log10(FreqinMhz);
                 if (limitValue >= 40.0)
@@ -209,7 +209,7 @@ namespace Twilight.Module.Core.Recertification
             List<double> listValues = new List<double>();
             for (int i = 0; i < NoPoints; i++)
             {
-                double FreqinMhz = (double)_sweepFreq[i] * 0.001;
+                double FreqinMhz = _sweepFreq[i] * 0.001;
                 double limitValue = 30.0 - 20 * Math.Log10(FreqinMhz);
                 // The loop stops at the first point above 30 MHz. This curve is therefore shorter
                 // than NoPoints and assumes sweepFreq is ascending. At 30 MHz it gives about 0.46

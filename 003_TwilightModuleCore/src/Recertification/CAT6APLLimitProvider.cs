@@ -48,7 +48,7 @@ namespace Twilight.Module.Core.Recertification
             List<double> listValues = new List<double>();
             for (int i = 0; i < NoPoints; i++)
             {
-                double FreqinMhz = (double)_sweepFreq[i] * 0.001;
+                double FreqinMhz = _sweepFreq[i] * 0.001;
                 // Example at 100 MHz: 16.98 + 0.819 + 0.025 + 0.15 ≈ 17.97 dB. Low-frequency
                 // values are raised to the 3 dB floor.
                 double limitValue = 1.698 * Math.Sqrt(FreqinMhz)
@@ -69,7 +69,7 @@ namespace Twilight.Module.Core.Recertification
             List<double> listValues = new List<double>();
             for (int i = 0; i < NoPoints; i++)
             {
-                double FreqinMhz = (double)_sweepFreq[i] * 0.001;
+                double FreqinMhz = _sweepFreq[i] * 0.001;
                 double limitValue;
                 // Below 3 MHz the limit eases off, for example 21 + 4·log10(1/3) ≈ 19.1 dB at 1
                 // MHz. At 398.1 MHz the slope meets the 8 dB floor.
@@ -95,7 +95,7 @@ namespace Twilight.Module.Core.Recertification
             List<double> listValues = new List<double>();
             for (int i = 0; i < NoPoints; i++)
             {
-                double FreqinMhz = (double)_sweepFreq[i] * 0.001;
+                double FreqinMhz = _sweepFreq[i] * 0.001;
                 double limitValue;
                 if (FreqinMhz < 300)
                 {
@@ -123,7 +123,7 @@ namespace Twilight.Module.Core.Recertification
             List<double> listValues = new List<double>();
             for (int i = 0; i < NoPoints; i++)
             {
-                double FreqinMhz = (double)_sweepFreq[i] * 0.001;
+                double FreqinMhz = _sweepFreq[i] * 0.001;
                 double limitValue;
                 if (FreqinMhz < 300)
                 {
@@ -150,7 +150,7 @@ namespace Twilight.Module.Core.Recertification
             List<double> listValues = new List<double>();
             for (int i = 0; i < NoPoints; i++)
             {
-                double FreqinMhz = (double)_sweepFreq[i] * 0.001;
+                double FreqinMhz = _sweepFreq[i] * 0.001;
                 // Uses coefficient 3 and has no 65 dB ceiling, so values keep rising as frequency
                 // falls. Example: about 24.2 dB at 100 MHz and 64.2 dB at 1 MHz.
                 double limitValue = -20.0 * Math.Log10(Math.Pow(10.0, (27.8 - 20 * Math.Log10(FreqinMhz / 100)) / (-20.0)) + (3.0 * Math.Pow(10.0, (43.1 - 20.0 * Math.Log10(FreqinMhz / 100)) / (-20.0))));
@@ -167,7 +167,7 @@ namespace Twilight.Module.Core.Recertification
             List<double> listValues = new List<double>();
             for (int i = 0; i < NoPoints; i++)
             {
-                double FreqinMhz = (double)_sweepFreq[i] * 0.001;
+                double FreqinMhz = _sweepFreq[i] * 0.001;
                 // Also has no 62 dB ceiling, so values keep rising as frequency falls.
                 double limitValue = -20.0 * Math.Log10(Math.Pow(10.0, (24.8 - 20 * Math.Log10(FreqinMhz / 100)) / (-20.0)) + (3.0 * Math.Pow(10.0, (40.1 - 20.0 * Math.Log10(FreqinMhz / 100)) / (-20.0))));
 
