@@ -18,7 +18,6 @@ namespace Twilight.Module.Core.TPDFileParsers
         /// </summary>
         public DateTime GetDateTime()
         {
-            var time = DateTime.Now;
             var julianDay = GetInt();
             var milliSecond = GetInt();
             byte timeSpec = Reader.ReadByte();
@@ -61,14 +60,12 @@ namespace Twilight.Module.Core.TPDFileParsers
             }
             else
             {
-                var result = new DateTime();
-                return result;
+                return new DateTime();
             }
         }
 
         public DateTime GetDate()
         {
-            var time = DateTime.Now;
             var julianDay = GetInt();
 
             /*
@@ -101,8 +98,7 @@ namespace Twilight.Module.Core.TPDFileParsers
             }
             else
             {
-                var result = new DateTime();
-                return result;
+                return new DateTime();
             }
         }
 

@@ -59,8 +59,7 @@ namespace Twilight.Module.Core.TPDFileParsers
             }
             else
             {
-                var result = new DateTime();
-                return result;
+                return new DateTime();
             }
         }
 
@@ -100,8 +99,7 @@ namespace Twilight.Module.Core.TPDFileParsers
             }
             else
             {
-                var result = new DateTime();
-                return result;
+                return new DateTime();
             }
         }
 
