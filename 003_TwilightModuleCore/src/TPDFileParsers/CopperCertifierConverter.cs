@@ -432,7 +432,7 @@ namespace Twilight.Module.Core.TPDFileParsers
             DeserializeWorstMarginResult(_rl, 4, serializer);
             DeserializeWorstMarginResult(_next, 6, serializer);
             DeserializeWorstMarginResult(_psnext, 4, serializer);
-            DeserializeWorstMarginResult(_acrf, 12, serializer);
+            DeserializeWorstMarginResult(_acrf, NUM_MAX_PLOTS, serializer);
             DeserializeWorstMarginResult(_psacrf, 4, serializer);
             DeserializeWorstMarginResult(_acrn, 6, serializer);
             DeserializeWorstMarginResult(_psacrn, 4, serializer);
