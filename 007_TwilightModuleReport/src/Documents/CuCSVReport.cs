@@ -126,7 +126,7 @@ namespace Twilight.Module.Report.Documents
 			//rf data
 			bool ischeckVHF = !CuTestResult.TestOptions.HasFlag(CopperTestOptions.StandardTestOptMask);
 			// One worst margin per measurement type.
-			var rfarLateNoise = new Dictionary<RFType, CuRFWorstMargin>();
+			var worstMarginByRFType = new Dictionary<RFType, CuRFWorstMargin>();
 			foreach (var item in CuTestResult.RFResults)
 			{
 				var worstMarginDatas = new List<CuRFWorstMargin>();
@@ -290,42 +290,42 @@ namespace Twilight.Module.Report.Documents
 				// Dictionary.Add throws if RFResults holds the same RFType twice. Types outside
 				// the switch also get an entry built from an empty list, but they are not printed
 				// below.
-				rfarLateNoise.Add(item.RFType, GetWorstMargin(worstMarginDatas));
+				worstMarginByRFType.Add(item.RFType, GetWorstMargin(worstMarginDatas));
 			}
 			// Every margin row is written even when its measurement is absent, so the row count
 			// and order do not depend on the test.
-			if (rfarLateNoise.ContainsKey(RFType.IL))
-				_summaryData.Add(Resources.IL + Resources.Margin + "," + rfarLateNoise[RFType.IL].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.IL].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
+			if (worstMarginByRFType.ContainsKey(RFType.IL))
+				_summaryData.Add(Resources.IL + Resources.Margin + "," + worstMarginByRFType[RFType.IL].Margin?.ToString(CultureInfo.InvariantCulture) + "," + worstMarginByRFType[RFType.IL].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.IL + Resources.Margin + ",");
-			if (rfarLateNoise.ContainsKey(RFType.NEXT))
-				_summaryData.Add(Resources.NEXT + " " + Resources.Margin + "," + rfarLateNoise[RFType.NEXT].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.NEXT].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
+			if (worstMarginByRFType.ContainsKey(RFType.NEXT))
+				_summaryData.Add(Resources.NEXT + " " + Resources.Margin + "," + worstMarginByRFType[RFType.NEXT].Margin?.ToString(CultureInfo.InvariantCulture) + "," + worstMarginByRFType[RFType.NEXT].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.NEXT + " " + Resources.Margin + ",");
 
-			if (rfarLateNoise.ContainsKey(RFType.RL))
-				_summaryData.Add(Resources.RL + " " + Resources.Margin + "," + rfarLateNoise[RFType.RL].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.RL].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
+			if (worstMarginByRFType.ContainsKey(RFType.RL))
+				_summaryData.Add(Resources.RL + " " + Resources.Margin + "," + worstMarginByRFType[RFType.RL].Margin?.ToString(CultureInfo.InvariantCulture) + "," + worstMarginByRFType[RFType.RL].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.RL + " " + Resources.Margin + ",");
-			if (rfarLateNoise.ContainsKey(RFType.ACRN))
-				_summaryData.Add(Resources.ACRN + " " + Resources.Margin + "," + rfarLateNoise[RFType.ACRN].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.ACRN].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
+			if (worstMarginByRFType.ContainsKey(RFType.ACRN))
+				_summaryData.Add(Resources.ACRN + " " + Resources.Margin + "," + worstMarginByRFType[RFType.ACRN].Margin?.ToString(CultureInfo.InvariantCulture) + "," + worstMarginByRFType[RFType.ACRN].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.ACRN + " " + Resources.Margin + ",");
-			if (rfarLateNoise.ContainsKey(RFType.ACRF))
-				_summaryData.Add(Resources.ACRF + " " + Resources.Margin + "," + rfarLateNoise[RFType.ACRF].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.ACRF].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
+			if (worstMarginByRFType.ContainsKey(RFType.ACRF))
+				_summaryData.Add(Resources.ACRF + " " + Resources.Margin + "," + worstMarginByRFType[RFType.ACRF].Margin?.ToString(CultureInfo.InvariantCulture) + "," + worstMarginByRFType[RFType.ACRF].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.ACRF + " " + Resources.Margin + ",");
 
-			if (rfarLateNoise.ContainsKey(RFType.PSNEXT))
-				_summaryData.Add(Resources.PSNEXT + " " + Resources.Margin + "," + rfarLateNoise[RFType.PSNEXT].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.PSNEXT].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
+			if (worstMarginByRFType.ContainsKey(RFType.PSNEXT))
+				_summaryData.Add(Resources.PSNEXT + " " + Resources.Margin + "," + worstMarginByRFType[RFType.PSNEXT].Margin?.ToString(CultureInfo.InvariantCulture) + "," + worstMarginByRFType[RFType.PSNEXT].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.PSNEXT + " " + Resources.Margin + ",");
-			if (rfarLateNoise.ContainsKey(RFType.PSACRN))
-				_summaryData.Add(Resources.PSACRN + " " + Resources.Margin + "," + rfarLateNoise[RFType.PSACRN].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.PSACRN].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
+			if (worstMarginByRFType.ContainsKey(RFType.PSACRN))
+				_summaryData.Add(Resources.PSACRN + " " + Resources.Margin + "," + worstMarginByRFType[RFType.PSACRN].Margin?.ToString(CultureInfo.InvariantCulture) + "," + worstMarginByRFType[RFType.PSACRN].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.PSACRN + " " + Resources.Margin + ",");
-			if (rfarLateNoise.ContainsKey(RFType.PSACRF))
-				_summaryData.Add(Resources.PSACRF + " " + Resources.Margin + "," + rfarLateNoise[RFType.PSACRF].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.PSACRF].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
+			if (worstMarginByRFType.ContainsKey(RFType.PSACRF))
+				_summaryData.Add(Resources.PSACRF + " " + Resources.Margin + "," + worstMarginByRFType[RFType.PSACRF].Margin?.ToString(CultureInfo.InvariantCulture) + "," + worstMarginByRFType[RFType.PSACRF].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.PSACRF + " " + Resources.Margin + ",");
 			//Resistance info
@@ -344,12 +344,12 @@ namespace Twilight.Module.Report.Documents
 				((CuTestResult.DCResistanceResult.UB1236 + CuTestResult.DCResistanceResult.UB1245 + CuTestResult.DCResistanceResult.UB1278 + CuTestResult.DCResistanceResult.UB3645 + CuTestResult.DCResistanceResult.UB3678 + CuTestResult.DCResistanceResult.UB4578) * 0.167).ToString(CultureInfo.InvariantCulture)
 				);
 
-			if (rfarLateNoise.ContainsKey(RFType.TCL))
-				_summaryData.Add(Resources.TCL + "," + rfarLateNoise[RFType.TCL].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.TCL].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
+			if (worstMarginByRFType.ContainsKey(RFType.TCL))
+				_summaryData.Add(Resources.TCL + "," + worstMarginByRFType[RFType.TCL].Margin?.ToString(CultureInfo.InvariantCulture) + "," + worstMarginByRFType[RFType.TCL].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.TCL + ",");
-			if (rfarLateNoise.ContainsKey(RFType.ELTCTL))
-				_summaryData.Add(Resources.ELTCTL + "," + rfarLateNoise[RFType.ELTCTL].Margin?.ToString(CultureInfo.InvariantCulture) + "," + rfarLateNoise[RFType.ELTCTL].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
+			if (worstMarginByRFType.ContainsKey(RFType.ELTCTL))
+				_summaryData.Add(Resources.ELTCTL + "," + worstMarginByRFType[RFType.ELTCTL].Margin?.ToString(CultureInfo.InvariantCulture) + "," + worstMarginByRFType[RFType.ELTCTL].Freq?.ToString(CultureInfo.InvariantCulture) + "MHz");
 			else
 				_summaryData.Add(Resources.ELTCTL + ",");
 			// Column titles for the curve data. The empty cells after each title set how many
