@@ -186,15 +186,15 @@ namespace Twilight.Module.Report.Documents
                 // the character just before the colon, so "Wifi :x" gives index 5 and the result
                 // "Wifi".
                 var index = NwTestresult.NetDiscInfo.NetorkConnection.IndexOf(':');
-                string temp4 = NwTestresult.NetDiscInfo.NetorkConnection.Substring(0, index - 1);
+                string connectionName = NwTestresult.NetDiscInfo.NetorkConnection.Substring(0, index - 1);
 
-                if(temp4.ToLower() == "wifi")
+                if(connectionName.ToLower() == "wifi")
                 {
                     
                     // The later "wifi" checks compare with ToLower(), so this capitalisation still
                     // matches them.
                     CableType = "Wifi";
-                    row.Cells[1].AddParagraph(temp4);
+                    row.Cells[1].AddParagraph(connectionName);
                 }
                 else
                 {
