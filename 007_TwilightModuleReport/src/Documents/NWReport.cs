@@ -655,8 +655,8 @@ namespace Twilight.Module.Report.Documents
             String numberOfDevices = (NwTestresult.NetDiscInfo.DeviceCount+ NwTestresult.NetDiscInfo.TestProCount).ToString();
             String numberOfTestPro = NwTestresult.NetDiscInfo.TestProCount.ToString();
 
-            var pointF1_TestPro = new PointF(30f, 200f);
-            var pointF1_Multigig = new PointF(110f, 200f);
+            var devicesPoint = new PointF(30f, 200f);
+            var testProPoint = new PointF(110f, 200f);
             String fileName = Path.GetTempFileName();
 
             Bitmap bit;
@@ -671,8 +671,8 @@ namespace Twilight.Module.Report.Documents
             using (var g = Graphics.FromImage(bit))
             using (var f = new System.Drawing.Font("Arial", 10))
             {
-                g.DrawString(numberOfDevices, f, System.Drawing.Brushes.White, pointF1_TestPro);
-                g.DrawString(numberOfTestPro, f, System.Drawing.Brushes.White, pointF1_Multigig);
+                g.DrawString(numberOfDevices, f, System.Drawing.Brushes.White, devicesPoint);
+                g.DrawString(numberOfTestPro, f, System.Drawing.Brushes.White, testProPoint);
 
             }
 
