@@ -624,7 +624,7 @@ namespace Twilight.Module.Report.Documents
             }
 
 
-            int x = 0;
+            int notPassCount = 0;
             foreach (var item in OTDRTestresultEventData)
             {
 
@@ -642,10 +642,10 @@ namespace Twilight.Module.Report.Documents
                 }
                 else
                 {
-                    x += 1;
+                    notPassCount += 1;
                 }
 
-                if (x == item.OTDRTestResult.Wavelength1EventDatas.Count)
+                if (notPassCount == item.OTDRTestResult.Wavelength1EventDatas.Count)
                 {
                     Result = ResultType.Info;
                 }
@@ -809,7 +809,7 @@ namespace Twilight.Module.Report.Documents
                 TotalLossResult = data.ResultType;
             }
 
-            int j22 = 0;
+            int notPassCount = 0;
             foreach (var item in OTDRTestresultEventData)
             {
 
@@ -825,10 +825,10 @@ namespace Twilight.Module.Report.Documents
                 }
                 else
                 {
-                    j22 += 1;
+                    notPassCount += 1;
                 }
 
-                if (j22 == item.OTDRTestResult.Wavelength2EventDatas.Count)
+                if (notPassCount == item.OTDRTestResult.Wavelength2EventDatas.Count)
                 {
                     Result = ResultType.Info;
                 }
