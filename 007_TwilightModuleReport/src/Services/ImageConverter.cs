@@ -99,12 +99,12 @@ namespace Twilight.Module.Report.Services
             presenter.Arrange(new Rect(size));
             var bmp = new RenderTargetBitmap(500, 200, 96, 96, System.Windows.Media.PixelFormats.Pbgra32);
             bmp.Render(presenter);
-            var image = new PngBitmapEncoder();
-            image.Frames.Add(BitmapFrame.Create(bmp));
+            var encoder = new PngBitmapEncoder();
+            encoder.Frames.Add(BitmapFrame.Create(bmp));
             var tmppath = Path.GetTempFileName();
             using (var stream = new MemoryStream())
             {
-                image.Save(stream);
+                encoder.Save(stream);
                 // Rewind so that Bitmap reads the PNG from its first byte.
                 stream.Seek(0, SeekOrigin.Begin);
                 var bitmap = new System.Drawing.Bitmap(stream);
