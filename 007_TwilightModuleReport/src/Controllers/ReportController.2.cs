@@ -150,15 +150,15 @@ namespace Twilight.Module.Report.Controllers
                     // progress.
                     if(result.TestType == Core.Models.TestType.CopperCertifier)
                     { 
-                        var CSVReport = _container.Resolve<ICSVReportService>();
+                        var csvService = _container.Resolve<ICSVReportService>();
                         var filename = Path.Combine(saveArgs.Destination, $"{result.UUID}.csv");
 
                         var plots = new CuPlotsReport
                         {
                             CuTestResult = result.CuTestResult
                         };
-                        CSVReport.InsertPage(plots);
-                        CSVReport.GenerateAndSave(filename);
+                        csvService.InsertPage(plots);
+                        csvService.GenerateAndSave(filename);
                     }
 
                     _event.GetEvent<UpdateLoadingDialogEvent>().Publish(new ProgressContent { Progress = progress++, MaxValue = count });
@@ -177,14 +177,12 @@ namespace Twilight.Module.Report.Controllers
                 {
                     if (result.TestType == Core.Models.TestType.CopperCertifier)
                     {
-                        var CSVReport = _container.Resolve<ICSVReportService>();
+                        var csvService = _container.Resolve<ICSVReportService>();
                         var filename = Path.Combine(saveArgs.Destination, $"{result.UUID}.csv");
-                        // CSVReport is the service and csvReport is the page; the names differ
-                        // only in case.
                         var csvReport = _container.Resolve<CuCSVReport>();
                         csvReport.CuTestResult = result.CuTestResult;
-                        CSVReport.InsertPage(csvReport);
-                        CSVReport.GenerateAndSave(filename);
+                        csvService.InsertPage(csvReport);
+                        csvService.GenerateAndSave(filename);
                     }
                     _event.GetEvent<UpdateLoadingDialogEvent>().Publish(new ProgressContent { Progress = progress++, MaxValue = count });
                 }
@@ -199,7 +197,7 @@ namespace Twilight.Module.Report.Controllers
                 var count = saveArgs.Content.Count;
                 var progress = 1;
 
-                var CSVReport = _container.Resolve<ICSVReportService>();
+                var csvService = _container.Resolve<ICSVReportService>();
                 // These header flags are static and shared by every page instance, so they are
                 // reset at the start of each export.
                 CuSummaryCSVReport.FirstShowHeader = true;
@@ -213,7 +211,7 @@ namespace Twilight.Module.Report.Controllers
                     {
                         var csvReport = _container.Resolve<CuSummaryCSVReport>();
                         csvReport.TestResult = result;
-                        CSVReport.InsertPage(csvReport);
+                        csvService.InsertPage(csvReport);
                         _event.GetEvent<UpdateLoadingDialogEvent>().Publish(new ProgressContent { Progress = progress++, MaxValue = count });
                     }
                 }
@@ -224,12 +222,12 @@ namespace Twilight.Module.Report.Controllers
                     {
                         var csvReport = _container.Resolve<FxSummaryCSVReport>();
                         csvReport.TestResult = result;
-                        CSVReport.InsertPage(csvReport);
+                        csvService.InsertPage(csvReport);
                         _event.GetEvent<UpdateLoadingDialogEvent>().Publish(new ProgressContent { Progress = progress++, MaxValue = count });
                     }
                 }
 
-                CSVReport.GenerateAndSave(saveArgs.Destination);
+                csvService.GenerateAndSave(saveArgs.Destination);
 
                 // open La saving folder
                 Process.Start(saveArgs.Destination);
@@ -238,16 +236,16 @@ namespace Twilight.Module.Report.Controllers
             }, true);
 
             _event.GetEvent<SaveSORCSVReportEvent>().Subscribe((saveArgs)=> {
-                var CSVReport = _container.Resolve<ICSVReportService>();
+                var csvService = _container.Resolve<ICSVReportService>();
                 // The static header flag is reset for every export.
                 SORCSVReport.FirstShowHeader = true;
 
                 var csvReport = _container.Resolve<SORCSVReport>();
                 // Content here is a single result, not a list.
                 csvReport.TestResult = saveArgs.Content;
-                CSVReport.InsertPage(csvReport);
+                csvService.InsertPage(csvReport);
 
-                CSVReport.GenerateAndSave(saveArgs.Destination);
+                csvService.GenerateAndSave(saveArgs.Destination);
 
                 // open La saving folder
                 Process.Start(saveArgs.Destination);
