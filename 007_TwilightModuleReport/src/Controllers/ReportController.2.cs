@@ -66,7 +66,7 @@ namespace Twilight.Module.Report.Controllers
                             + time.Minute.ToString("00");
                     // '/' and '|' cannot appear in file names, so they become '_'. Two results
                     // with the same label and the same minute get the same name.
-                    var filename = Path.Combine(saveArgs.Destination, $"{result.Label.Replace('/', '_').Replace('|', '_')}_{timeStr.ToString()}.pdf");
+                    var filename = Path.Combine(saveArgs.Destination, $"{result.Label.Replace('/', '_').Replace('|', '_')}_{timeStr}.pdf");
 
                     SaveToPDF(pdfReport, result, filename);
 
