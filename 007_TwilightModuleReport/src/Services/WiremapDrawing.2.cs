@@ -160,8 +160,8 @@ namespace Twilight.Module.Report.Services
 
                 case DrawWireType.Copper1Pair:
                     _noWire = 3;
-                    ((List<WireData>)Data.WireDatas)[4].Label = "1";
-                    ((List<WireData>)Data.WireDatas)[5].Label = "2";
+                    Data.WireDatas[4].Label = "1";
+                    Data.WireDatas[5].Label = "2";
                     _wiremapping.Add(0, 4);
                     _wiremapping.Add(1, 5);
                     _wiremapping.Add(2, 8);
@@ -170,8 +170,8 @@ namespace Twilight.Module.Report.Services
 
                 case DrawWireType.COAX:
                     _noWire = 2;
-                    ((List<WireData>)Data.WireDatas)[4].Label = "1";
-                    ((List<WireData>)Data.WireDatas)[5].Label = "S";
+                    Data.WireDatas[4].Label = "1";
+                    Data.WireDatas[5].Label = "S";
                     Strokes[5] = new LinearGradientBrush(new PointF(0.5f, 0), new PointF(0.5f, 1), Color.Black, Color.White);
                     _wiremapping.Add(0, 4);
                     _wiremapping.Add(1, 5);
@@ -190,18 +190,18 @@ namespace Twilight.Module.Report.Services
                         {
                             // Rows are looked up through the map, so _noWire must equal the number
                             // of map entries for the type.
-                            var wd = ((List<WireData>)Data.WireDatas)[_wiremapping[x]];
+                            var wd = Data.WireDatas[_wiremapping[x]];
                             DrawLabels(g, x, wd);
                             DrawLess4PairsConnections(g, x, wd);
                         }
                         for (int x = 0; x < _noWire; x++)
                         {
-                            var wd = ((List<WireData>)Data.WireDatas)[_wiremapping[x]];
+                            var wd = Data.WireDatas[_wiremapping[x]];
                             DrawLess4PairsRemoteConnections(g, x, wd);
                         }
                         for (int x = 0; x < _noWire; x++)
                         {
-                            var wd = ((List<WireData>)Data.WireDatas)[_wiremapping[x]];
+                            var wd = Data.WireDatas[_wiremapping[x]];
                             DrawLess4PairsShortPoints(g, x, wd);
                         }
                         if (!Data.IsACShieldGood)
@@ -216,19 +216,19 @@ namespace Twilight.Module.Report.Services
                     case DrawWireType.Copper4Pairs:
                         for (int x = 0; x < _noWire; x++)
                         {
-                            WireData wd = ((List<WireData>)Data.WireDatas)[x];
+                            WireData wd = Data.WireDatas[x];
                             DrawLabels(g, x, wd);
                             DrawConnections(g, x, wd);
                             DrawSplitConnections(g, x, wd);
                         }
                         for (int x = 0; x < _noWire; x++)
                         {
-                            WireData wd = ((List<WireData>)Data.WireDatas)[x];
+                            WireData wd = Data.WireDatas[x];
                             DrawRemoteConnections(g, x, wd);
                         }
                         for (int x = 0; x < _noWire; x++)
                         {
-                            WireData wd = ((List<WireData>)Data.WireDatas)[x];
+                            WireData wd = Data.WireDatas[x];
                             DrawShortPoints(g, x, wd);
                         }
                         if (!Data.IsACShieldGood)
@@ -241,19 +241,19 @@ namespace Twilight.Module.Report.Services
                     case DrawWireType.Copper4PairsNoShield:
                         for (int x = 0; x < _noWire; x++)
                         {
-                            WireData wd = ((List<WireData>)Data.WireDatas)[x];
+                            WireData wd = Data.WireDatas[x];
                             DrawLabels(g, x, wd);
                             DrawConnections(g, x, wd);
                             DrawSplitConnections(g, x, wd);
                         }
                         for (int x = 0; x < _noWire; x++)
                         {
-                            WireData wd = ((List<WireData>)Data.WireDatas)[x];
+                            WireData wd = Data.WireDatas[x];
                             DrawRemoteConnections(g, x, wd);
                         }
                         for (int x = 0; x < _noWire; x++)
                         {
-                            WireData wd = ((List<WireData>)Data.WireDatas)[x];
+                            WireData wd = Data.WireDatas[x];
                             DrawShortPoints(g, x, wd);
                         }
                         break;
