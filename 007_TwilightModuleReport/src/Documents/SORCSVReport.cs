@@ -41,7 +41,7 @@ namespace Twilight.Module.Report.Documents
             {
                 // Level is the inverted raw sample divided by the scale factor: raw 60535 with
                 // scale 1000 gives (65535 - 60535) / 1000 = 5.0 dB, and raw 65535 gives 0.
-                float value = (float)((((float)point * -1d) + 65535d) / scaleNumpber);
+                float value = (float)(((point * -1d) + 65535d) / scaleNumpber);
                 wordList.Add((DataSpacing * i).ToString(System.Globalization.CultureInfo.InvariantCulture) + "," + value.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 i++;
             }
