@@ -183,10 +183,10 @@ namespace Twilight.Module.General.Services
                 _messageDialog.DataContext = vm;
                 // Closes whatever dialog is open, such as the loading dialog, before showing the
                 // message, because a DialogHost shows one dialog at a time.
-                Application.Current.Dispatcher.Invoke((Action)(() =>
+                Application.Current.Dispatcher.Invoke(() =>
                 {
                     DialogHost.CloseDialogCommand.Execute(null, null);
-                }));
+                });
                 await DialogHost.Show(_messageDialog, "RootRegion");
             }));
 
