@@ -64,7 +64,6 @@ namespace Twilight.Module.Report.Documents
             section.AddParagraph();
             section.AddParagraph();
 
-            var style = document.Styles["Normal"];
             // The measurer is static and is read by TooWide, so it must be created before
             // SetMainTable, which fits text through AdjustIfTooWideToFitIn. Every instance shares
             // it, and the last CreateContent call sets its font.

@@ -168,8 +168,6 @@ namespace Twilight.Module.Report.Documents
             lastSection.AddParagraph();
             lastSection.AddParagraph();
 
-            var style = document.Styles["Normal"];
-
             // The main table is built last so that it follows the header and the three spacing
             // paragraphs.
             SetMainTable(lastSection);
