@@ -19,7 +19,7 @@ HERE="$(cd "$(dirname "$0")" && pwd -P)"
 STATE="${TMPDIR:-/tmp}/testpro-standin-$ADDR-$PORT"
 if [ -z "$TESTPRO_PASSWORD" ]; then
   TESTPRO_PASSWORD="$(grep -o 'PasswordAuthenticationMethod("root", "[^"]*")' \
-    "$HERE/../../003_TwilightModuleCore/src/TestPro/Communicator.cs" | head -1 | sed 's/.*, "\(.*\)")$/\1/')"
+    "$HERE/../../Twilight.Module.Core/src/TestPro/Communicator.cs" | head -1 | sed 's/.*, "\(.*\)")$/\1/')"
 fi
 
 if [ -f "$STATE/pid" ] && kill -0 "$(cat "$STATE/pid")" 2>/dev/null; then

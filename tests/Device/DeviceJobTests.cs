@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Twilight.Tests.Device
 {
-    /// <summary>The device and web jobs of part 003 against the stand-in device and web server.</summary>
+    /// <summary>The device and web jobs of Core against the stand-in device and web server.</summary>
     public class DeviceJobTests : IClassFixture<DeviceFixture>
     {
         private static readonly string Personal = Environment.GetFolderPath(Environment.SpecialFolder.Personal);

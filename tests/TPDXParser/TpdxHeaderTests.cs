@@ -12,7 +12,7 @@ namespace Twilight.Tests.TPDXParser
 {
     public class TpdxHeaderTests
     {
-        // 008's layout, big-endian: "TPDX", version, CRC16, length; then one block (tag, version, length)
+        // The TPDX layout, big-endian: "TPDX", version, CRC16, length; then one block (tag, version, length)
         // holding the general test-result fields.
         private static byte[] BuildTpdx()
         {

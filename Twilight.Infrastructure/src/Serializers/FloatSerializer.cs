@@ -3,7 +3,7 @@ using System.Collections.Generic;
 namespace Twilight.Infrastructure.Serializers
 {
     /// <summary>
-    /// The list form of 001's FloatSerializer, for blob columns. A null blob (a column never
+    /// The list form of DatabaseManagement's FloatSerializer, for blob columns. A null blob (a column never
     /// written) reads as an empty list.
     /// </summary>
     public class FloatSerializer

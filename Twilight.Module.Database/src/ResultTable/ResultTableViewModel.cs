@@ -255,7 +255,7 @@ namespace Twilight.Module.Database.ResultTable
         }
 
         /// <summary>
-        /// The OTDR result in the form 001's SOR writer reads.
+        /// The OTDR result in the form DatabaseManagement's SOR writer reads.
         /// </summary>
         private static TestResultImp CreateTestResultImp(TestResult testResult)
         {
