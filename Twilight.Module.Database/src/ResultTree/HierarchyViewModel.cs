@@ -330,18 +330,7 @@ namespace Twilight.Module.Database.ResultTree
                     {
                         // Loads each result fully so the recursive delete also removes its related
                         // rows. Descendant hierarchies and their results are removed first.
-                        foreach (var child in Hierarchy.Children)
-                        {
-                            DeleteSubtree(child);
-                        }
-
-                        foreach (var testResult in Hierarchy.TestResults)
-                        {
-                            _database.FetchFullTestResult(testResult);
-                            _database.Database.Delete(testResult, true);
-                        }
-
-                        _database.Database.Delete(Hierarchy);
+                        DeleteSubtree(Hierarchy);
                         // Recounts from the parent up to the root after the rows are gone, so
                         // every ancestor's totals drop. Requires a non-null Parent.
                         RefreshRoot(Parent);
