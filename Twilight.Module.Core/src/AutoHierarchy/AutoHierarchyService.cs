@@ -21,8 +21,8 @@ namespace Twilight.Module.Core.AutoHierarchy
         }
 
         /// <summary>
-        /// Each result is filed and updated on its own. A result whose Label ends before the last
-        /// non-label segment does is skipped.
+        /// Each result is filed and updated on its own. A result whose Label is too short for the
+        /// segments other than the label-level ones is skipped.
         /// </summary>
         public void AutoHierarchy(IEnumerable<LabelHierarchy> hierarchies, IEnumerable<TestResult> testResults)
         { 
