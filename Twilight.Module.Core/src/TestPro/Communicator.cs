@@ -224,8 +224,7 @@ namespace Twilight.Module.Core.TestPro
         {
             var files = source.EnumerateFileSystemInfos();
             // The destination is shell-quoted because it goes through the remote shell.
-            string mkdirOutput;
-            ExecuteCommand("mkdir " + Renci.SshNet.RemotePathTransformation.ShellQuote.Transform(destination), out mkdirOutput);
+            ExecuteCommand("mkdir " + Renci.SshNet.RemotePathTransformation.ShellQuote.Transform(destination), out _);
             foreach (var file in files)
             {
                 if (file.Attributes.HasFlag(FileAttributes.Directory))
