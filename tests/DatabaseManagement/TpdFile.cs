@@ -74,7 +74,12 @@ namespace Twilight.Tests.DatabaseManagement
 
         /// <summary>A copper certifier result with 2 sweep points; local RF curves start at 1.0,
         /// remote ones at 2.0. Lengths are 10, 11, 12, 13 (average 11.5), loop resistances 5 to 8.</summary>
-        public static void Copper(BinaryWriter w)
+        public static void Copper(BinaryWriter w) => Copper(w, false);
+
+        /// <summary>With ilLimit, the IL plot limit holds two points; IL pair 0 has its worst local
+        /// point (margin 0.5) at frequency 1 under a remote sentinel margin, and pair 1 a worst local
+        /// frequency past the limit.</summary>
+        public static void Copper(BinaryWriter w, bool ilLimit)
         {
             var hb = new GALRILOR.TestPro.DatabaseManagement.HBCompression();
             CopperCable(w);
@@ -88,11 +93,17 @@ namespace Twilight.Tests.DatabaseManagement
             w.Repeat(6, 0).Repeat(6, 0.2f);                           // unbalanced P2P
             w.W(0, 0).Repeat(8, 0).W(50f, 51f, 52f, 53f, 1f, 2f, 3f, 4f); // delay, skew
             for (int r = 0; r < 10; r++)                              // worst margins
-                w.W(0, 3.5f + r, 0, 0, 0f, 0).Repeat(12, 1f).Repeat(12, 0).Repeat(12, 1f).Repeat(12, 0);
+                if (ilLimit && r == 0)
+                    w.W(0, 3.5f, 0, 0, 0f, 0).W(0.5f).Repeat(11, 1f).W(1, 5).Repeat(10, 0).W(99999f).Repeat(11, 1f).Repeat(12, 0);
+                else
+                    w.W(0, 3.5f + r, 0, 0, 0f, 0).Repeat(12, 1f).Repeat(12, 0).Repeat(12, 1f).Repeat(12, 0);
             w.W(2, 7u, 1, 2).Repeat(4, 90f).Repeat(4, 500f).Repeat(4, 20f).Repeat(4, 3f).W(45f, 0.2f);
             // past the summary
             w.W(0u, (byte)1, (byte)0, (byte)0, (byte)0, 250, 300, 1000, 500, 1500);
-            w.Repeat(10, 0, 0).W(0, 0, 0, 0, false);                  // plot limits, extEUD flag
+            var ilLimitData = hb.Encode(new[] { 5.0f, 6.0f }).ToArray();
+            if (ilLimit)
+                w.W(2, ilLimitData.Length, ilLimitData);
+            w.Repeat(ilLimit ? 9 : 10, 0, 0).W(0, 0, 0, 0, false);    // plot limits, extEUD flag
             int[] pairs = { 4, 4, 4, 4, 4, 4, 4, 6, 6, 12, 4 };
             foreach (var start in new[] { 1.0f, 2.0f })
                 foreach (var n in pairs)

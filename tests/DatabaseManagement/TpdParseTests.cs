@@ -39,6 +39,20 @@ namespace Twilight.Tests.DatabaseManagement
             Assert.Equal(new[] { 2.0f, 2.1f }, il.RemoteData[3]);
         }
 
+        // Each worst point is rebuilt from its own side's margin and the limit (IL: limit minus
+        // margin); a worst frequency past the limit skips only its own pair.
+        [Fact]
+        public void CopperCertifierRebuildsWorstPointsFromEachSidesMargin()
+        {
+            var il = Parse(TestType.CopperCertifier, w => TpdFile.Copper(w, true)).ICuTestResult.IRFResults.Single(r => r.RFType == RFType.IL);
+            var limit = il.LimitData;
+            Assert.Equal(new[] { 1.0f, limit[1] - 0.5f }, il.LocalData[0]);
+            Assert.Equal(new[] { 1.0f, 1.1f }, il.LocalData[1]);
+            Assert.Equal(new[] { limit[0] - 1f, 1.1f }, il.LocalData[2]);
+            Assert.Equal(new[] { 2.0f, 2.1f }, il.RemoteData[0]);
+            Assert.Equal(new[] { limit[0] - 1f, 2.1f }, il.RemoteData[1]);
+        }
+
         [Fact]
         public void CopperCertifierSummaryStopsBeforeSweepData()
         {

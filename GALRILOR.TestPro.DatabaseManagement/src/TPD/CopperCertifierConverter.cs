@@ -407,7 +407,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
                     var currentFreq = frequency[i];
                     if (currentFreq >= limits.Length)
                     {
-                        return;
+                        continue;
                     }
 
                     if (result.RFType != RFType.IL)
@@ -421,7 +421,7 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPD
                         var _ = noData[currentFreq + (i * sweepPoints)];
                     }
 
-                    if (result.RemoteMarginDetail[i] < MAX_MARGIN_VALUE && result.LimitData.Length > currentFreq)
+                    if (marginDetail[i] < MAX_MARGIN_VALUE && result.LimitData.Length > currentFreq)
                     {
                         noData[currentFreq + (i * sweepPoints)] = result.RFType == RFType.IL
                             ? result.LimitData[currentFreq] - marginDetail[i]
