@@ -99,6 +99,17 @@ namespace Twilight.Tests.DatabaseManagement
             }
         }
 
+        // A database whose file could not be opened has no connection, and its finalizer calls
+        // Dispose: that must not throw, as on the finalizer thread it ends the process. (The test
+        // host swallows finalizer exceptions, so Dispose is called here on such an object.)
+        [Fact]
+        public void ADatabaseWhoseFileCouldNotBeOpenedDisposesQuietly()
+        {
+            Assert.ThrowsAny<Exception>(() => new TPPDatabase(Path.Combine(TempTpp(), "none.tpp")));
+            var unopened = (TPPDatabase)System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(TPPDatabase));
+            unopened.Dispose();
+        }
+
         [Fact]
         public void MissingIdGivesTestResultNotExist()
         {

@@ -61,9 +61,11 @@ namespace GALRILOR.TestPro.DatabaseManagement.TPP
         public void Dispose()
         {
             // Changes made since the last Save or SaveAs are still inside the open transaction.
-            // Closing here does not commit them.
-            _db.Close();
-            _db.Dispose();
+            // Closing here does not commit them. A constructor that failed to open the file
+            // leaves no connection.
+            _db?.Close();
+            _db?.Dispose();
+            GC.SuppressFinalize(this);
         }
 
         private TPPError Load(string filepath)
