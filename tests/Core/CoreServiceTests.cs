@@ -105,7 +105,7 @@ namespace Twilight.Tests.Core
                 TpdFile.Plain(_dir, "fx1", TestType.FiberCertifier, "Alpha"),
                 TpdFile.Plain(_dir, "aq1", TestType.NBaseT, "Beta"),
                 TpdFile.Plain(_dir, "mv1", TestType.BaseT, "Beta"),
-                TpdFile.Plain(_dir, "nw1", TestType.NetworkTestCertifier, "Beta"),
+                TpdFile.Network("nw1", "Beta").Save(Path.Combine(_dir, "nw1.tpd")),
             };
 
             Assert.Equal(5, db.InsertTestResults(files, out string incompatible));
@@ -126,7 +126,9 @@ namespace Twilight.Tests.Core
             Assert.Equal(9, cu.WiremapResult.WireResults.Count);
             Assert.NotNull(results.Single(r => r.TestType == TestType.FiberCertifier).FxTestResult.FiberLimit);
             Assert.Equal(ResultType.Pass, results.Single(r => r.TestType == TestType.NBaseT).ResultType);
-            Assert.Equal(2, results.Single(r => r.TestType == TestType.NetworkTestCertifier).NwTestResult.PingInfos.Count);
+            var nw = results.Single(r => r.TestType == TestType.NetworkTestCertifier).NwTestResult;
+            Assert.Equal(2, nw.PingInfos.Count);
+            Assert.Equal(new[] { "Download 95 Mbps", "Upload 40 Mbps" }, nw.IspeedData.InternetSpeedDataParams.Select(p => p.InternetSpeedDataParamName + " " + p.InternetSpeedDataValueName));
 
             // Already imported, an OTDR record and an unknown version are reported, not inserted.
             var rejected = files.Concat(new[]

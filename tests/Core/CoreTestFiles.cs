@@ -84,6 +84,12 @@ namespace Twilight.Tests.Core
             return t.Z(16 + 13 * 4);                         // locator
         }
 
+        /// <summary>A version 4.1 network test: empty device, ping, discovery, speed, VLAN and switch
+        /// sections, then an internet speed section of two items.</summary>
+        public static TpdFile Network(string label, string project)
+            => new TpdFile(410, TestType.NetworkTestCertifier, label, project).Z(4 + 12 * 4 + 2 * (5 + 9 * 4) + 20 + 16 + 8 + 2 * 9)
+                .I(0).B(1).I(2).S("Download;Upload").S("95 Mbps;40 Mbps").Z(20000);
+
         /// <summary>Any other test type: the header, then a body of zeros (empty strings, no items).</summary>
         public static string Plain(string dir, string name, TestType type, string project, int version = 410)
             => new TpdFile(version, type, name, project).Z(20000).Save(Path.Combine(dir, name + ".tpd"));

@@ -315,13 +315,20 @@ namespace Twilight.Module.Core.TPDFileParsers
             var ispeedItemParams = new List<InternetSpeedDataParam>();
 
             // Both strings are read so that the Wi-Fi section that follows starts at the right
-            // offset.
+            // offset. Names and values pair by index after splitting on ';'.
             if (nwTestResult.IspeedData.IspeedDataCount > 0)
             {
                 string ispeedItemParamName = serializer.GetString();
                 ispeedItemValueName = serializer.GetString();
                 var ispeedItemParamNameSplit = ispeedItemParamName.Split(';').ToList();
                 var ispeedItemValueNameSplit = ispeedItemValueName.Split(';').ToList();
+                for (int i = 0; i < ispeedItemParamNameSplit.Count; i++)
+                {
+                    InternetSpeedDataParam ispeedItemParam = new InternetSpeedDataParam();
+                    ispeedItemParam.InternetSpeedDataParamName = ispeedItemParamNameSplit[i];
+                    ispeedItemParam.InternetSpeedDataValueName = ispeedItemValueNameSplit[i];
+                    ispeedItemParams.Add(ispeedItemParam);
+                }
                 nwTestResult.IspeedData.InternetSpeedDataParams = ispeedItemParams;
             }
 
