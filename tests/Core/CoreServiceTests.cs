@@ -226,7 +226,8 @@ namespace Twilight.Tests.Core
         }
 
         // NEXT stays at 80 dB but for its worst point at 1 MHz: 63.6 dB is 1.4 dB below the channel
-        // limit (65 dB), 65.3 dB is a marginal pass that a failed wiremap turns into a fail.
+        // limit (65 dB), 65.3 dB is a marginal pass that a failed wiremap turns into a fail. The
+        // worst RL value of each trace (flat at 40 dB) is looked for from the 3 dB frequency on.
         [Theory]
         [InlineData(63.6f, ResultType.Pass, ResultType.Fail)]
         [InlineData(65.3f, ResultType.Fail, ResultType.MarginalPass)]
@@ -237,6 +238,7 @@ namespace Twilight.Tests.Core
             var result = db.Database.Table<TestResult>().Single();
             db.FetchFullTestResult(result);
             result.CuTestResult.WiremapResult.Result = wiremap;
+            result.CuTestResult.IL3dBFreq = 500;
             var service = _c.Resolve<IRecertificationService>();
             service.Limit = new CAT6ACHLimitProvider();
             service.Limit.InitLimit(result.CuTestResult.SweepFreq.ToArray());
@@ -244,6 +246,9 @@ namespace Twilight.Tests.Core
             Assert.True(service.RecertifyTestResult(result));
             Assert.Equal(next, result.CuTestResult.RFResults.Single(rf => rf.RFType == RFType.NEXT).Result);
             Assert.Equal(ResultType.Fail, result.ResultType);
+            var rl = result.CuTestResult.RFResults.Single(rf => rf.RFType == RFType.RL);
+            Assert.Equal(new[] { 40f, 40f, 40f, 40f }, rl.LocalValueDetail);
+            Assert.Equal(new[] { 500, 500, 500, 500 }, rl.LocalValueFreq);
         }
 
         [Fact]

@@ -225,17 +225,18 @@ namespace Twilight.Module.Core.Recertification
                     startFreq = result.CuTestResult.IL4dBFreq;
                     break;
             }
-            // Here the start index skips traces, not frequencies; entries before startFreq stay at
-            // 0.
-            System.Threading.Tasks.Parallel.For(startFreq, localData.Count, idx =>
+            // The start index skips the frequencies below it in each trace; a trace with no point
+            // from there on keeps 0 at frequency 0.
+            System.Threading.Tasks.Parallel.For(0, localData.Count, idx =>
             {
-                float localValue = isInverted ? localData[idx].Max() : localData[idx].Min();
-                float remoteValue = isInverted ? remoteData[idx].Max() : remoteData[idx].Min();
+                if (startFreq >= localData[idx].Count) return;
+                float localValue = isInverted ? localData[idx].Skip(startFreq).Max() : localData[idx].Skip(startFreq).Min();
+                float remoteValue = isInverted ? remoteData[idx].Skip(startFreq).Max() : remoteData[idx].Skip(startFreq).Min();
 
                 localValueDetail[idx] = localValue;
-                localValueFreq[idx] = localData[idx].IndexOf(localValue);
+                localValueFreq[idx] = localData[idx].IndexOf(localValue, startFreq);
                 remoteValueDetail[idx] = remoteValue;
-                remoteValueFreq[idx] = remoteData[idx].IndexOf(remoteValue);
+                remoteValueFreq[idx] = remoteData[idx].IndexOf(remoteValue, startFreq);
             });
 
             result.LocalValueDetail = localValueDetail;
