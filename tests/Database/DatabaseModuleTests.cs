@@ -215,6 +215,7 @@ namespace Twilight.Tests.Database
             DialogContent confirmation = null;
             _events.GetEvent<ShowConfirmationDialogEvent>().Subscribe(content => confirmation = content);
 
+            Assert.False(root.DeleteCommand.CanExecute());
             root.Children.Single().DeleteCommand.Execute();
             confirmation.OkFunc();
 

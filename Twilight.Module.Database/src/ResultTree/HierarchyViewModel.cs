@@ -332,7 +332,8 @@ namespace Twilight.Module.Database.ResultTree
                         // rows. Descendant hierarchies and their results are removed first.
                         DeleteSubtree(Hierarchy);
                         // Recounts from the parent up to the root after the rows are gone, so
-                        // every ancestor's totals drop. Requires a non-null Parent.
+                        // every ancestor's totals drop. Only the root, which cannot be deleted,
+                        // has no Parent.
                         RefreshRoot(Parent);
                         _event.GetEvent<SelectedHierarchyTestResultEvent>().Publish(Parent.TestResults.ToList());
                         // Removing from the parent's list comes last, after the counts and the
@@ -342,7 +343,7 @@ namespace Twilight.Module.Database.ResultTree
                 };
 
                 _event.GetEvent<ShowConfirmationDialogEvent>().Publish(content);
-            }, () => Level != HierarchyLevel.Devices));
+            }, () => Level != HierarchyLevel.Devices && Level != HierarchyLevel.Root));
 
         private void DeleteSubtree(Hierarchy hierarchy)
         {
