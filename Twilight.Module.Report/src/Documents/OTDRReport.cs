@@ -436,8 +436,8 @@ namespace Twilight.Module.Report.Documents
                         // This converts to km and then to miles, rounded to two decimals. For
                         // example, 8046 m gives 8.046 km, then 5.00 mile.
                         var locationkm = data.Distance / 1000;
-                        data.Distance = Math.Round(locationkm / 1.609, 2);
-                        row.Cells[0].AddParagraph(data.Distance.ToString("0.00"));
+                        var locationMile = Math.Round(locationkm / 1.609, 2);
+                        row.Cells[0].AddParagraph(locationMile.ToString("0.00"));
                     }
                 }
                 else
@@ -634,7 +634,7 @@ namespace Twilight.Module.Report.Documents
                     break;
                 }
 
-                if (item.ResultType == ResultType.Pass || (item.ResultType == ResultType.MarginalPass && item.ResultType == ResultType.Info))
+                if (item.ResultType == ResultType.Pass || item.ResultType == ResultType.MarginalPass)
                 {
                     Result = ResultType.Pass;
                 }
@@ -817,7 +817,7 @@ namespace Twilight.Module.Report.Documents
                     break;
                 }
 
-                if (item.ResultType == ResultType.Pass || (item.ResultType == ResultType.MarginalPass && item.ResultType == ResultType.Info))
+                if (item.ResultType == ResultType.Pass || item.ResultType == ResultType.MarginalPass)
                 {
                     Result = ResultType.Pass;
                 }
@@ -932,8 +932,8 @@ namespace Twilight.Module.Report.Documents
                     else //mile
                     {
                         var locationkm = data.Distance / 1000;
-                        data.Distance = Math.Round(locationkm / 1.609, 2);
-                        row.Cells[0].AddParagraph(data.Distance.ToString("0.00"));
+                        var locationMile = Math.Round(locationkm / 1.609, 2);
+                        row.Cells[0].AddParagraph(locationMile.ToString("0.00"));
                     }
                 }
                 else
@@ -1018,10 +1018,12 @@ namespace Twilight.Module.Report.Documents
             double TotalLengthAnalysisMeter;
             double TotalLengthRound = 0;
             // The X range is taken from each event's own wavelength trace, and only the last
-            // event's value survives the loop. No 10% margin is added here.
+            // event's value survives the loop. The 10% margin is the summary table's, so both
+            // agree on km.
             foreach (var data in eventData)
             {
                 TotalLengthAnalysisMeter = data.OTDRTestResult.Wavelength1TraceData.TraceDataValues.Count * data.OTDRTestResult.Wavelength1TraceData.StepDistance;
+                TotalLengthAnalysisMeter += TotalLengthAnalysisMeter * 0.1f;
                 #region X축
                 // Values already divisible by 5 are kept as they are. So 4005 m stays 4005, while
                 // 4003 m rounds up to 4500.
@@ -1146,8 +1148,8 @@ namespace Twilight.Module.Report.Documents
             double TotalLengthAnalysisMeter;
             double TotalLengthRound = 0;
             // This overload sizes the axis from the trace itself, with a 10% margin. The image
-            // overloads and the wavelength-2 chart instead size it from each event's trace without
-            // any margin.
+            // overloads and the wavelength-2 chart instead size it from each event's trace, with
+            // the same margin.
             TotalLengthAnalysisMeter = tracedata.TraceDataValues.Count * tracedata.StepDistance;
             TotalLengthAnalysisMeter += TotalLengthAnalysisMeter * 0.1f;
             #region X축
@@ -1333,6 +1335,7 @@ namespace Twilight.Module.Report.Documents
             foreach (var data in eventData)
             {
                 TotalLengthAnalysisMeter = data.OTDRTestResult.Wavelength2TraceData.TraceDataValues.Count * data.OTDRTestResult.Wavelength2TraceData.StepDistance;
+                TotalLengthAnalysisMeter += TotalLengthAnalysisMeter * 0.1f;
                 #region X축
                 if (TotalLengthAnalysisMeter % 5 != 0)
                 {
@@ -1407,7 +1410,7 @@ namespace Twilight.Module.Report.Documents
         }
 
         /// <summary>
-        /// The axis length comes from the event list, with no 10% margin, and the last event wins.
+        /// The axis length comes from the event list, with a 10% margin, and the last event wins.
         /// If the list is empty, TotalLengthRound stays 0, the "&lt; TotalLengthRound" test rejects
         /// every sample, and the series ends up empty.
         /// </summary>
@@ -1434,6 +1437,7 @@ namespace Twilight.Module.Report.Documents
             foreach (var data in eventData)
             {
                 TotalLengthAnalysisMeter = data.OTDRTestResult.Wavelength2TraceData.TraceDataValues.Count * data.OTDRTestResult.Wavelength2TraceData.StepDistance;
+                TotalLengthAnalysisMeter += TotalLengthAnalysisMeter * 0.1f;
 
                 if (TotalLengthAnalysisMeter % 5 != 0)
                 {
